@@ -1631,9 +1631,7 @@ namespace ZalveTra
             if (fileInfo.Exists)
             {
                 fileInfo.Delete();
-                // The directory name differs from the check above only in letter case, which
-                // Windows file paths ignore.
-                StreamWriter swrite = new StreamWriter(Application.StartupPath + "\\data\\LockPos.dat");
+                StreamWriter swrite = new StreamWriter(Application.StartupPath + "\\Data\\LockPos.dat");
                 for (int indx = 0; indx < (_Row * _Column); indx++)
                 {
                     if (((Button)pnlPlaceArrayControl.Controls[indx]).Tag.Equals(POSLOCK.ToString()))
@@ -1665,7 +1663,7 @@ namespace ZalveTra
             if (fileInfo.Exists)
             {
                 fileInfo.Delete();
-                StreamWriter swrite = new StreamWriter(Application.StartupPath + "\\data\\LockPos.dat");
+                StreamWriter swrite = new StreamWriter(Application.StartupPath + "\\Data\\LockPos.dat");
                 for (int iIndex = 0; iIndex < (_Row * _Column); iIndex++)
                 {
                     if (((Button)pnlPlaceArrayControl.Controls[iIndex]).Tag.Equals(POSLOCK.ToString()))

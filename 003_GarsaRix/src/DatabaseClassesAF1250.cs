@@ -1,7 +1,3 @@
-using System.Data.SqlClient;
-using ADODB;
-using ADOX;
-
 namespace GarsaRix
 {
     #region ENUMS

@@ -64,6 +64,7 @@ namespace DALDATIX
         public DMCParserAndExecution(object parent,ref DMC objDMC)
         {
             _Parent = parent;
+            _objAPI = objDMC.GetDMCApiObject;
         }
         #endregion
 
@@ -199,10 +200,10 @@ namespace DALDATIX
             bool bFormFeed = false;
             ArrayList arrlistDMCsubRoutineNames = new ArrayList();
 
-            // This passes null, which always reopens the file at the built-in path. A file picked
-            // in OpenDMCFile has already replaced the reader by the time this runs, and this call
-            // then replaces it again.
-            GetDMCFileContent(null);
+            // This passes null, which reopens the program's Data file, except after Browse, where
+            // OpenDMCFile has already given the reader the file the user picked.
+            if (!((Control)sender).Name.Equals("btnBrowse"))
+                GetDMCFileContent(null);
 
             
             // Fetch all contents of SM8K.dmc file!
@@ -295,7 +296,7 @@ namespace DALDATIX
             // reader first.
             if (stream == null)
             {
-                _streamReader = new StreamReader(@"C:\Documents and Settings\jdoe\My Documents\Visual Studio .NET Projects\DMCSM80002003\Data\SM8K.dmc");
+                _streamReader = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"Data\SM8K.DMC");
             }
             else
             {
@@ -521,8 +522,8 @@ namespace DALDATIX
             openFileDialog.RestoreDirectory = true;
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                // The chosen stream is handed to the reader, but the parse call that follows
-                // reopens the built-in path.
+                // The chosen stream is handed to the reader, and the parse call that follows lists
+                // its subroutines.
                 GetDMCFileContent(openFileDialog.OpenFile());
                 ReadDMC_File_And_Parse_SubRoutine_Name(sender, parent);
 
@@ -799,7 +800,9 @@ namespace DALDATIX
                 // folder. The folder must already exist, or the writer throws.
                 stream = myAssembly.GetManifestResourceStream("MELDERIX_DMCAF1250.SM8K.dmc");
                 streamReader = new StreamReader(stream);
-                // Create new DMC program to DALDATIX.exe's Directory.
+                // Create new DMC program to DALDATIX.exe's Directory, once the reader of the listed
+                // file has let go of it.
+                if (_streamReader != null) _streamReader.Close();
                 streamWriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"Data\SM8K.DMC");
 
                 if (streamWriter != null)
@@ -812,8 +815,7 @@ namespace DALDATIX
                 streamReader = null;
 
 
-                // Subroutines are listed again from the built-in path, not from the file that was
-                // just written.
+                // Subroutines are listed again from the file that was just written.
                 ReadDMC_File_And_Parse_SubRoutine_Name(sender, parent);
             }
             catch (Exception excep)

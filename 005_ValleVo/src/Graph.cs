@@ -903,5 +903,11 @@ namespace ValleVo
             get { return _bDrawFirstPulse; }
             set { _bDrawFirstPulse = value; }
         }
+
+        public string Name
+        {
+            get { return _sName; }
+            set { _sName = value; }
+        }
     }
 }

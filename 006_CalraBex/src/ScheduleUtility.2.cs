@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
-using IniManager;
-using FENTETRO;
+using MELDERIX_INI_AF1250;
 
 using GarsaRix;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using GarsaRix;
 using System.Drawing;
-using IniManager.Classes;
+using MELDERIX_INI_AF1250;
 
 namespace CalraBex
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using IniManager;
+using MELDERIX_INI_AF1250;
 using GarsaRix;
 
 namespace CalraBex

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using GarsaRix;
 using Microsoft.Win32;
-using IniManager;
+using MELDERIX_INI_AF1250;
 
 namespace CalraBex
 {

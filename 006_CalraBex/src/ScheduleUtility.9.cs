@@ -239,12 +239,12 @@ namespace CalraBex
                         else
                         {
                             //For add new data to exist PickArrayName only
-                            if (_arrHoldPickArray != null)
+                            if (ScheduleName.Length > 0 && _arrHoldPickArray != null)
                             {
-                                // This matches the held copy by name and updates it in memory
-                                // only, then refreshes the controls and returns. The database
-                                // update in the other branch is reached only when
-                                // _arrHoldPickArray is null.
+                                // While a new schedule is being added, this matches the held copy
+                                // by name and updates it in memory only, then refreshes the
+                                // controls and returns. Otherwise the other branch updates the
+                                // database.
                                 for (int i = 0; i < _arrHoldPickArray.Count; i++)
                                 {
                                     if (((Schedule)_arrHoldPickArray[i]).PickArrayNameOfPickArray.Equals(ISchedUtil.TxtPickArrayName.Text))
@@ -284,7 +284,7 @@ namespace CalraBex
                                 _schedule.RowCtr = Convert.ToDouble(ISchedUtil.TxtCenterYPick.Text) * rconv;
 
                                 _schedule.LidSizeXPick = _schedule.PartXDim;
-                                _schedule.LidSizeYPick = _schedule.PartXDim;
+                                _schedule.LidSizeYPick = _schedule.PartYDim;
 
                                 _schedule.ArrayOffsetX = Convert.ToDouble(ISchedUtil.TxtOffsetXPick.Text) * rconv;
                                 _schedule.ArrayOffsetY = Convert.ToDouble(ISchedUtil.TxtOffsetYPick.Text) * rconv;

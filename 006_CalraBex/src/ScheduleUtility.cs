@@ -98,14 +98,14 @@ namespace CalraBex
             // The order of these images sets their indexes: folder nodes use 4 (CloseFolder) when
             // not selected and 3 (OpenFolder) when selected, so a new image must go at the end. A
             // missing icon file makes Image.FromFile throw and the constructor fails.
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\Schedule.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\List.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\Attribute.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\OpenFolder.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\CloseFolder.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\Tab.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\SingleItem.ico"));
-            _imageList.Images.Add(Image.FromFile(Application.StartupPath + "\\Resource\\General.ico"));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "Schedule.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "List.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "Attribute.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "OpenFolder.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "CloseFolder.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "Tab.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "SingleItem.ico")));
+            _imageList.Images.Add(Image.FromFile(Path.Combine(Application.StartupPath, "Resource", "General.ico")));
 
             //***** assign passing interface to local interface variable *******
             ISchedUtil = iSchedUtil;

@@ -583,11 +583,11 @@ namespace SelreFen
 				switch(GetBits(sender))
 				{
 					case (1):
-						dmc.SetBitOne(((CheckBox)sender).Checked, ref sTemp); break;
+						dmc.SetBitOne(((CheckBox)sender).Checked, out sTemp); break;
 					case (2):
-						dmc.SetBitTwo(((CheckBox)sender).Checked, ref sTemp); break;
+						dmc.SetBitTwo(((CheckBox)sender).Checked, out sTemp); break;
 					case (3):
-						dmc.SetBitThree(((CheckBox)sender).Checked, ref sTemp); break;
+						dmc.SetBitThree(((CheckBox)sender).Checked, out sTemp); break;
 					default:
 						MessageBox.Show("Invalid Value from Invalid Control"); break;
 				}

@@ -583,6 +583,7 @@ namespace SelreFen
 		private void CheckWeldSpeed(object sender, string Axis)
 		{
 			bool AxisChange=false;
+			_graph.Name=((Control)sender).Parent.Parent.Name;
 			_graph.CheckWeldSpeed(sender,true,ref AxisChange,Axis);
 		}
 
@@ -590,6 +591,7 @@ namespace SelreFen
 		{
 			// The graph is chosen by the name of the sender's parent group box. Controls in any
 			// other container are not drawn.
+			_graph.Name=((Control)sender).Parent.Parent.Name;
 			switch (((NumericUpDown)sender).Parent.Name)
 			{
 				case "grpbSpotSpacingX":
@@ -603,6 +605,7 @@ namespace SelreFen
 
 		private void DrawGraph(object sender, string Axis)
 		{
+			_graph.Name=((Control)sender).Parent.Parent.Name;
 			switch (((NumericUpDown)sender).Parent.Name)
 			{
 				case "grpbTackSpecificationT":
@@ -659,8 +662,8 @@ namespace SelreFen
 			ControlPaint.DrawBorder(e.Graphics,_tmpRect,
 				Color.Gray,2,ButtonBorderStyle.Outset, //left
 				Color.Gray,2,ButtonBorderStyle.Outset, //top
-				Color.LightGray,0,ButtonBorderStyle.Outset, //right
-				Color.Gray,0,ButtonBorderStyle.Outset); //bottom
+				Color.LightGray,0,ButtonBorderStyle.None, //right
+				Color.Gray,0,ButtonBorderStyle.None); //bottom
 
 			sf.Dispose();
 		}

@@ -63,9 +63,9 @@ namespace SelreFen
 			this._imageList				= new ImageList();             
 			// Icons load from the Resource folder beside the executable; a missing file makes the
 			// constructor throw.
-			this._imageList.Images.Add(Image.FromFile(Application.StartupPath  + "\\Resource\\CloseFolder.ico"));			
-			this._imageList.Images.Add(Image.FromFile(Application.StartupPath  + "\\Resource\\OpenFolder.ico"));
-			this._imageList.Images.Add(Image.FromFile(Application.StartupPath  + "\\Resource\\Schedule.ico"));			
+			this._imageList.Images.Add(Image.FromFile(System.IO.Path.Combine(Application.StartupPath, "Resource", "CloseFolder.ico")));			
+			this._imageList.Images.Add(Image.FromFile(System.IO.Path.Combine(Application.StartupPath, "Resource", "OpenFolder.ico")));
+			this._imageList.Images.Add(Image.FromFile(System.IO.Path.Combine(Application.StartupPath, "Resource", "Schedule.ico")));			
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ using System.Reflection;
 using MELDERIX_RS232;
 using DALDATIX;
 using GarsaRix;
-using TALMETRO_ScheduleUtility;
+using CalraBex;
 
 using NSpring.Logging;
 
@@ -540,7 +540,7 @@ namespace SelreFen
             this.CloseLogger();
         }
 
-        private void OpenDMCDialogBox()
+        public void OpenDMCDialogBox()
         {
             if (this.bNeedToHome)
             {

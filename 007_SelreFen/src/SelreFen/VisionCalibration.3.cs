@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using System.Windows.Forms;
 using Cognex.VisionPro.Display;
 using Cognex.VisionPro;

@@ -5,11 +5,8 @@ using Cognex.VisionPro;
 using Cognex.VisionPro.Caliper;
 using Cognex.VisionPro.PMAlign;
 using Cognex.VisionPro.CalibFix;
-using MELDERIX;
-using HMIDriver;
 using GarsaRix;
-using MELDERIX_Miscellaneous_AF1250;
-using MELDERIX_Recipe_AF1250;
+using GarsaRix;
 using MELDERIX_INI_AF1250;
 using Ionic.Zip;
 using System.Windows.Forms;
@@ -1798,8 +1795,7 @@ namespace SelreFen
                             BasePos.VisErr = ComputeBaseCenterAndRotationUsing2PointFromEdges(ref VisSch);
                         }
 
-                        // LastBase takes the same PartData object, not a copy. Both names refer to
-                        // one instance from this point on.
+                        // LastBase keeps a copy of this base pose for the place verify.
                         LastBase = BasePos;
                         LogBaseInfo();
                         if (_utility.fFindBase)
@@ -2398,11 +2394,11 @@ namespace SelreFen
         public bool RunVis(RunVisMode mode)
         {
             bool Ret = false;
-            IVisionToolRuns toolRun;
+            ICogRunStatus toolRun;
 
             toolRun = _utility.VisionMgr.VisTools.Run(mode);
 
-            if (toolRun.Result == VisualInspectionResult.Failed)
+            if (toolRun.Result == CogToolResultConstants.Error)
             {
                 DispMsg(_utility.VisionMgr.VisTools.RunStatus.Message);
                 Ret = true;

@@ -1,7 +1,7 @@
 using System;
 using MELDERIX_INI_AF1250;
 using System.Windows.Forms;
-using AutoflowCustomControlAF1250;
+using ZalveTra;
 using System.IO;
 using System.Drawing;
 using DALDATIX;
@@ -330,7 +330,7 @@ namespace SelreFen
                     {
                         // Unless the PickArrayRfl option is set, the last used pick cell is marked
                         // empty. Columns and rows are stored 1-based, hence the -1.
-                        if ((IWinutil.CurrentSchedule.Options & ScheduleUtilityAF1250.ScheduleUtility.ScheduleOptFlags.PickArrayRfl) == 0)
+                        if ((IWinutil.CurrentSchedule.Options & CalraBex.ScheduleUtility.ScheduleOptFlags.PickArrayRfl) == 0)
                             PickArrayEmpty.SetValue(true, CurPickArray, IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaCols - 1, IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaRows - 1);
                         if (SetNextPickPos()) // pick array done, start weld cycle
                         {
@@ -468,10 +468,10 @@ namespace SelreFen
                 }
                 // Two skip rules: a part marked Skip_If_Visfail is skipped only when vision is on,
                 // and a part marked Skip_If_out is always skipped.
-                if ((VisDevOn && ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & ScheduleUtilityAF1250.ScheduleUtility.PartTravelLimits.Skip_If_Visfail) != 0))
-                    || ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & ScheduleUtilityAF1250.ScheduleUtility.PartTravelLimits.Skip_If_out) != 0))
+                if ((VisDevOn && ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & CalraBex.ScheduleUtility.PartTravelLimits.Skip_If_Visfail) != 0))
+                    || ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & CalraBex.ScheduleUtility.PartTravelLimits.Skip_If_out) != 0))
                 {
-                    SetPartStatus(CurPart, ScheduleUtilityAF1250.ScheduleUtility.PartStatus.Skipped);
+                    SetPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.Skipped);
                     Increment = true;
                 }
                 else
@@ -490,7 +490,7 @@ namespace SelreFen
                 SetAF1250CustomControlText("Communication error with Motor controller when set Part Position, DoNextLidPlace");
             }
             // Set current part status Selected
-                DisplayPartStatus(CurPart, ScheduleUtilityAF1250.ScheduleUtility.PartStatus.Selected);
+                DisplayPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.Selected);
             // Set Status bar
             IWinutil.LEDMain.OffColor = Color.Yellow;
             IWinutil.LEDMain.OnColor = Color.Yellow;
@@ -518,7 +518,7 @@ namespace SelreFen
             }
             if (PickArray && PPDevOn)
             {
-                if ((IWinutil.CurrentSchedule.Options & ScheduleUtilityAF1250.ScheduleUtility.ScheduleOptFlags.PickArrayRfl) == 0)
+                if ((IWinutil.CurrentSchedule.Options & CalraBex.ScheduleUtility.ScheduleOptFlags.PickArrayRfl) == 0)
                     PickArrayEmpty.SetValue(true, CurPickArray, IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaCols - 1, IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaRows - 1);
                 if (SetNextPickPos())
                 {
@@ -535,7 +535,7 @@ namespace SelreFen
                         // that first match.
                         for (int j = 0; j <= IWinutil.CurrentSchedule.Parts.GetUpperBound(0); j++)
                         {
-                            if (IWinutil.CurrentSchedule.Parts[j].Status != ScheduleUtilityAF1250.ScheduleUtility.PartStatus.None && IWinutil.CurrentSchedule.Parts[j].Status == ScheduleUtilityAF1250.ScheduleUtility.PartStatus.Completed)
+                            if (IWinutil.CurrentSchedule.Parts[j].Status != CalraBex.ScheduleUtility.PartStatus.None && IWinutil.CurrentSchedule.Parts[j].Status == CalraBex.ScheduleUtility.PartStatus.Completed)
                             {
                                 sMessage = "No lids Available\r\nStart Weld process";
                                 SetCustomControlBehavior(sMessage, Color.Yellow, Color.Lime);
@@ -549,7 +549,7 @@ namespace SelreFen
                                     GetInputStatus();
                                     if (!BeginWeldSeq())// start loop weld process
                                     {
-                                        if (WeldCycle) DisplayPartStatus(CurPart, ScheduleUtilityAF1250.ScheduleUtility.PartStatus.WeldSelected);
+                                        if (WeldCycle) DisplayPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.WeldSelected);
                                         RunFlag = true;
                                         if (InitiateWeldCycle())
                                         {
@@ -613,13 +613,13 @@ namespace SelreFen
             {
                 if (PPCycle && PickArray)
                 {
-                    ReadAnalogs(1, ScheduleUtilityAF1250.ScheduleUtility.AnalogNFlags.AN_VAC);
+                    ReadAnalogs(1, CalraBex.ScheduleUtility.AnalogNFlags.AN_VAC);
                     // Vacuum is read a second time after 500 ms, so a single low reading does not
                     // stop the run.
                     if (MinPickVac > _analog[1]) // _analog[1]
                     {
                         System.Threading.Thread.Sleep(500);
-                        ReadAnalogs(1, ScheduleUtilityAF1250.ScheduleUtility.AnalogNFlags.AN_VAC);
+                        ReadAnalogs(1, CalraBex.ScheduleUtility.AnalogNFlags.AN_VAC);
                         if (MinPickVac > _analog[1])
                         {
                             sMessage = "Insufficient Vacuum Error!";
@@ -639,7 +639,7 @@ namespace SelreFen
                 }
                 else
                 {
-                    DisplayPartStatus(CurPart, ScheduleUtilityAF1250.ScheduleUtility.PartStatus.Completed);
+                    DisplayPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.Completed);
                     IWinutil.StartButton.Tag = 0;
                     IWinutil.StartButton.Value = false;
                     IWinutil.LEDMain.OffColor = Color.FromArgb(0, 78, 152);
@@ -752,7 +752,7 @@ namespace SelreFen
                     }
                     for (int j = 0; j <= IWinutil.CurrentSchedule.Parts.GetUpperBound(0); j++)
                     {
-                        if (IWinutil.CurrentSchedule.Parts[j].Status == ScheduleUtilityAF1250.ScheduleUtility.PartStatus.WeldFailed)
+                        if (IWinutil.CurrentSchedule.Parts[j].Status == CalraBex.ScheduleUtility.PartStatus.WeldFailed)
                         {
                             SendStopCommand(false);
                             if (!this._fDoNotShowMessage)
@@ -843,9 +843,9 @@ namespace SelreFen
             }
             else
             {
-                if ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & ScheduleUtilityAF1250.ScheduleUtility.PartTravelLimits.Skip_Weld) != 0)
+                if ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & CalraBex.ScheduleUtility.PartTravelLimits.Skip_Weld) != 0)
                 {
-                    SetPartStatus(CurPart, ScheduleUtilityAF1250.ScheduleUtility.PartStatus.Skipped);
+                    SetPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.Skipped);
                     // There is no return after the recursive call, so the position setup below
                     // still runs for CurPart.
                     SetNewWeldPart();
@@ -859,7 +859,7 @@ namespace SelreFen
                     SetAF1250CustomControlText("Communication error with Motor controller when set part position, SetNewWeldPart");
                 }
                 // Change current part status Selected (red=failed;yellow=selected;blue=skipped;green=completed)
-                if (RunModed == RunMode.AUTO) DisplayPartStatus(CurPart, ScheduleUtilityAF1250.ScheduleUtility.PartStatus.WeldSelected);
+                if (RunModed == RunMode.AUTO) DisplayPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.WeldSelected);
                 if (RunModed != RunMode.AUTO)// weld done, back return to run
                 {
                     RunFlag = false;

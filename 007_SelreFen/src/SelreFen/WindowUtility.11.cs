@@ -6,17 +6,17 @@ using System.Drawing;
 using System.Threading;
 using System.Collections;
 using GarsaRix;
-using DMC_AF1250;
+using DALDATIX;
 using Cognex.VisionPro;
 using Cognex.VisionPro.Display;
 using Cognex.VisionPro.ImageFile;
 using NationalInstruments.UI.WindowsForms;
-using MELDERIX_Schedule_AF1250;
+using GarsaRix;
 using NationalInstruments.UI;
 using System.Timers;
 using Cognex.VisionPro.PMAlign;
 using Timer = System.Timers.Timer;
-using IniManager;
+using MELDERIX_INI_AF1250;
 using Ionic.Zip;
 
 #endregion

@@ -10,7 +10,7 @@ using nControls = NationalInstruments.UI.WindowsForms;
 using Ionic.Zip;
 using Cognex.VisionPro.ToolBlock;
 using Cognex.VisionPro.ToolGroup;
-using MELDERIX_HF25PULSE_ACCESS_AF1250;
+using ValleVo;
 
 namespace SelreFen
 {
@@ -868,7 +868,7 @@ namespace SelreFen
                     // The schedule's vision archive is unpacked into Temp first, so the table XML
                     // files, the lid offset text and Version.txt all end up beside its contents
                     // and are zipped together as one directory.
-                    ExtractArchive(Application.StartupPath + "\\Data\\VisionData\\" + sScheduleName + ".zip", Application.StartupPath + "\\data\\Temp");
+                    ExtractArchive(Application.StartupPath + "\\Data\\VisionData\\" + sScheduleName + ".zip", Application.StartupPath + "\\Data\\Temp");
 
                     //
                     // The lid offsets are exported as a text file and zipped with the schedule
@@ -889,7 +889,7 @@ namespace SelreFen
                     }
                     // The overwrite flag is false, so this throws if Temp already holds a text
                     // file of this name, for example one left over from an earlier failed export.
-                    File.Copy(sScheduleLidOffsetFileName, Application.StartupPath + "\\data\\Temp\\" + sScheduleName + ".txt", false);
+                    File.Copy(sScheduleLidOffsetFileName, Application.StartupPath + "\\Data\\Temp\\" + sScheduleName + ".txt", false);
 
                     _database.SingleTableToXml("ChainScheduleTable", "ScheduleName", sScheduleName);
                     _database.SingleTableToXml("HFPowerSupply", "ScheduleName", sScheduleName);
@@ -903,7 +903,7 @@ namespace SelreFen
                     _database.SingleTableToXml("Vision", "VisionName", sScheduleName);
                     _database.SingleTableToXml("WeldSchedule", "ScheduleName", sScheduleName);
 
-                    StreamWriter sw = new StreamWriter(Application.StartupPath + "\\data\\Temp" + "\\Version.txt");
+                    StreamWriter sw = new StreamWriter(Application.StartupPath + "\\Data\\Temp" + "\\Version.txt");
 
                     string version = string.Empty;
                     string os = string.Empty;
@@ -917,14 +917,14 @@ namespace SelreFen
 
                     using (ZipFile exportZip = new ZipFile())
                     {
-                        exportZip.AddDirectory(Application.StartupPath + "\\data\\Temp", "");
+                        exportZip.AddDirectory(Application.StartupPath + "\\Data\\Temp", "");
                         // The archive is built under Data with a .zip name and is only renamed to
                         // .afm in the target folder after that. The .afm is the same zip file
                         // under another extension.
-                        exportZip.Save(Application.StartupPath + "\\data\\" + sScheduleName + ".zip");
+                        exportZip.Save(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
                     }
 
-                    FileInfo tempFile = new FileInfo(Application.StartupPath + "\\data\\" + sScheduleName + ".zip");
+                    FileInfo tempFile = new FileInfo(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
                     FileInfo outputFile = new FileInfo(sFolderPath + "\\" + sScheduleName + ".afm");
                     
                     // If the user answers No, the built zip stays in Data, and Temp is still
@@ -951,7 +951,7 @@ namespace SelreFen
 
                     // Temp is removed only on this path. If anything above throws, Temp stays, and
                     // the next import deletes it first.
-                    Directory.Delete(Application.StartupPath + "\\data\\Temp", true);
+                    Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
                 }
             }
         }
@@ -1024,23 +1024,23 @@ namespace SelreFen
                         fOverWrite = true;
                 }
 
-                FileInfo tempAFM = new FileInfo(Application.StartupPath + "\\data\\" + sScheduleName + ".zip");
+                FileInfo tempAFM = new FileInfo(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
 
                 if (tempAFM.Exists)
                     tempAFM.Delete();
 
                 // Leftover Temp content is cleared first, because ExtractArchive overwrites only
                 // the files it contains and any other files would stay mixed in.
-                if (Directory.Exists(Application.StartupPath + "\\data\\Temp"))
-                    Directory.Delete(Application.StartupPath + "\\data\\Temp", true);
+                if (Directory.Exists(Application.StartupPath + "\\Data\\Temp"))
+                    Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
 
                 // File.Copy without overwrite would throw if the zip were still present, which is
                 // why the stale copy is deleted just above.
-                File.Copy(sFullScheduleName, Application.StartupPath + "\\data\\" + sScheduleName + ".zip");
+                File.Copy(sFullScheduleName, Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
 
-                ExtractArchive(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip", Application.StartupPath + "\\data\\Temp");
+                ExtractArchive(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip", Application.StartupPath + "\\Data\\Temp");
 
-                using (StreamReader sr = new StreamReader(Path.Combine(Application.StartupPath + "\\data\\Temp", "Version.txt")))
+                using (StreamReader sr = new StreamReader(Path.Combine(Application.StartupPath + "\\Data\\Temp", "Version.txt")))
                 {
                     string line_version = sr.ReadLine();
                     string line_OS = sr.ReadLine();
@@ -1064,7 +1064,7 @@ namespace SelreFen
                             // not held open while its folder is removed.
                             sr.Close();
 
-                            Directory.Delete(Application.StartupPath + "\\data\\Temp", true);
+                            Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
                             File.Delete(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
                             
 
@@ -1081,7 +1081,7 @@ namespace SelreFen
 
                         sr.Close();
 
-                        Directory.Delete(Application.StartupPath + "\\data\\Temp", true);
+                        Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
                         File.Delete(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
 
                         return;
@@ -1115,7 +1115,7 @@ namespace SelreFen
                         // below are still updated in overwrite mode.
                         using (ZipFile zip = new ZipFile()) //The imported vision tool file is zipped into the VisionData folder
                         {
-                            zip.AddFile(Application.StartupPath + "\\data\\Temp\\VisTools.vpp", "");
+                            zip.AddFile(Application.StartupPath + "\\Data\\Temp\\VisTools.vpp", "");
                             zip.Save(Application.StartupPath + "\\Data\\VisionData\\" + sScheduleName + ".zip"); 
                         }
                     }
@@ -1124,7 +1124,7 @@ namespace SelreFen
                 {
                     using (ZipFile zip = new ZipFile())
                     {
-                        zip.AddFile(Application.StartupPath + "\\data\\Temp\\VisTools.vpp", ""); //Zip up the vision tool
+                        zip.AddFile(Application.StartupPath + "\\Data\\Temp\\VisTools.vpp", ""); //Zip up the vision tool
                         zip.Save(Application.StartupPath + "\\Data\\VisionData\\" + sScheduleName + ".zip"); //Save the Zip file with the new VPP inside
                     }
                 }
@@ -1142,7 +1142,7 @@ namespace SelreFen
                 
                 // This removes the extracted files and the copied zip. It runs only after a
                 // successful import, so an exception earlier leaves both behind.
-                Directory.Delete(Application.StartupPath + "\\data\\Temp", true);
+                Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
                 File.Delete(Application.StartupPath + "\\Data\\" + sScheduleName + ".zip");
 
                 SetAF1250CustomControlText("Schedule " + sScheduleName + ".afm Imported");

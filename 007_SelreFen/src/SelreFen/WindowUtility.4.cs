@@ -3,9 +3,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
 using GarsaRix;
-using MELDERIX_Schedule_Util_AF1250;
+using CalraBex;
 using DALDATIX;
-using ACTIV_MCP_Utility;
 
 namespace SelreFen
 {
@@ -403,7 +402,7 @@ namespace SelreFen
                     DmcCmd = "STEP=0";
                     break;
 
-                case RunMode.AUTOMATIC:
+                case RunMode.AUTO:
                     DmcCmd = "STEP=0";
                     break;
 

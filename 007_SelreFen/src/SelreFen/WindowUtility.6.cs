@@ -16,11 +16,9 @@ using Cognex.VisionPro.Display;
 using Cognex.VisionPro.ImageFile;
 using Cognex.VisionPro.PMAlign;
 using Cognex.VisionPro.ToolGroup;
-using DatabaseAF1250;
-using MELDERIX;
 using GarsaRix;
-using MELDERIX_Schedule_AF1250;
-using Utility;
+using GarsaRix;
+using GarsaRix;
 
 namespace SelreFen
 {

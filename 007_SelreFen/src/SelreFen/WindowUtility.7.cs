@@ -4,9 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Drawing;
-using IniManager;
-using nspring;
-using RS232;
+using MELDERIX_INI_AF1250;
+using NSpring.Logging;
+using MELDERIX_RS232;
 using Cognex.VisionPro.CalibFix;
 using Cognex.VisionPro.CalibFix.Controls;
 using Cognex.VisionPro.Caliper;
@@ -24,13 +24,13 @@ using Cognex.VisionPro.ImageFile;
 using Cognex.VisionPro.FGGigE;
 using Cognex.VisionPro;
 using NationalInstruments.UI.WindowsForms;
-using CustomControl;
-using AutoflowCustomControlAF1250;
+using MITATOR;
+using ZalveTra;
 using System.Drawing.Printing;
 using GarsaRix;
 using DALDATIX;
 using MELDERIX_INI_AF1250;
-using MELDERIX_SCHEDULEUTILIY_AF1250;
+using CalraBex;
 namespace SelreFen
 {
     public partial class WindowUtility

@@ -15,11 +15,11 @@ using Cognex.VisionPro.ImageFile;
 using Cognex.VisionPro.PMAlign;
 using Cognex.VisionPro.Controls;
 using Cognex.VisionPro.FGGigE;
-using DMCAF1250;
+using DALDATIX;
 using System.Diagnostics.Eventing.Reader;
 using System.Linq;
-using AutoflowCustomControlAF1250;
-using IniManager;
+using ZalveTra;
+using MELDERIX_INI_AF1250;
 using NationalInstruments.UI.WindowsForms;
 
 namespace SelreFen

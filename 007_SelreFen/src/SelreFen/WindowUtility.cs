@@ -4,18 +4,17 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using System.Threading;
-using EVVOLIAUNITEK_INI_AF1250;
+using MELDERIX_INI_AF1250;
 using GarsaRix;
 using DALDATIX;
-using EVVOLIAUNITEK_RS232;
-using EVVOLIA_SYVOTO_ScheduleUtilityAF1250;
-using EVVOLIA_SYVOTO_CustomControlAF1250;
+using MELDERIX_RS232;
+using CalraBex;
+using MITATOR;
 using ZalveTra;
 using Cognex.VisionPro;
-using EVVOLIA_SYVOTO_HF25PulseGraphAF1250;
+using ValleVo;
 using Cognex.VisionPro.ImageFile;
 using NSpring.Logging;
-using ProgressBarEx;
 
 namespace SelreFen
 {
@@ -888,13 +887,12 @@ namespace SelreFen
                 GetSysOffsets();
                 UpdateTackAndWeldOptionOnMainForm();
                 ResetTrack();
+                GetLidOptions();
             }
             else
             {
                 UpdateTackAndWeldOptionOnMainForm();
             }
-
-            GetLidOptions();
         }
     }
 }

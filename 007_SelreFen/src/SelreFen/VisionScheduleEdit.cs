@@ -1,0 +1,32 @@
+using System;
+using System.Windows.Forms;
+using DALDATIX;
+
+namespace SelreFen
+{
+    /// <summary>
+    /// Vision schedule teach-in editor, opened from the vision schedule option.
+    /// </summary>
+    public class VisionScheduleEdit : System.Windows.Forms.Form
+    {
+        private WindowUtility _utility;
+        private DMC _dmc;
+
+        public VisionScheduleEdit(WindowUtility utility, DMC dmc)
+        {
+            this._utility = utility;
+            this._dmc = dmc;
+            InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            this.ClientSize = new System.Drawing.Size(400, 300);
+            this.Name = "VisionScheduleEdit";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Vision Schedule";
+            this.ResumeLayout(false);
+        }
+    }
+}
