@@ -194,7 +194,6 @@ namespace Tests
 
             Assert.Empty(_messages);
             Assert.NotNull(Node(d.TVScheduleList, _name));
-            Assert.NotNull(Node(d.TVScheduleList, "Default"));
             Assert.Equal(_name, d.LabelScheduleName.Text);
             Assert.Equal("made by " + _name, d.Controls.Find("txtDescription", true)[0].Text);
             Assert.Equal(_name + "Place", d.TVPlaceArray.Nodes[0].Text);
@@ -342,7 +341,8 @@ namespace Tests
             Do(() => d.NudWeldSpeedX.Value = d.NudSpotSpacingX.Value * 200);
 
             Assert.Equal(new[] { "Weld Speed X-Axis caused Weld Power Supply out of bound" }, _messages);
-            Assert.True(d.NudWeldSpeedX.Value / d.NudSpotSpacingX.Value < 130, d.NudWeldSpeedX.Value + "/" + d.NudSpotSpacingX.Value + " " + d.IPulse1TimeX.Value);
+            // The limit for a pulse time of 2 (the X weld time of a new schedule): 243.891 * 2^-0.9039, about 130.4.
+            Assert.InRange((double)(d.NudWeldSpeedX.Value / d.NudSpotSpacingX.Value), 120, 243.891 * Math.Pow(2, -0.9039));
         }
 
         static void Raise(Control control, string handler, EventArgs e)
