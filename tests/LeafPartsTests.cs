@@ -12,6 +12,9 @@ using ValleVo;
 using Xunit;
 using ZalveTra;
 
+// The WinForms tests share one Mono WinForms driver, which takes one UI thread at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>

@@ -137,7 +137,7 @@ namespace SelreFen
             _utility.dmcObject.OpenMotionController();
             _utility.InitializeControlsImage();
             paCustomControl.SetInterfaceobject(_utility);
-            CreatePlaceArrayControl();
+            CreatePlaceArrayControl(true);
             timerMain.Start();
         }
 
@@ -149,13 +149,13 @@ namespace SelreFen
         }
 
         /// <summary>
-        /// Builds the part grid for the current schedule's place array when WindowUtility asks for it
-        /// (a new schedule), and clears the flag START waits on.
+        /// Builds the part grid for the current schedule's place array at start and whenever
+        /// WindowUtility asks for it (a new schedule), and clears the flag START waits on.
         /// </summary>
-        private void CreatePlaceArrayControl()
+        private void CreatePlaceArrayControl(bool bStart)
         {
             Schedule schedule = _currentSchedule;
-            if (!_utility.IsNeedToCreatePlaceArrayControl || schedule == null || schedule.arrays == null)
+            if (!(bStart || _utility.IsNeedToCreatePlaceArrayControl) || schedule == null || schedule.arrays == null)
                 return;
             paCustomControl.CreatePlaceArrayControl(schedule.PartXDim, schedule.PartYDim, schedule.XctrDist, schedule.YctrDist,
                 schedule.arrays[0].ASoffX, schedule.arrays[0].ASoffY, schedule.YarraySiz, schedule.XarraySiz, _utility.PlaceArrays);
@@ -170,7 +170,7 @@ namespace SelreFen
 
         private void timerMain_Tick(object sender, EventArgs e)
         {
-            CreatePlaceArrayControl();
+            CreatePlaceArrayControl(false);
             _utility.ShowEmgStop();
         }
 

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Forms;
+using GarsaRix;
+using SelreFen;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("DMC controller")]
+    public class MainWindowTests
+    {
+        public MainWindowTests()
+        {
+            // The controller settings and the test host's base folder (see DALDATIXTests).
+            RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
+            // The program reads the shipped AFLOW.ini from Application.StartupPath, the test host's folder here.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
+            new DatabaseCentre().UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
+        }
+
+        /// <summary>
+        /// The program's own start (its entry point) brings up the main window: the start's user, the
+        /// schedule last selected with its part grid, and WindowUtility connected to the simulated
+        /// controller (not the code's simulated mode). Closing the window ends Main and disconnects.
+        /// </summary>
+        [Fact]
+        public void ProgramStartsMainWindowAgainstSimulatedControllerAndCloses()
+        {
+            Exception failure = null;
+            Thread program = new Thread(() =>
+            {
+                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
+                catch (Exception ex) { failure = ex; }
+            });
+            program.SetApartmentState(ApartmentState.STA);
+            program.Start();
+
+            MainForm form = null;
+            string userName = null;
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (DateTime.Now < end && program.IsAlive)
+            {
+                form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                if (form != null && form.IsHandleCreated && form.Utility != null)
+                {
+                    userName = (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text));
+                    if (userName == "Benchmark")
+                        break;
+                }
+                Thread.Sleep(100);
+            }
+            DALDATIX.DMC dmc = null;
+            string reply = string.Empty;
+            try
+            {
+                Assert.Null(failure);
+                Assert.Equal("Benchmark", userName);
+                Assert.Equal("Default", (string)form.Invoke(new Func<string>(() => form.LabelScheduleName.Text)));
+                Assert.Equal(16, form.CurrentSchedule.Parts.Length);
+
+                dmc = form.Utility.dmcObject;
+                Assert.False(dmc.isSimulated);
+                Assert.False(dmc.NoMotionCotroller);
+                Assert.NotNull(dmc.GetDMCApiObject.apiCommand("MG _XQ0", ref reply));
+            }
+            finally
+            {
+                if (form != null && program.IsAlive)
+                    form.Invoke(new Action(form.Close));
+            }
+            Assert.True(program.Join(30000));
+            Assert.Null(failure);
+            Assert.Null(dmc.GetDMCApiObject.apiCommand("MG _XQ0", ref reply));
+        }
+    }
+}
