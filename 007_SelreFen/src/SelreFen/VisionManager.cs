@@ -179,9 +179,9 @@ namespace SelreFen
 
             // Removes any tool group left over from a previous run. This forces RestoreVisSch to
             // find no VisTools.vpp and unpack the schedule's own zip instead of reusing stale
-            // tools. Windows paths ignore case, so "data" and "Data" name the same folder.
-            if (File.Exists(Application.StartupPath + "\\data\\VisTools.vpp"))
-                File.Delete(Application.StartupPath + "\\data\\VisTools.vpp");
+            // tools.
+            if (File.Exists(Application.StartupPath + "\\Data\\VisTools.vpp"))
+                File.Delete(Application.StartupPath + "\\Data\\VisTools.vpp");
             // Gives the UI a chance to process messages after the file delete, before the heavier
             // Cognex setup below.
             Application.DoEvents();
@@ -1237,7 +1237,7 @@ namespace SelreFen
         public void SaveVisSch()
         {
             string dummy = String.Empty;
-            string filename = Application.StartupPath + "\\data\\VisionData\\VisTools.vpp";
+            string filename = Application.StartupPath + "\\Data\\VisionData\\VisTools.vpp";
             string copyFilename = _utility.VisionMgr.VisToolGroupFileName;
             string fileLoc = string.Empty;
             FileInfo fileCopied = null;
@@ -1270,7 +1270,7 @@ namespace SelreFen
 
                 
 
-                di = new DirectoryInfo(Application.StartupPath + "\\data\\VisionData");
+                di = new DirectoryInfo(Application.StartupPath + "\\Data\\VisionData");
                 
                 fileCopied = new FileInfo(filename);
                 fileEditing = new FileInfo(copyFilename);
@@ -1298,7 +1298,7 @@ namespace SelreFen
                 // Saving over an existing zip of the same name replaces it.
                 using (ZipFile zip = new ZipFile())
                 {
-                    zip.AddFile(Application.StartupPath + @"\data" + @"\VisTools.vpp", "");
+                    zip.AddFile(Application.StartupPath + @"\Data" + @"\VisTools.vpp", "");
                     
                     zip.Save(Application.StartupPath + "\\Data\\VisionData\\" + fileLoc);
                 }

@@ -278,9 +278,9 @@ namespace SelreFen
         {
             using (ZipFile _zip = new ZipFile())
             {
-                _zip.AddFile(Application.StartupPath + @"\data\VisTools.vpp",
+                _zip.AddFile(Application.StartupPath + @"\Data\VisTools.vpp",
                     "");
-                _zip.AddFile(Application.StartupPath + @"\data\LockPos.dat",
+                _zip.AddFile(Application.StartupPath + @"\Data\LockPos.dat",
                     "");
                 // The zip is named after the current schedule and saved in Data\VisionData,
                 // replacing a file of the same name; the two source files are stored at the zip
