@@ -19,9 +19,9 @@ namespace GarsaRix
         private static readonly object _lock = new object();
         private static DataSet _ds;
 
-        public static string DataFolder { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"); } }
-        public static string DataFile { get { return Path.Combine(DataFolder, "AF1250.mdb"); } }
-        public static string TempFolder { get { return Path.Combine(DataFolder, "Temp"); } }
+        private static string DataFolder { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"); } }
+        private static string DataFile { get { return Path.Combine(DataFolder, "AF1250.mdb"); } }
+        private static string TempFolder { get { return Path.Combine(DataFolder, "Temp"); } }
 
         public DatabaseCentre()
         {
@@ -419,19 +419,7 @@ namespace GarsaRix
 
         public bool UpdateDataForPlaceArrayTable(Schedule schedule, out string err)
         {
-            err = string.Empty;
-            lock (_lock)
-            {
-                DataRow r = Find("PlaceArray", schedule.PlaceArrayName);
-                if (r == null)
-                {
-                    err = "Place array " + schedule.PlaceArrayName + " not found.";
-                    return false;
-                }
-                ToRow(schedule, r);
-                Save();
-                return true;
-            }
+            return UpdateEntity("PlaceArray", new object[] { schedule.PlaceArrayName }, schedule, out err);
         }
 
         /// <summary>
@@ -460,6 +448,26 @@ namespace GarsaRix
                 DataRow r = _ds.Tables[table].NewRow();
                 ToRow(entity, r);
                 _ds.Tables[table].Rows.Add(r);
+                Save();
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The row with this key takes the entity's values, but for the skipped columns.
+        /// </summary>
+        private static bool UpdateEntity(string table, object[] key, object entity, out string err, params string[] skip)
+        {
+            err = string.Empty;
+            lock (_lock)
+            {
+                DataRow r = Find(table, key);
+                if (r == null)
+                {
+                    err = string.Join(" ", key) + " not found in " + table + ".";
+                    return false;
+                }
+                ToRow(entity, r, skip);
                 Save();
                 return true;
             }
@@ -537,19 +545,7 @@ namespace GarsaRix
         /// </summary>
         public bool UpdateDataForPickArrayTable(Schedule schedule, out string err)
         {
-            err = string.Empty;
-            lock (_lock)
-            {
-                DataRow r = Find("PickArray", schedule.PickArrayNameOfPickArray);
-                if (r == null)
-                {
-                    err = "Pick array " + schedule.PickArrayNameOfPickArray + " not found.";
-                    return false;
-                }
-                ToRow(schedule, r, "PickArrayName", "PlaceArrayName");
-                Save();
-                return true;
-            }
+            return UpdateEntity("PickArray", new object[] { schedule.PickArrayNameOfPickArray }, schedule, out err, "PickArrayName", "PlaceArrayName");
         }
 
         public bool DeletePickArray(string pickArrayName)
@@ -608,19 +604,7 @@ namespace GarsaRix
         /// </summary>
         public bool UpdateDataForWeldCycTable(string weldAxis, int index, string scheduleName, ScheduleAF1250[] weldCycles, out string err)
         {
-            err = string.Empty;
-            lock (_lock)
-            {
-                DataRow r = Find("WeldSchedule", scheduleName, weldAxis);
-                if (r == null)
-                {
-                    err = "Weld cycle " + weldAxis + " of " + scheduleName + " not found.";
-                    return false;
-                }
-                ToRow(weldCycles[index], r, "ScheduleName", "WeldAxis", "CurTrack");
-                Save();
-                return true;
-            }
+            return UpdateEntity("WeldSchedule", new object[] { scheduleName, weldAxis }, weldCycles[index], out err, "ScheduleName", "WeldAxis", "CurTrack");
         }
 
         public bool DeleteWeldCyc(string scheduleName)
@@ -681,19 +665,7 @@ namespace GarsaRix
         /// </summary>
         public bool UpdateDataForVisionTable(Schedule schedule, out string err)
         {
-            err = string.Empty;
-            lock (_lock)
-            {
-                DataRow r = Find("Vision", schedule.ScheduleName);
-                if (r == null)
-                {
-                    err = "Vision " + schedule.ScheduleName + " not found.";
-                    return false;
-                }
-                ToRow(schedule.VisSched, r, "VisionName");
-                Save();
-                return true;
-            }
+            return UpdateEntity("Vision", new object[] { schedule.ScheduleName }, schedule.VisSched, out err, "VisionName");
         }
 
         public bool DeleteVision(string scheduleName)

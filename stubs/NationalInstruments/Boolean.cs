@@ -17,8 +17,6 @@ namespace NationalInstruments.UI.WindowsForms
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
         }
 
-        public event EventHandler StateChanged;
-
         public bool Value
         {
             get { return _value; }
@@ -27,7 +25,6 @@ namespace NationalInstruments.UI.WindowsForms
                 if (_value == value) return;
                 _value = value;
                 Invalidate();
-                StateChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

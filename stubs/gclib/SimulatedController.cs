@@ -196,7 +196,7 @@ internal class SimulatedController
             case "TB":
                 return " " + (int)Operand("TB");
             case "TI":
-                return " " + InputBank(arg.Length == 0 ? 0 : (int)Evaluate(arg)).ToString(_inv);
+                return " " + Bank(_inputs, arg.Length == 0 ? 0 : (int)Evaluate(arg)).ToString(_inv);
             case "SB":
             case "CB":
                 _outputs[(int)Evaluate(arg)] = cmd == "SB";
@@ -350,17 +350,11 @@ internal class SimulatedController
         return (IsMoving(Axes[i].ToString()) ? 0x80 : 0) | (a.MotorOff ? 0x20 : 0) | (p < a.Upper ? 0x08 : 0) | (p > a.Lower ? 0x04 : 0);
     }
 
-    private int InputBank(int bank)
+    /// <summary>Bits 1-8 of a bank of eight inputs or outputs (bank 0 holds 1 to 8).</summary>
+    private static int Bank(bool[] bits, int bank)
     {
         int v = 0;
-        for (int bit = 0; bit < 8; bit++) if (_inputs[bank * 8 + bit + 1]) v |= 1 << bit;
-        return v;
-    }
-
-    private int OutputBank(int bank)
-    {
-        int v = 0;
-        for (int bit = 0; bit < 8; bit++) if (_outputs[bank * 8 + bit + 1]) v |= 1 << bit;
+        for (int bit = 0; bit < 8; bit++) if (bits[bank * 8 + bit + 1]) v |= 1 << bit;
         return v;
     }
 
@@ -447,8 +441,8 @@ internal class SimulatedController
         if (o.StartsWith("XQ")) return -1;      // no program thread is left running
         if (o == "AB") return 1;                // abort input inactive
         if (o == "TB") return 0;                // no program running (DMC_PROG_BUSY clear)
-        if (o.StartsWith("OP")) return OutputBank(o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
-        if (o.StartsWith("TI")) return InputBank(o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
+        if (o.StartsWith("OP")) return Bank(_outputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
+        if (o.StartsWith("TI")) return Bank(_inputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
         if (o.Length == 3 && AxisIndex(o[2]) >= 0)
         {
             int i = AxisIndex(o[2]);

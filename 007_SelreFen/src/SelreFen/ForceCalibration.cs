@@ -14,17 +14,9 @@ namespace SelreFen
         private System.ComponentModel.IContainer components = null;
         public System.Windows.Forms.Timer ForceTimer;
         public System.Windows.Forms.CheckBox ForceCheck;
-        private WindowUtility _utility;
-        private DMC _dmc;
-        private DatabaseCentre _database;
-        private Schedule _schedule;
 
         public ForceCalibration(WindowUtility utility, DMC dmc, DatabaseCentre database, Schedule schedule)
         {
-            this._utility = utility;
-            this._dmc = dmc;
-            this._database = database;
-            this._schedule = schedule;
             InitializeComponent();
         }
 

@@ -10,17 +10,9 @@ namespace SelreFen
     /// </summary>
     public class ForceControl : System.Windows.Forms.Form
     {
-        private WindowUtility _utility;
-        private DMC _dmc;
-        private DatabaseCentre _database;
-        private Schedule _schedule;
 
         public ForceControl(WindowUtility utility, DMC dmc, DatabaseCentre database, Schedule schedule)
         {
-            this._utility = utility;
-            this._dmc = dmc;
-            this._database = database;
-            this._schedule = schedule;
             InitializeComponent();
         }
 

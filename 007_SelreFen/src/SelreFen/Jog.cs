@@ -11,10 +11,6 @@ namespace SelreFen
     /// </summary>
     public class Jog : System.Windows.Forms.Form
     {
-        private WindowUtility _utility;
-        private DMC _dmc;
-        private DatabaseCentre _database;
-        private Schedule _schedule;
         private object _scheduleToCopy;
         private bool _fTack;
         private bool _fTackAndWeld;
@@ -22,10 +18,6 @@ namespace SelreFen
 
         public Jog(WindowUtility utility, DMC dmc, DatabaseCentre database, Schedule schedule)
         {
-            this._utility = utility;
-            this._dmc = dmc;
-            this._database = database;
-            this._schedule = schedule;
             InitializeComponent();
         }
 

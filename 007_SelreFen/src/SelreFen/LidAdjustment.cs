@@ -8,11 +8,9 @@ namespace SelreFen
     /// </summary>
     public class LidAdjustment : System.Windows.Forms.Form
     {
-        private WindowUtility _utility;
 
         public LidAdjustment(WindowUtility utility)
         {
-            this._utility = utility;
             InitializeComponent();
         }
 

@@ -8,11 +8,9 @@ namespace SelreFen
     /// </summary>
     public class SystemConfig : System.Windows.Forms.Form
     {
-        private WindowUtility _utility;
 
         public SystemConfig(WindowUtility utility)
         {
-            this._utility = utility;
             InitializeComponent();
         }
 

@@ -9,13 +9,9 @@ namespace SelreFen
     /// </summary>
     public class VisionScheduleEdit : System.Windows.Forms.Form
     {
-        private WindowUtility _utility;
-        private DMC _dmc;
 
         public VisionScheduleEdit(WindowUtility utility, DMC dmc)
         {
-            this._utility = utility;
-            this._dmc = dmc;
             InitializeComponent();
         }
 
