@@ -38,13 +38,20 @@ namespace Tests
 
         void Remove()
         {
-            _db.DeleteSchedule(_name);
-            _db.DeletePlaceArray(_name + "Place");
-            _db.DeletePlaceArray(_name + "Place2");
-            _db.DeletePickArray(_name + "Pick");
-            _db.DeleteWeldCyc(_name);
-            _db.DeleteVision(_name);
-            _db.DeleteTreeSchedule(_name);
+            Remove(_db, _name);
+        }
+
+        /// <summary>   Deletes a test schedule with the arrays, weld cycles, vision and tree rows named after it. </summary>
+        internal static void Remove(DatabaseCentre db, string name)
+        {
+            db.DeleteSchedule(name);
+            db.DeletePlaceArray(name + "Place");
+            db.DeletePlaceArray(name + "Place2");
+            db.DeletePickArray(name + "Pick");
+            db.DeletePickArray(name + "Pick2");
+            db.DeleteWeldCyc(name);
+            db.DeleteVision(name);
+            db.DeleteTreeSchedule(name);
         }
 
         [Fact]

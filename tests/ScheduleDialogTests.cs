@@ -53,16 +53,7 @@ namespace Tests
             foreach (Form f in _forms.Where(f => !f.IsDisposed))
                 f.Dispose();
             foreach (string n in _names)
-            {
-                _db.DeleteSchedule(n);
-                _db.DeletePlaceArray(n + "Place");
-                _db.DeletePlaceArray(n + "Place2");
-                _db.DeletePickArray(n + "Pick");
-                _db.DeletePickArray(n + "Pick2");
-                _db.DeleteWeldCyc(n);
-                _db.DeleteVision(n);
-                _db.DeleteTreeSchedule(n);
-            }
+                GarsaRixTests.Remove(_db, n);
         }
 
         void Do(Action action, params string[] answers)
