@@ -239,6 +239,13 @@ namespace Tests
             CreateSchedule(d, _name);
             string err;
             Assert.True(_db.InsertDataForVisionhTable(new VisionSchedule { VisionName = _name, SealRingSizeX = 0.4 }, out err), err);
+            ScheduleAF1250[] source = null;
+            Assert.True(_db.RetrieveWeldCycleRecord(_name, ref source));
+            source[0].MinTrack = 0.2;
+            source[0].TrackIncrement = 0.004;
+            source[1].LArmOff = 0.03;
+            Assert.True(_db.UpdateDataForWeldCycTable("X", 0, _name, source, out err), err);
+            Assert.True(_db.UpdateDataForWeldCycTable("Y", 1, _name, source, out err), err);
             Select(d, _name);
 
             Do(() => d.BtnSaveAs.PerformClick(), copy);
@@ -255,7 +262,8 @@ namespace Tests
             Assert.Equal(2, pick.PaCols);
             ScheduleAF1250[] cycles = null;
             Assert.True(_db.RetrieveWeldCycleRecord(copy, ref cycles));
-            Assert.Equal(2, cycles.Length);
+            Assert.Equal(source.Select(c => new { c.WeldAxis, c.MinTrack, c.MaxTrack, c.TrackIncrement, c.LArmOff, c.RArmOff, c.WeldOptions, c.WeldPath }),
+                cycles.Select(c => new { c.WeldAxis, c.MinTrack, c.MaxTrack, c.TrackIncrement, c.LArmOff, c.RArmOff, c.WeldOptions, c.WeldPath }));
             Schedule vis = new Schedule();
             Assert.True(_db.RetrieveVisionRecord(copy, ref vis));
             Assert.Equal(0.4, vis.VisSched.SealRingSizeX);
@@ -400,6 +408,46 @@ namespace Tests
             Assert.Empty(_messages);
             Assert.False(_db.PickArrayName_Exist(_name + "Pick2"));
             Assert.Null(Node(d.TVPickArray, _name + "Pick2"));
+        }
+
+        /// <summary>
+        /// As the program's SCHEDULE button, Edit Schedule, OK runs it (OpenScheduleOptionDialog, then
+        /// OpenScheduleEditor) on a fresh copy of the shipped store and settings: Default loads into the editor.
+        /// </summary>
+        [Fact]
+        public void EditFromScheduleOption_LoadsTheShippedDefault()
+        {
+            string repo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(repo, "007_SelreFen")))
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            File.Copy(Path.Combine(repo, "007_SelreFen", "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
+            File.Copy(Path.Combine(repo, "007_SelreFen", "Data", "AF1250.mdb"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "AF1250.mdb"), true);
+            typeof(DatabaseCentre).GetField("_ds", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            DatabaseCentre db = new DatabaseCentre();
+            ArrayList tree;
+            db.RetrieveTreeSchedule(out tree);
+            Assert.Contains(tree.Cast<TreeInfo>(), t => t.ItemName == "Default" && t.ItemData == "SCHEDULENAME");
+            ScheduleOption option = new ScheduleOption(tree, "Default");
+            _forms.Add(option);
+            Do(() => option.Show());
+            Do(() => ((Button)option.Controls.Find("btnScheduleOK", true)[0]).PerformClick());
+            Assert.Equal("EDIT", option.SelectedOption);
+
+            ScheduleDialog d = new ScheduleDialog("Benchmark") { ScheduleName = "Default" };
+            _forms.Add(d);
+            Do(() => d.Show());
+
+            Assert.Empty(_messages);
+            Assert.Equal("Default", d.LabelScheduleName.Text);
+            // The shipped settings show millimetres: the stored inches times 25.4.
+            Assert.Equal(12.7m, d.NudTrackSpecsMin.Value);
+            Assert.Equal(25.4m, d.NudTrackSpecsMax.Value);
+            Assert.Equal(0.254m, d.NudSpotSpacingX.Value);
+            Assert.Equal(0m, d.NudWeldSpeedY.Value);
+            Assert.Equal(0.1m, d.IPulse1FeedbackT.Value);
+            // The preset schedule opens in edit: Edit turns into Save, and New, Save As and Select wait for it.
+            Assert.Equal("Save", d.BtnEdit.Text);
+            Assert.Equal(new[] { false, true, false, false }, new[] { d.BtnAdd, d.BtnEdit, d.BtnSaveAs, d.BtnSelect }.Select(b => b.Enabled));
         }
 
         [Fact]

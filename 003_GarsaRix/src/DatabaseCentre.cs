@@ -582,7 +582,8 @@ namespace GarsaRix
         }
 
         public bool InsertDataForWeldCycleTable(string scheduleName, bool weldEnable, string weldAxis, int weldSequence, string weldPath,
-            double minTrack, double maxTrack, double lArmOff, double rArmOff, int weldOptions, bool powerEnabled, out string err)
+            double minTrack, double maxTrack, double lArmOff, double rArmOff, int weldOptions, bool powerEnabled, out string err,
+            double curTrack = 0, double trackIncrement = 0)
         {
             err = string.Empty;
             lock (_lock)
@@ -592,7 +593,7 @@ namespace GarsaRix
                     err = "Weld cycle " + weldAxis + " of " + scheduleName + " already exists.";
                     return false;
                 }
-                _ds.Tables["WeldSchedule"].Rows.Add(scheduleName, weldAxis, weldSequence, weldEnable, weldPath, minTrack, maxTrack, 0.0, 0.0,
+                _ds.Tables["WeldSchedule"].Rows.Add(scheduleName, weldAxis, weldSequence, weldEnable, weldPath, minTrack, maxTrack, curTrack, trackIncrement,
                     lArmOff, rArmOff, weldOptions, powerEnabled);
                 Save();
                 return true;

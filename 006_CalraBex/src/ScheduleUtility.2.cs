@@ -296,7 +296,9 @@ namespace CalraBex
                                                                                                            _weldCycle[i].RArmOff,
                                                                                                            _weldCycle[i].WeldOptions,
                                                                                                            _weldCycle[i].PowerEnabled,
-                                                                                                           out sLine))
+                                                                                                           out sLine,
+                                                                                                           _weldCycle[i].CurTrack,
+                                                                                                           _weldCycle[i].TrackIncrement))
                                                                 { }
                                                                 else
                                                                 { }

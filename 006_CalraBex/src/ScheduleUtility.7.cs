@@ -604,7 +604,9 @@ namespace CalraBex
                                            weldCycleRecords[i].RArmOff,
                                            weldCycleRecords[i].WeldOptions,
                                            weldCycleRecords[i].PowerEnabled,
-                                           out sErrMsgAry[6]);
+                                           out sErrMsgAry[6],
+                                           weldCycleRecords[i].CurTrack,
+                                           weldCycleRecords[i].TrackIncrement);
                                 }
                             }
                             //CHECK VISION

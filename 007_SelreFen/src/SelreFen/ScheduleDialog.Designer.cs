@@ -284,7 +284,7 @@ namespace SelreFen
 			spotUnit = AddLabel(spotSpacing.Parent, "", "in", 215, 22, 50);
 			spotSpacing.ValueChanged += new EventHandler(this.SpotSpacing_ValueChanged);
 			spotSpacing.Leave += new EventHandler(this.SpotSpacing_Leave);
-			weldSpeed = AddNud(AddGroup(page, "grpbWeldSpeed" + axis, "Weld speed", 290, 275, 270, 50), "nudWeldSpeed" + axis, "Speed", 8, 20, 0.01m, 5, 0.01m, 3);
+			weldSpeed = AddNud(AddGroup(page, "grpbWeldSpeed" + axis, "Weld speed", 290, 275, 270, 50), "nudWeldSpeed" + axis, "Speed", 8, 20, 0, 5, 0.01m, 3);
 			speedUnit = AddLabel(weldSpeed.Parent, "", "in/sec", 215, 22, 50);
 			weldSpeed.ValueChanged += new EventHandler(this.WeldSpeed_ValueChanged);
 			weldSpeed.Leave += new EventHandler(this.WeldSpeed_Leave);

@@ -6,7 +6,6 @@ using Cognex.VisionPro.Caliper;
 using Cognex.VisionPro.PMAlign;
 using Cognex.VisionPro.CalibFix;
 using GarsaRix;
-using GarsaRix;
 using MELDERIX_INI_AF1250;
 using Ionic.Zip;
 using System.Windows.Forms;

@@ -11,7 +11,6 @@ using Cognex.VisionPro;
 using Cognex.VisionPro.Display;
 using Cognex.VisionPro.ImageFile;
 using NationalInstruments.UI.WindowsForms;
-using GarsaRix;
 using NationalInstruments.UI;
 using System.Timers;
 using Cognex.VisionPro.PMAlign;

@@ -17,8 +17,6 @@ using Cognex.VisionPro.ImageFile;
 using Cognex.VisionPro.PMAlign;
 using Cognex.VisionPro.ToolGroup;
 using GarsaRix;
-using GarsaRix;
-using GarsaRix;
 
 namespace SelreFen
 {
