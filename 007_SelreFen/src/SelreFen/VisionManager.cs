@@ -1795,7 +1795,8 @@ namespace SelreFen
                             BasePos.VisErr = ComputeBaseCenterAndRotationUsing2PointFromEdges(ref VisSch);
                         }
 
-                        // LastBase keeps a copy of this base pose for the place verify.
+                        // LastBase takes the same PartData object, not a copy. Both names refer to
+                        // one instance from this point on.
                         LastBase = BasePos;
                         LogBaseInfo();
                         if (_utility.fFindBase)

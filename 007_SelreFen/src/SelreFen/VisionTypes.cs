@@ -37,9 +37,9 @@ namespace SelreFen
     }
 
     /// <summary>
-    /// A found lid or base pose. It is a value type, so LastBase = BasePos keeps a copy.
+    /// A found lid or base pose, shared by reference: LastBase = BasePos names one object.
     /// </summary>
-    public struct PartData
+    public class PartData
     {
         public bool VisErr;
         public double XCtr, YCtr, Rot, XDim, YDim;

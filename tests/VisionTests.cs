@@ -1,0 +1,256 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Forms;
+using Cognex.VisionPro;
+using Cognex.VisionPro.CalibFix;
+using Cognex.VisionPro.ToolGroup;
+using GarsaRix;
+using SelreFen;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The vision jobs (007: VisionManager, VisionToolWrapper, VisionCalibration, VisionScheduleEdit)
+    /// run from the program's start on the camera stand-in, fed with images made here: a bright
+    /// rectangle, turned and off centre, on a dark ground. The camera sees 1000 px per unit with the
+    /// image centre (640, 512) at the origin, X to the right and Y up.
+    /// </summary>
+    [Collection("DMC controller")]
+    public class VisionTests
+    {
+        static readonly string Images = Path.Combine(Path.GetTempPath(), "aflow-vision-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+        static readonly string StartData = Path.Combine(Application.StartupPath, "Data");
+
+        public VisionTests()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
+            Directory.CreateDirectory(StartData);
+            foreach (string f in new[] { "VisTools.vpp", "CurrentCalibration.vpp", Path.Combine("VisionData", "Default.zip") })
+                File.Delete(Path.Combine(StartData, f));
+            if (Directory.Exists(Images)) Directory.Delete(Images, true);
+            Directory.CreateDirectory(Images);
+            Environment.SetEnvironmentVariable("AFLOW_CAMERA_IMAGES", Images);
+            var db = new DatabaseCentre();
+            db.UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
+            db.DeleteVision("Default");
+        }
+
+        /// <summary>
+        /// The one image the camera serves to an acquisition tool ("CogAcqFifoTool" lid, "CogAcqFifoTool1"
+        /// base): bright ground (the backlight), a grey-20 part of w x h units at (x, y), turned by deg
+        /// (y up); none when w is 0.
+        /// </summary>
+        static void Part(string fifo, double x, double y, double w, double h, double deg)
+        {
+            using (var bmp = new Bitmap(1280, 1024))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.FromArgb(230, 230, 230));
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+                if (w > 0)
+                {
+                    g.TranslateTransform((float)(640 + x * 1000), (float)(512 - y * 1000));
+                    g.RotateTransform((float)-deg);
+                    g.FillRectangle(new SolidBrush(Color.FromArgb(20, 20, 20)), (float)(-w * 500), (float)(-h * 500), (float)(w * 1000), (float)(h * 1000));
+                }
+                Directory.CreateDirectory(Path.Combine(Images, fifo));
+                bmp.Save(Path.Combine(Images, fifo, "part.png"), ImageFormat.Png);
+            }
+        }
+
+        /// <summary>A calibration kept as the program keeps one: the calibration tool in Data/CurrentCalibration.vpp.</summary>
+        static void Calibrated()
+        {
+            var tool = new CogCalibNPointToNPointTool { Name = "CogCalibNPointToNPointTool" };
+            tool.Calibration.SetUncalibratedPoint(0, 640, 512);
+            tool.Calibration.SetUncalibratedPoint(1, 1640, 512);
+            tool.Calibration.SetUncalibratedPoint(2, 640, 1512);
+            tool.Calibration.SetRawCalibratedPoint(0, 0, 0);
+            tool.Calibration.SetRawCalibratedPoint(1, 1, 0);
+            tool.Calibration.SetRawCalibratedPoint(2, 0, -1);
+            tool.Calibration.Calibrate();
+            var group = new CogToolGroup { Name = "CalToolGroup" };
+            group.Tools.Add(tool);
+            CogSerializer.SaveObjectToFile(group, Path.Combine(StartData, "CurrentCalibration.vpp"),
+                typeof(System.Runtime.Serialization.Formatters.Binary.BinaryFormatter), CogSerializationOptionsConstants.None);
+        }
+
+        /// <summary>Runs the program's start with the Default schedule using vision, and body on its main window.</summary>
+        static void WithProgram(Action<MainForm> body)
+        {
+            var db = new DatabaseCentre();
+            Schedule s = new Schedule();
+            Assert.True(db.Retrieve_Schedule("Default", ref s));
+            string err;
+            s.NOVision = false;
+            Assert.True(db.UpdateDataForScheduleTable(ref s, out err));
+            Exception failure = null;
+            Thread program = new Thread(() =>
+            {
+                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
+                catch (Exception ex) { failure = ex; }
+            });
+            program.SetApartmentState(ApartmentState.STA);
+            program.Start();
+            MainForm form = null;
+            try
+            {
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (DateTime.Now < end && program.IsAlive)
+                {
+                    form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                    if (form != null && form.IsHandleCreated && form.Utility != null && form.Utility.VisionMgr.VisTools != null
+                        && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
+                        break;
+                    Thread.Sleep(100);
+                }
+                Assert.Null(failure);
+                Assert.NotNull(form.Utility.VisionMgr.VisTools);
+                body(form);
+            }
+            finally
+            {
+                if (form != null && program.IsAlive)
+                    form.Invoke(new Action(form.Close));
+                Assert.True(program.Join(30000));
+                s.NOVision = true;
+                db.UpdateDataForScheduleTable(ref s, out err);
+            }
+            Assert.Null(failure);
+        }
+
+        static string Ask(MainForm form, string command)
+        {
+            string reply = string.Empty;
+            Assert.NotNull(form.Utility.dmcObject.GetDMCApiObject.apiCommand(command, ref reply));
+            return reply.Replace("\r\n:", "").Trim();
+        }
+
+        /// <summary>A click on a check box, as the operator's (it toggles the box and raises Click).</summary>
+        static void Click(MainForm form, CheckBox box)
+        {
+            form.Invoke(new Action(() => typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(box, new object[] { EventArgs.Empty })));
+        }
+
+        static void Click(MainForm form, string button)
+        {
+            form.Invoke(new Action(() =>
+            {
+                Button b = (Button)form.Controls.Find(button, true)[0];
+                if (b.Parent is TabPage)
+                    ((TabControl)b.Parent.Parent).SelectedTab = (TabPage)b.Parent;
+                b.PerformClick();
+            }));
+        }
+
+        /// <summary>A controller message, handled as the controller's listener hands it on (off the UI thread).</summary>
+        static void Dispatch(MainForm form, string message)
+        {
+            var t = new Thread(() => form.Utility.DispatchCommand(message));
+            t.Start();
+            Assert.True(t.Join(60000), message + " blocked (a message box?)");
+        }
+
+        static void WaitFor(Func<bool> done, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end)
+                Thread.Sleep(100);
+        }
+
+        /// <summary>Within a pixel (0.001 unit) of the drawn value.</summary>
+        static void Near(double expected, double actual)
+        {
+            Assert.InRange(actual, expected - 0.001, expected + 0.001);
+        }
+
+        static double Number(MainForm form, string variable)
+        {
+            return double.Parse(Ask(form, "MG " + variable));
+        }
+
+        /// <summary>
+        /// PIKVIS (the Find Lid button's cycle): VisionManager finds the turned, off-centre lid, sends its
+        /// centre in counts to the controller with VVR=1, and shows the image.
+        /// </summary>
+        [Fact]
+        public void PickVisionFindsTheLidAndSendsItsCentreToTheController()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0.004, -0.003, 0.5, 0.5, 1.5);
+            WithProgram(form =>
+            {
+                Ask(form, "VCX=0;VCY=0;VVR=0");
+                Dispatch(form, "PIKVIS");
+                VisionManager vm = form.Utility.VisionMgr;
+                Assert.False(vm.LidPos.VisErr);
+                Near(0.004, vm.LidPos.XCtr);
+                Near(-0.003, vm.LidPos.YCtr);
+                Assert.Equal(1.5, vm.LidPos.Rot, 1);
+                Assert.Equal(0.5, vm.LidPos.XDim, 2);
+                Assert.Equal(1, Number(form, "VVR"));
+                Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcX, vm.LidPos.XCtr), Number(form, "VCX"), 0);
+                Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcY, vm.LidPos.YCtr), Number(form, "VCY"), 0);
+                Assert.NotNull(form.VisDisplayMain.Image);
+            });
+        }
+
+        /// <summary>
+        /// PLAVIS (Find Base): the base's centre goes to the controller, and the lid is turned by the
+        /// base's angle less the lid's (VAROT).
+        /// </summary>
+        [Fact]
+        public void PlaceVisionFindsTheBaseAndSendsItsCentreAndTheLidTurn()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0, 0, 0.5, 0.5, 1.5);
+            Part("CogAcqFifoTool1", -0.005, 0.002, 0.5, 0.5, 2.5);
+            WithProgram(form =>
+            {
+                Dispatch(form, "PIKVIS");
+                Ask(form, "VCX=0;VCY=0;VAROT=0;VVR=0");
+                Dispatch(form, "PLAVIS");
+                VisionManager vm = form.Utility.VisionMgr;
+                Assert.False(vm.BasePos.VisErr);
+                Near(-0.005, vm.BasePos.XCtr);
+                Near(0.002, vm.BasePos.YCtr);
+                Assert.Equal(2.5, vm.BasePos.Rot, 1);
+                Assert.Same(vm.BasePos, vm.LastBase);
+                Assert.Equal(1, Number(form, "VVR"));
+                Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcX, vm.BasePos.XCtr), Number(form, "VCX"), 0);
+                Assert.Equal(form.Utility.Deg2Cnt(vm.BasePos.Rot - vm.LidPos.Rot), Number(form, "VAROT"), 0);
+                Assert.InRange(Number(form, "VAROT"), form.Utility.Deg2Cnt(0.9), form.Utility.Deg2Cnt(1.1));
+            });
+        }
+
+        /// <summary>
+        /// An image with no part: the vision-error path reports VVR=9, shows the error, and with Stop On
+        /// Vision Error checked stops the cycle (the stop sequence clears OCY).
+        /// </summary>
+        [Fact]
+        public void PickVisionWithNoPartTakesTheVisionErrorPathAndStops()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0, 0, 0, 0, 0);
+            WithProgram(form =>
+            {
+                Click(form, form.ChkStopOnVisionError);
+                Assert.True(form.Utility.StopOnVisionError);
+                Ask(form, "OCY=1;VVR=0");
+                Dispatch(form, "PIKVIS");
+                Assert.True(form.Utility.VisionMgr.LidPos.VisErr);
+                Assert.Equal(9, Number(form, "VVR"));
+                Assert.Equal(0, Number(form, "OCY"));
+            });
+        }
+    }
+}
