@@ -233,6 +233,58 @@ namespace Tests
         }
 
         /// <summary>
+        /// VERVIS (place verify) after PIKVIS and PLAVIS: with the lid seen on the base the place is
+        /// accepted (VVR=1, the base pose measured again); with no part seen it fails (base error).
+        /// </summary>
+        [Fact]
+        public void VerifyPlaceVisionChecksTheLidOnTheBase()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0, 0, 0.5, 0.5, 1.5);
+            Part("CogAcqFifoTool1", 0.003, 0, 0.5, 0.5, 2.5);
+            WithProgram(form =>
+            {
+                VisionManager vm = form.Utility.VisionMgr;
+                Dispatch(form, "PIKVIS");
+                Dispatch(form, "PLAVIS");
+                Part("CogAcqFifoTool", -0.002, 0.001, 0.5, 0.5, 1);
+                Part("CogAcqFifoTool1", -0.002, 0.001, 0.5, 0.5, 1);
+                Ask(form, "VVR=0");
+                Dispatch(form, "VERVIS");
+                Assert.False(vm.BasePos.VisErr);
+                Near(-0.002, vm.BasePos.XCtr);
+                Near(0.001, vm.BasePos.YCtr);
+                Assert.Equal(1, Number(form, "VVR"));
+
+                Part("CogAcqFifoTool1", 0, 0, 0, 0, 0);
+                Dispatch(form, "VERVIS");
+                Assert.True(vm.BasePos.VisErr);
+            });
+        }
+
+        /// <summary>With Save Images checked, a vision result writes the displayed image to Images/ as a bitmap.</summary>
+        [Fact]
+        public void SaveImagesWritesTheDisplayedImageToImages()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0, 0, 0.5, 0.5, 0);
+            string saved = Path.Combine(Application.StartupPath, "Images");
+            if (Directory.Exists(saved)) Directory.Delete(saved, true);
+            WithProgram(form =>
+            {
+                Click(form, form.ChkSaveImages);
+                Dispatch(form, "PIKVIS");
+                string file = Directory.GetFiles(saved, "*.bmp").Single();
+                using (var bmp = new Bitmap(file))
+                {
+                    Assert.Equal(1280, bmp.Width);
+                    Assert.Equal(20, bmp.GetPixel(640, 512).R);
+                    Assert.Equal(230, bmp.GetPixel(100, 100).R);
+                }
+            });
+        }
+
+        /// <summary>
         /// An image with no part: the vision-error path reports VVR=9, shows the error, and with Stop On
         /// Vision Error checked stops the cycle (the stop sequence clears OCY).
         /// </summary>

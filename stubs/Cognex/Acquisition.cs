@@ -119,7 +119,7 @@ namespace Cognex.VisionPro
             return Path.Combine(baseDir, folder);
         }
 
-        internal static CogImage8Grey Grab(string toolName)
+        internal static CogImage8Grey Grab(string toolName, bool fileOnly = false)
         {
             string folder = Folder();
             string sub = Path.Combine(folder, toolName ?? "");
@@ -128,7 +128,7 @@ namespace Cognex.VisionPro
                 ? Directory.GetFiles(folder).Where(f => Extensions.Contains(Path.GetExtension(f).ToLowerInvariant()))
                            .OrderBy(f => f, StringComparer.Ordinal).ToArray()
                 : new string[0];
-            if (files.Length == 0) return new CogImage8Grey(1280, 1024);
+            if (files.Length == 0) return fileOnly ? null : new CogImage8Grey(1280, 1024);
             int next;
             lock (NextFile)
             {

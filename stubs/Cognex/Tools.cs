@@ -1,7 +1,8 @@
 // Stand-in for the Cognex VisionPro pattern-match, image-file and tool-group types (namespaces
 // Cognex.VisionPro.PMAlign, .ImageFile and .ToolGroup). Pattern matching is not rebuilt: the program
-// never trains a pattern, so a run reports no match. The image-file tool has no file open and fails
-// its run. The tool group holds its tools in order and runs them in turn.
+// never trains a pattern, so a run reports no match. The image-file tool reads its next image file
+// as the camera does (see Acquisition.cs), from the subfolder named after the tool ("CogImageFileTool1")
+// when that exists, else from the camera's image folder; with no file there its run fails. The tool group holds its tools in order and runs them in turn.
 using System;
 using System.Collections.Generic;
 
@@ -67,8 +68,8 @@ namespace Cognex.VisionPro.ImageFile
 
         protected override void RunTool()
         {
-            mOutputImage = null;
-            throw new InvalidOperationException("No image file is open");
+            mOutputImage = FileCamera.Grab(Name, true);
+            if (mOutputImage == null) throw new InvalidOperationException("No image file");
         }
     }
 }

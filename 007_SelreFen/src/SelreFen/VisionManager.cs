@@ -3667,7 +3667,9 @@ namespace SelreFen
                     Cognex.VisionPro.Display.CogDisplayContentBitmapConstants desiredContent = Cognex.VisionPro.Display.CogDisplayContentBitmapConstants.Complete;
 
                     System.Drawing.Bitmap bitmap = cogDisplay.CreateContentBitmap(desiredContent, null, 0);
-                    bitmap.Save(fullPath);
+                    // Through a file stream, so the path takes the same form as every other file's.
+                    using (System.IO.FileStream stream = System.IO.File.Create(fullPath))
+                        bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
                 }
             }
             catch (Exception exc)
