@@ -11,6 +11,7 @@ using Cognex.VisionPro;
 using Cognex.VisionPro.CalibFix;
 using Cognex.VisionPro.ToolGroup;
 using GarsaRix;
+using MELDERIX_INI_AF1250;
 using SelreFen;
 using Xunit;
 
@@ -83,10 +84,24 @@ namespace Tests
                 typeof(System.Runtime.Serialization.Formatters.Binary.BinaryFormatter), CogSerializationOptionsConstants.None);
         }
 
-        /// <summary>Runs the program's start with the Default schedule using vision, and body on its main window.</summary>
-        static void WithProgram(Action<MainForm> body)
+        /// <summary>
+        /// Runs the program's start with the Default schedule using vision, and body on its main window;
+        /// with hf25, as the README does (the HF25 stand-in beside it, on a link of this test's own), which
+        /// the dialogs' unit conversion needs (set up only once the power supply answers).
+        /// </summary>
+        static void WithProgram(Action<MainForm> body, bool hf25 = false)
         {
             var db = new DatabaseCentre();
+            string dir = AppDomain.CurrentDomain.BaseDirectory, link = hf25 ? "/tmp/HF25-vision-" + Guid.NewGuid().ToString("N") : "/tmp/HF25";
+            while (!File.Exists(Path.Combine(dir, "stubs", "HF25", "hf25sim.py")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            var sim = !hf25 ? null : System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "-u \"" + Path.Combine(dir, "stubs", "HF25", "hf25sim.py") + "\" " + link)
+            { UseShellExecute = false, RedirectStandardOutput = true });
+            sim?.StandardOutput.ReadLine();
+            string settings = Path.GetTempFileName();
+            File.WriteAllText(settings, "<DocumentElement><HF25><PortName>" + link + "</PortName><BaudRate>9600</BaudRate><Parity>None</Parity>"
+                + "<DataBits>8</DataBits><StopBits>One</StopBits></HF25></DocumentElement>");
+            Assert.True(db.UpdateHF25DataToDataBase(settings));
             Schedule s = new Schedule();
             Assert.True(db.Retrieve_Schedule("Default", ref s));
             string err;
@@ -123,6 +138,14 @@ namespace Tests
                 Assert.True(program.Join(30000));
                 s.NOVision = true;
                 db.UpdateDataForScheduleTable(ref s, out err);
+                File.WriteAllText(settings, File.ReadAllText(settings).Replace(link, "/tmp/HF25"));
+                db.UpdateHF25DataToDataBase(settings);
+                File.Delete(settings);
+                if (sim != null)
+                {
+                    sim.Kill();
+                    sim.WaitForExit();
+                }
             }
             Assert.Null(failure);
         }
@@ -141,15 +164,50 @@ namespace Tests
                 .Invoke(box, new object[] { EventArgs.Empty })));
         }
 
-        static void Click(MainForm form, string button)
+        /// <summary>A click on a window's button, with the tab pages that hold it brought to the front first.</summary>
+        static void Click(Form form, string button)
         {
-            form.Invoke(new Action(() =>
-            {
-                Button b = (Button)form.Controls.Find(button, true)[0];
-                if (b.Parent is TabPage)
-                    ((TabControl)b.Parent.Parent).SelectedTab = (TabPage)b.Parent;
-                b.PerformClick();
-            }));
+            form.Invoke(new Action(() => ((Button)Show(form, button)).PerformClick()));
+        }
+
+        /// <summary>The named control, its tab pages selected (outermost first), as the operator reaches it.</summary>
+        static Control Show(Form form, string name)
+        {
+            Control c = form.Controls.Find(name, true)[0];
+            var pages = new System.Collections.Generic.List<TabPage>();
+            for (Control p = c.Parent; p != null; p = p.Parent)
+                if (p is TabPage) pages.Insert(0, (TabPage)p);
+            foreach (TabPage page in pages)
+                ((TabControl)page.Parent).SelectedTab = page;
+            return c;
+        }
+
+        /// <summary>One operator action on a window's UI thread; a message box it opens fails the test with its text.</summary>
+        static void Step(Form form, Action action)
+        {
+            IAsyncResult done = form.BeginInvoke(action);
+            if (!done.AsyncWaitHandle.WaitOne(20000))
+                Assert.Fail("blocked; open: " + string.Join(" | ", Application.OpenForms.Cast<Form>().Select(f => f.Text + ": "
+                    + f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(f))));
+            form.EndInvoke(done);
+        }
+
+        /// <summary>The dialog of type T once the UI thread shows it.</summary>
+        static T Opened<T>() where T : Form
+        {
+            T dialog = null;
+            WaitFor(() => (dialog = Application.OpenForms.OfType<T>().FirstOrDefault()) != null && dialog.Visible);
+            Assert.NotNull(dialog);
+            return dialog;
+        }
+
+        /// <summary>VISION SCHED. and one of its options; the main window's UI thread then runs the chosen dialog.</summary>
+        static void VisionSchedule(MainForm form, string option)
+        {
+            form.BeginInvoke(new Action(() => ((Button)form.Controls.Find("btnVisionSchedule", true)[0]).PerformClick()));
+            VisionScheduleOption options = Opened<VisionScheduleOption>();
+            options.Invoke(new Action(() => ((RadioButton)options.Controls.Find(option, true)[0]).Checked = true));
+            Click(options, "btnOK");
         }
 
         /// <summary>A controller message, handled as the controller's listener hands it on (off the UI thread).</summary>
@@ -282,6 +340,56 @@ namespace Tests
                     Assert.Equal(230, bmp.GetPixel(100, 100).R);
                 }
             });
+        }
+
+        /// <summary>
+        /// VISION SCHED. > Calibrate: a bright 0.5 x 0.5 inch calibrator (12.7 mm typed, the display unit) centred at pixel (645, 508). Grab, the
+        /// X and Y calipers, Find Corners, Calibrate, OK: AFLOW.ini [VisCalibration] and
+        /// Data/CurrentCalibration.vpp keep 1000 px per unit with the origin at the calibrator's centre,
+        /// and the restored tools measure with it.
+        /// </summary>
+        [Fact]
+        public void CalibrateFromTheVisionScheduleButtonSavesTheCalibration()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0, 0, 0, 0, 0);
+            using (var bmp = new Bitmap(1280, 1024))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.FromArgb(20, 20, 20));
+                    g.FillRectangle(new SolidBrush(Color.FromArgb(230, 230, 230)), 395, 258, 500, 500);
+                }
+                bmp.Save(Path.Combine(Images, "CogAcqFifoTool", "part.png"), ImageFormat.Png);
+            }
+            File.Delete(Path.Combine(StartData, "CurrentCalibration.vpp"));
+            WithProgram(form =>
+            {
+                VisionSchedule(form, "rbnCalibrate");
+                VisionCalibration calibration = Opened<VisionCalibration>();
+                Step(calibration, () => Show(calibration, "txtCalibratorX").Text = "12.7");
+                Step(calibration, () => Show(calibration, "txtCalibratorY").Text = "12.7");
+                Step(calibration, () => ((Button)Show(calibration, "cmdGetImage")).PerformClick());
+                Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect1")).Checked = true);
+                Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect0")).Checked = true);
+                Step(calibration, () => ((Button)Show(calibration, "btnFindCorners")).PerformClick());
+                Step(calibration, () => ((Button)Show(calibration, "btnCalibrate")).PerformClick());
+                Step(calibration, () => ((Button)Show(calibration, "btnOK")).PerformClick());
+                WaitFor(() => !Application.OpenForms.OfType<VisionCalibration>().Any());
+                var ini = new Ini(Application.StartupPath);
+                Assert.InRange(double.Parse(ini.ReadIni("Scale", "VisCalibration")), 999, 1001);
+                Assert.InRange(double.Parse(ini.ReadIni("XCtr", "VisCalibration")), 644, 646);
+                Assert.InRange(double.Parse(ini.ReadIni("YCtr", "VisCalibration")), 507, 509);
+                Assert.Equal(0.5, double.Parse(ini.ReadIni("CalibX", "VisSetup")));
+                Assert.True(File.Exists(Path.Combine(StartData, "CurrentCalibration.vpp")));
+
+                // The lid at pixel (644, 515) is now (-0.001, -0.007) from the calibrator's centre.
+                Part("CogAcqFifoTool", 0.004, -0.003, 0.5, 0.5, 0);
+                Dispatch(form, "PIKVIS");
+                Assert.False(form.Utility.VisionMgr.LidPos.VisErr);
+                Near(-0.001, form.Utility.VisionMgr.LidPos.XCtr);
+                Near(-0.007, form.Utility.VisionMgr.LidPos.YCtr);
+            }, true);
         }
 
         /// <summary>
