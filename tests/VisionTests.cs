@@ -33,7 +33,8 @@ namespace Tests
         {
             RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
-            Directory.CreateDirectory(StartData);
+            Directory.CreateDirectory(Path.Combine(StartData, "Lid Offsets"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Lid Offsets", "Default.txt"), Path.Combine(StartData, "Lid Offsets", "Default.txt"), true);
             foreach (string f in new[] { "VisTools.vpp", "CurrentCalibration.vpp", Path.Combine("VisionData", "Default.zip") })
                 File.Delete(Path.Combine(StartData, f));
             if (Directory.Exists(Images)) Directory.Delete(Images, true);
@@ -84,48 +85,43 @@ namespace Tests
                 typeof(System.Runtime.Serialization.Formatters.Binary.BinaryFormatter), CogSerializationOptionsConstants.None);
         }
 
-        /// <summary>
-        /// Runs the program's start with the Default schedule using vision, and body on its main window;
-        /// with hf25, as the README does (the HF25 stand-in beside it, on a link of this test's own), which
-        /// the dialogs' unit conversion needs (set up only once the power supply answers).
-        /// </summary>
-        static void WithProgram(Action<MainForm> body, bool hf25 = false)
+        /// <summary>Runs the program's start with the Default schedule using vision, and body on its main window.</summary>
+        static void WithProgram(Action<MainForm> body)
         {
             var db = new DatabaseCentre();
-            string dir = AppDomain.CurrentDomain.BaseDirectory, link = hf25 ? "/tmp/HF25-vision-" + Guid.NewGuid().ToString("N") : "/tmp/HF25";
-            while (!File.Exists(Path.Combine(dir, "stubs", "HF25", "hf25sim.py")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            var sim = !hf25 ? null : System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "-u \"" + Path.Combine(dir, "stubs", "HF25", "hf25sim.py") + "\" " + link)
-            { UseShellExecute = false, RedirectStandardOutput = true });
-            sim?.StandardOutput.ReadLine();
-            string settings = Path.GetTempFileName();
-            File.WriteAllText(settings, "<DocumentElement><HF25><PortName>" + link + "</PortName><BaudRate>9600</BaudRate><Parity>None</Parity>"
-                + "<DataBits>8</DataBits><StopBits>One</StopBits></HF25></DocumentElement>");
-            Assert.True(db.UpdateHF25DataToDataBase(settings));
             Schedule s = new Schedule();
             Assert.True(db.Retrieve_Schedule("Default", ref s));
             string err;
             s.NOVision = false;
             Assert.True(db.UpdateDataForScheduleTable(ref s, out err));
             Exception failure = null;
-            Thread program = new Thread(() =>
-            {
-                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
-                catch (Exception ex) { failure = ex; }
-            });
-            program.SetApartmentState(ApartmentState.STA);
-            program.Start();
+            Thread program = null;
             MainForm form = null;
             try
             {
-                DateTime end = DateTime.Now.AddSeconds(60);
-                while (DateTime.Now < end && program.IsAlive)
+                // Mono's WinForms now and then fails to show a main window started again in the same
+                // process (SetMenu on a handle it has lost, before any of the program's code runs on the
+                // window); such a start is made once more.
+                for (int attempt = 0; attempt < 2 && (program == null || (failure != null && form == null)); attempt++)
                 {
-                    form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
-                    if (form != null && form.IsHandleCreated && form.Utility != null && form.Utility.VisionMgr.VisTools != null
-                        && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
-                        break;
-                    Thread.Sleep(100);
+                    failure = null;
+                    program = new Thread(() =>
+                    {
+                        try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
+                        catch (Exception ex) { failure = ex; }
+                    });
+                    program.SetApartmentState(ApartmentState.STA);
+                    program.Start();
+                    DateTime end = DateTime.Now.AddSeconds(60);
+                    while (DateTime.Now < end && program.IsAlive)
+                    {
+                        form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible);
+                        if (form != null && form.IsHandleCreated && form.Utility != null && form.Utility.VisionMgr.VisTools != null
+                            && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
+                            break;
+                        form = null;
+                        Thread.Sleep(100);
+                    }
                 }
                 Assert.Null(failure);
                 Assert.NotNull(form.Utility.VisionMgr.VisTools);
@@ -138,14 +134,6 @@ namespace Tests
                 Assert.True(program.Join(30000));
                 s.NOVision = true;
                 db.UpdateDataForScheduleTable(ref s, out err);
-                File.WriteAllText(settings, File.ReadAllText(settings).Replace(link, "/tmp/HF25"));
-                db.UpdateHF25DataToDataBase(settings);
-                File.Delete(settings);
-                if (sim != null)
-                {
-                    sim.Kill();
-                    sim.WaitForExit();
-                }
             }
             Assert.Null(failure);
         }
@@ -201,9 +189,14 @@ namespace Tests
             return dialog;
         }
 
-        /// <summary>VISION SCHED. and one of its options; the main window's UI thread then runs the chosen dialog.</summary>
+        /// <summary>
+        /// VISION SCHED. and one of its options; the main window's UI thread then runs the chosen dialog.
+        /// The dialogs show lengths in the operator's unit, which InitialSystem sets up once the start has
+        /// reached the power supply (here none answers, so the test runs it).
+        /// </summary>
         static void VisionSchedule(MainForm form, string option)
         {
+            form.Invoke(new Action(form.Utility.InitialSystem));
             form.BeginInvoke(new Action(() => ((Button)form.Controls.Find("btnVisionSchedule", true)[0]).PerformClick()));
             VisionScheduleOption options = Opened<VisionScheduleOption>();
             options.Invoke(new Action(() => ((RadioButton)options.Controls.Find(option, true)[0]).Checked = true));
@@ -389,7 +382,69 @@ namespace Tests
                 Assert.False(form.Utility.VisionMgr.LidPos.VisErr);
                 Near(-0.001, form.Utility.VisionMgr.LidPos.XCtr);
                 Near(-0.007, form.Utility.VisionMgr.LidPos.YCtr);
-            }, true);
+            });
+        }
+
+        /// <summary>
+        /// VISION SCHED. > Teach-in edits the schedule's vision settings (in mm, the display unit) and OK saves
+        /// them through SaveVisSch (the store and Data/VisionData/Default.zip); the main window reloads the
+        /// schedule with them.
+        /// </summary>
+        [Fact]
+        public void TeachInEditsAndSavesTheVisionSchedule()
+        {
+            WithProgram(form =>
+            {
+                string zip = Path.Combine(StartData, "VisionData", "Default.zip");
+                File.Delete(zip);
+                VisionSchedule(form, "rbnTeachIn");
+                VisionScheduleEdit edit = Opened<VisionScheduleEdit>();
+                Step(edit, () => ((NumericUpDown)Show(edit, "nudPartTol")).Value = 0.254M);
+                Step(edit, () => ((NumericUpDown)Show(edit, "nudSealRingReveal")).Value = 0.127M);
+                Step(edit, () => ((NumericUpDown)Show(edit, "nudLidHeightOff")).Value = 0.0762M);
+                Step(edit, () => ((CheckBox)Show(edit, "ckbLidPlaceVerify")).Checked = true);
+                Step(edit, () => ((Button)Show(edit, "btnOK")).PerformClick());
+                WaitFor(() => !Application.OpenForms.OfType<VisionScheduleEdit>().Any());
+                form.Invoke(new Action(() => { }));     // the schedule reloaded
+                Assert.True(File.Exists(zip));
+
+                Schedule stored = new Schedule();
+                Assert.True(new DatabaseCentre().RetrieveVisionRecord("Default", ref stored));
+                foreach (GarsaRix.VisionSchedule v in new[] { stored.VisSched, form.Utility.VisionMgr.VisSch })
+                {
+                    Assert.Equal(0.01, v.PartTol, 6);
+                    Assert.Equal(0.005, v.SealRingReveal, 6);
+                    Assert.Equal(0.003, v.LidHeightOff, 6);
+                    Assert.True(v.LidPlaceVerify);
+                }
+                Assert.Equal(0.005 + 0.01 + 0.003, form.Utility.VisionMgr.VisSch.PositionTol, 6);
+            });
+        }
+
+        /// <summary>
+        /// VISION SCHED. > Lid Offsets edits the per-part lid offsets in Data/Lid Offsets/Default.txt; the
+        /// main window reloads them for the place (OffsetMatrix).
+        /// </summary>
+        [Fact]
+        public void LidOffsetsEditThePerPartOffsetsTheMainWindowReloads()
+        {
+            WithProgram(form =>
+            {
+                VisionSchedule(form, "rbnLidOffsets");
+                VisionScheduleEdit edit = Opened<VisionScheduleEdit>();
+                Assert.False((bool)edit.Invoke(new Func<bool>(() => Show(edit, "nudPartTol").Visible)));
+                Step(edit, () =>
+                {
+                    DataGridView offsets = (DataGridView)Show(edit, "dgvLidOffsets");
+                    Assert.Equal(16, offsets.Rows.Count);
+                    offsets.Rows[1].Cells[1].Value = "0.001";
+                    offsets.Rows[1].Cells[3].Value = "0.5";
+                });
+                Step(edit, () => ((Button)Show(edit, "btnOK")).PerformClick());
+                WaitFor(() => !Application.OpenForms.OfType<VisionScheduleEdit>().Any() && form.Utility.OffsetMatrix != null);
+                Assert.Equal("2:0.001,0,0.5", form.Utility.OffsetMatrix[1]);
+                Assert.Equal("2:0.001,0,0.5", File.ReadAllLines(Path.Combine(StartData, "Lid Offsets", "Default.txt"))[2]);
+            });
         }
 
         /// <summary>

@@ -573,6 +573,9 @@ namespace SelreFen
                                     pw.Close();
                                     pw = null;
                                 }
+                                // Each part's "n:X,Y,R" line, the header left out, for the place.
+                                if (System.IO.File.Exists(partOffsetFile))
+                                    OffsetMatrix = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(System.IO.File.ReadAllLines(partOffsetFile), 1));
                             }
                         }
 

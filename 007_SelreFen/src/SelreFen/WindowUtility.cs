@@ -45,7 +45,7 @@ namespace SelreFen
 
         private bool _fInitializeMotionController = false;
         private bool _fInitializePower = false;
-        private string sVisionScheduleSelection;
+        internal string sVisionScheduleSelection;
         public bool bNeedToHome = true;
         public bool _fStartChainSchedule = false;
         public bool PwrOn = false;
