@@ -101,8 +101,9 @@ namespace Tests
             {
                 // Mono's WinForms now and then fails to show a main window started again in the same
                 // process (SetMenu on a handle it has lost, before any of the program's code runs on the
-                // window); such a start is made once more.
-                for (int attempt = 0; attempt < 2 && (program == null || (failure != null && form == null)); attempt++)
+                // window); such a start is made again.
+                var earlier = Application.OpenForms.OfType<MainForm>().ToList();
+                for (int attempt = 0; attempt < 3 && (program == null || (failure != null && form == null)); attempt++)
                 {
                     failure = null;
                     program = new Thread(() =>
@@ -115,7 +116,7 @@ namespace Tests
                     DateTime end = DateTime.Now.AddSeconds(60);
                     while (DateTime.Now < end && program.IsAlive)
                     {
-                        form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible);
+                        form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible && !earlier.Contains(f));
                         if (form != null && form.IsHandleCreated && form.Utility != null && form.Utility.VisionMgr.VisTools != null
                             && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
                             break;
@@ -336,7 +337,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// VISION SCHED. > Calibrate: a bright 0.5 x 0.5 inch calibrator (12.7 mm typed, the display unit) centred at pixel (645, 508). Grab, the
+        /// VISION SCHED. > Calibrate (Edit Calibration opens its editor on the way): a bright 0.5 x 0.5 inch
+        /// calibrator (12.7 mm typed, the display unit) centred at pixel (645, 508). Grab, the
         /// X and Y calipers, Find Corners, Calibrate, OK: AFLOW.ini [VisCalibration] and
         /// Data/CurrentCalibration.vpp keep 1000 px per unit with the origin at the calibrator's centre,
         /// and the restored tools measure with it.
@@ -367,6 +369,9 @@ namespace Tests
                 Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect0")).Checked = true);
                 Step(calibration, () => ((Button)Show(calibration, "btnFindCorners")).PerformClick());
                 Step(calibration, () => ((Button)Show(calibration, "btnCalibrate")).PerformClick());
+                calibration.BeginInvoke(new Action(() => ((Button)Show(calibration, "btnEditCalibration")).PerformClick()));
+                CalibrationEdit calibrationEdit = Opened<CalibrationEdit>();
+                Step(calibrationEdit, calibrationEdit.Close);
                 Step(calibration, () => ((Button)Show(calibration, "btnOK")).PerformClick());
                 WaitFor(() => !Application.OpenForms.OfType<VisionCalibration>().Any());
                 var ini = new Ini(Application.StartupPath);
