@@ -1794,7 +1794,8 @@ namespace SelreFen
                             BasePos.VisErr = ComputeBaseCenterAndRotationUsing2PointFromEdges(ref VisSch);
                         }
 
-                        // LastBase keeps a copy of this base pose for the place verify.
+                        // LastBase takes the same PartData object, not a copy. Both names refer to
+                        // one instance from this point on.
                         LastBase = BasePos;
                         LogBaseInfo();
                         if (_utility.fFindBase)
@@ -3665,7 +3666,9 @@ namespace SelreFen
                     Cognex.VisionPro.Display.CogDisplayContentBitmapConstants desiredContent = Cognex.VisionPro.Display.CogDisplayContentBitmapConstants.Complete;
 
                     System.Drawing.Bitmap bitmap = cogDisplay.CreateContentBitmap(desiredContent, null, 0);
-                    bitmap.Save(fullPath);
+                    // Through a file stream, so the path takes the same form as every other file's.
+                    using (System.IO.FileStream stream = System.IO.File.Create(fullPath))
+                        bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
                 }
             }
             catch (Exception exc)
