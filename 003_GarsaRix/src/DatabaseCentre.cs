@@ -800,6 +800,11 @@ namespace GarsaRix
             return Convert.ToDouble(GetSetting("ForceCalibration", "1"), CultureInfo.InvariantCulture);
         }
 
+        public bool UpdateForceCalibration(double forceCalibration)
+        {
+            return SetSetting("ForceCalibration", forceCalibration.ToString("R", CultureInfo.InvariantCulture));
+        }
+
         /// <summary>
         /// Stores the edited Configuration XML text whole.
         /// </summary>

@@ -91,6 +91,8 @@ namespace SelreFen
                 this.menuIO.MenuItems.Add(sItem, new System.EventHandler(this.MenuIO_Click));
             this.menuTools.MenuItems.Add("DMC Diagnostic", new System.EventHandler(this.MenuDMC_Click));
             this.menuTools.MenuItems.Add("Jog Positions", new System.EventHandler(this.MenuJog2_Click));
+            this.menuTools.MenuItems.Add("HF25 Settings", new System.EventHandler(this.MenuXML_Click));
+            this.menuTools.MenuItems.Add("Configuration", new System.EventHandler(this.MenuXML_Click));
             // 
             // timerMain
             // 

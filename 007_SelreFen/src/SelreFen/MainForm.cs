@@ -194,6 +194,12 @@ namespace SelreFen
             _utility.StartJog2();
         }
 
+        /// <summary>   The HF25 serial settings or the configuration XML, edited in Notepad and stored. </summary>
+        private void MenuXML_Click(object sender, EventArgs e)
+        {
+            _utility.OpenXMLFile(string.Empty, ((MenuItem)sender).Text == "HF25 Settings", true);
+        }
+
         private void JogXY_MouseDown(object sender, MouseEventArgs e)
         {
             _utility.JogXYButton(sender, "Mouse_Down");
