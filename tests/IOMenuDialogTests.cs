@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -12,25 +13,45 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The program started once (its entry point) and homed, as the user homes before the IO menu.</summary>
+    /// <summary>
+    /// The program started once (its entry point) with an HF25 stand-in of its own (the program powers the
+    /// controller on only with its HF25 answering) and homed, as the user homes before the IO menu.
+    /// </summary>
     public class HomedMainWindow : IDisposable
     {
         public MainForm Form;
+        public readonly string HF25Link = "/tmp/HF25-test-" + Guid.NewGuid().ToString("N");
         private readonly Thread _program;
+        private readonly Process _hf25;
+        private readonly string _sHF25Settings;
 
         public HomedMainWindow()
         {
             RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
             new DatabaseCentre().UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
+            string sDir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(sDir, "stubs", "HF25", "hf25sim.py")))
+                sDir = Path.GetDirectoryName(sDir.TrimEnd('/'));
+            _hf25 = Process.Start(new ProcessStartInfo("python3", "-u \"" + Path.Combine(sDir, "stubs", "HF25", "hf25sim.py") + "\" " + HF25Link)
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            _hf25.StandardOutput.ReadLine();
+            _sHF25Settings = new DatabaseCentre().CreateXMLFileForHF25Table();
+            string sOwnPort = Path.GetTempFileName();
+            File.WriteAllText(sOwnPort, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(_sHF25Settings),
+                "<PortName>[^<]*<", "<PortName>" + HF25Link + "<"));
+            new DatabaseCentre().UpdateHF25DataToDataBase(sOwnPort);
+            File.Delete(sOwnPort);
             _program = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null));
+            _program.IsBackground = true;
             _program.SetApartmentState(ApartmentState.STA);
             _program.Start();
             IOMenuDialogTests.WaitFor(() => (Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault()) != null
-                && Form.IsHandleCreated && Form.Utility != null && OnUI(() => Form.LabelUserName.Text) == "Benchmark");
+                && Form.IsHandleCreated && Form.Utility != null && OnUI(() => Form.LabelUserName.Text) == "Benchmark"
+                && OnUI(() => Form.LabelPower.Text) == "POWER ON");
             Form.BeginInvoke(new Action(() => Form.BtnHome.PerformClick()));
             // The IO menu and the lid button come on with the controller's HOMED.
-            IOMenuDialogTests.WaitFor(() => OnUI(() => Form.MenuIO.Enabled && Form.ButtonRemoveBoat.Enabled));
+            IOMenuDialogTests.WaitFor(() => !Form.Utility.bNeedToHome && OnUI(() => Form.MenuIO.Enabled && Form.ButtonRemoveBoat.Enabled));
         }
 
         public T OnUI<T>(Func<T> get)
@@ -40,8 +61,19 @@ namespace Tests
 
         public void Dispose()
         {
-            Form.Invoke(new Action(Form.Close));
+            // A dialog a failed test left open is closed first.
+            Form.BeginInvoke(new Action(() =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList())
+                    dialog.Close();
+                Form.Close();
+            }));
             _program.Join(30000);
+            new DatabaseCentre().UpdateHF25DataToDataBase(_sHF25Settings);
+            File.Delete(_sHF25Settings);
+            _hf25.Kill();
+            _hf25.WaitForExit();
+            File.Delete(HF25Link);
         }
     }
 
@@ -231,13 +263,13 @@ namespace Tests
         }
 
         [Fact]
-        public void HF25Settings_edited_in_Notepad_are_stored_for_the_serial_link()
+        public void HF25Settings_edited_in_Notepad_are_stored_and_the_serial_link_reopened_on_them()
         {
-            // The user's edit: a Notepad.exe on PATH that changes the baud rate in the file it is given.
+            // The user's edit: a Notepad.exe on PATH that names the port of the HF25 stand-in.
             string sFolder = Path.Combine(Path.GetTempPath(), "notepad-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
-            File.WriteAllText(Path.Combine(sFolder, "Notepad.exe"), "#!/bin/sh\nsed -i 's#<BaudRate>9600<#<BaudRate>19200<#' \"$*\"\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(sFolder, "Notepad.exe")).WaitForExit();
+            File.WriteAllText(Path.Combine(sFolder, "Notepad.exe"), "#!/bin/sh\nsed -i 's#<PortName>[^<]*<#<PortName>" + _main.HF25Link + "<#;s#<BaudRate>9600<#<BaudRate>19200<#' \"$*\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(sFolder, "Notepad.exe")).WaitForExit();
             string sPath = Environment.GetEnvironmentVariable("PATH");
             string sBefore = new DatabaseCentre().CreateXMLFileForHF25Table();
             Environment.SetEnvironmentVariable("PATH", sFolder + ":" + sPath);
@@ -245,12 +277,21 @@ namespace Tests
             {
                 _main.Form.BeginInvoke(new Action(() => _main.Form.Menu.MenuItems[1].MenuItems.Cast<MenuItem>().Single(m => m.Text == "HF25 Settings").PerformClick()));
 
-                WaitFor(() => File.ReadAllText(new DatabaseCentre().CreateXMLFileForHF25Table()).Contains("<BaudRate>19200</BaudRate>"));
+                WaitFor(() =>
+                {
+                    string sSettings = new DatabaseCentre().CreateXMLFileForHF25Table();
+                    bool fStored = File.ReadAllText(sSettings).Contains("<BaudRate>19200</BaudRate>");
+                    File.Delete(sSettings);
+                    return fStored;
+                });
+                // The file goes once the link has reopened on it; a failed reopen would stop the program at "COMM ERRROR" first.
+                WaitFor(() => !File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HF25.xml")));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", sPath);
                 new DatabaseCentre().UpdateHF25DataToDataBase(sBefore);
+                File.Delete(sBefore);
                 Directory.Delete(sFolder, true);
             }
         }
