@@ -45,7 +45,8 @@ namespace Tests
             while (DateTime.Now < end && program.IsAlive)
             {
                 form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
-                if (form != null && form.IsHandleCreated && form.Utility != null)
+                // The start ends with the part grid built (MainForm_Load): a close before that would come inside the start.
+                if (form != null && form.IsHandleCreated && form.Utility != null && form.PACustomControl.Controls.Count > 1)
                 {
                     userName = (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text));
                     if (userName == "Benchmark")
