@@ -323,10 +323,10 @@ namespace Tests
 
                 read.WeldSpeedX = 9;
                 _db.UpdateDataForScheduleTable(ref read, out err);
-                _db.XmlToScheduleTable(false);
+                Assert.False(_db.XmlToScheduleTable(false));
                 _db.RetriveScheduleForEdit(_name, ref read, out err);
                 Assert.Equal(9, read.WeldSpeedX);
-                _db.XmlToScheduleTable(true);
+                Assert.True(_db.XmlToScheduleTable(true));
                 _db.RetriveScheduleForEdit(_name, ref read, out err);
                 Assert.Equal(2.5, read.WeldSpeedX);
             }

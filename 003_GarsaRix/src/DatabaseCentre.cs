@@ -895,7 +895,7 @@ namespace GarsaRix
 
         /// <summary>
         /// Reads Data\Temp\table.xml: a row whose key is new is added; an existing one is replaced only when overWrite.
-        /// Tree rows are matched by ItemName, and a new one is added at the end.
+        /// Tree rows are matched by ItemName, and a new one is added at the end. True when a row was stored.
         /// </summary>
         private static bool XmlToTable(string table, bool overWrite)
         {
@@ -906,6 +906,7 @@ namespace GarsaRix
             import.ReadXml(file);
             if (import.Tables.Count == 0)
                 return false;
+            int stored = 0;
             lock (_lock)
             {
                 DataTable t = _ds.Tables[table];
@@ -927,10 +928,12 @@ namespace GarsaRix
                     if (old != null)
                         t.Rows.Remove(old);
                     t.Rows.Add(r);
+                    stored++;
                 }
-                Save();
+                if (stored > 0)
+                    Save();
             }
-            return true;
+            return stored > 0;
         }
 
         /// <summary>

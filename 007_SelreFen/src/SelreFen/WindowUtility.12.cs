@@ -1103,6 +1103,9 @@ namespace SelreFen
                         File.Copy(Application.StartupPath + "\\Data\\Temp\\" + sScheduleName + ".txt", Application.StartupPath + "\\Data\\Lid Offsets\\" + sScheduleName + ".txt", true);
                     }
                 }
+                // A schedule without offsets on this machine takes the exported ones.
+                else if (!visionFile.Exists)
+                    File.Copy(Application.StartupPath + "\\Data\\Temp\\" + sScheduleName + ".txt", Application.StartupPath + "\\Data\\Lid Offsets\\" + sScheduleName + ".txt");
 
                 if (fOverWrite)
                 {
