@@ -21,6 +21,7 @@ namespace Tests
     public class RunningProgram : IDisposable
     {
         public readonly MainForm Form;
+        public Exception Failure;
         readonly Thread _program;
 
         [DllImport("libc")]
@@ -41,7 +42,11 @@ namespace Tests
                 Directory.Delete(data, true);
             symlink(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), data);
 
-            _program = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location));
+            _program = new Thread(() =>
+            {
+                try { AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location); }
+                catch (Exception ex) { Failure = ex; }
+            });
             _program.SetApartmentState(ApartmentState.STA);
             _program.Start();
             for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && Form == null; Thread.Sleep(100))
@@ -77,6 +82,7 @@ namespace Tests
 
         public ScheduleExportTests(RunningProgram program)
         {
+            Assert.Null(program.Failure);
             Assert.NotNull(program.Form);
             _form = program.Form;
             _folder = Path.Combine(Path.GetTempPath(), _name);
@@ -117,7 +123,7 @@ namespace Tests
             File.WriteAllText(LidOffsets, "X(inch),Y(inch),R(degree)\r\n1:" + dValue + ",0.0,0.0\r\n");
         }
 
-        void AssertStored(double dValue)
+        void AssertStored(double dValue, double dLidOffset)
         {
             string err;
             Schedule s = new Schedule();
@@ -139,32 +145,33 @@ namespace Tests
             using (ZipFile zip = ZipFile.Read(VisionZip))
             using (StreamReader sr = new StreamReader(zip["VisTools.vpp"].OpenReader()))
                 Assert.Equal("tools " + dValue, sr.ReadToEnd());
-            Assert.Equal("1:" + dValue + ",0.0,0.0", File.ReadAllLines(LidOffsets)[1]);
+            Assert.Equal("1:" + dLidOffset + ",0.0,0.0", File.ReadAllLines(LidOffsets)[1]);
             Assert.False(Directory.Exists(Path.Combine(_data, "Temp")));
         }
 
-        /// <summary>   Runs the action on the program's thread and answers its message boxes with the given buttons. </summary>
+        /// <summary>   Runs the action on the program's thread; a timer there answers its message boxes with the given buttons. </summary>
         void Run(Action<WindowUtility> action, params string[] answers)
         {
             Exception error = null;
             Queue<string> buttons = new Queue<string>(answers);
-            Form answered = null;
-            IAsyncResult done = _form.BeginInvoke(new Action(() =>
+            _form.Invoke(new Action(() =>
             {
-                try { action(_form.Utility); }
-                catch (Exception ex) { error = ex; }
-            }));
-            while (!done.AsyncWaitHandle.WaitOne(100))
-                _form.Invoke(new Action(() =>
+                using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
                 {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
-                    if (box == null || box == answered)
-                        return;
-                    answered = box;
-                    _messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                    string sButton = buttons.Dequeue();
-                    box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == sButton).PerformClick();
-                }));
+                    timer.Tick += (sender, e) =>
+                    {
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                        if (box == null)
+                            return;
+                        _messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        string sButton = buttons.Count > 0 ? buttons.Dequeue() : "OK";
+                        box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == sButton).PerformClick();
+                    };
+                    timer.Start();
+                    try { action(_form.Utility); }
+                    catch (Exception ex) { error = ex; }
+                }
+            }));
             Assert.Null(error);
             Assert.Empty(buttons);
         }
@@ -180,7 +187,7 @@ namespace Tests
             File.Delete(VisionZip);
             File.Delete(LidOffsets);
             Run(u => u.ScheduleImport(Afm));
-            AssertStored(12.5);
+            AssertStored(12.5, 12.5);
             Assert.Empty(_messages);
         }
 
@@ -190,9 +197,10 @@ namespace Tests
             Store(12.5);
             Run(u => u.ScheduleExport(_folder, _name));
             Store(7);
-            // Update the schedule?, the lid offsets (asked only with a camera)?, the vision file?
-            Run(u => u.ScheduleImport(Afm), WindowUtility.isCameraEnabled ? new[] { "Yes", "Yes", "Yes" } : new[] { "Yes", "Yes" });
-            AssertStored(12.5);
+            // Update the schedule?, the lid offsets (asked only with a camera, else they stay)?, the vision file?
+            bool fCamera = WindowUtility.isCameraEnabled;
+            Run(u => u.ScheduleImport(Afm), fCamera ? new[] { "Yes", "Yes", "Yes" } : new[] { "Yes", "Yes" });
+            AssertStored(12.5, fCamera ? 12.5 : 7);
         }
 
         [Fact]
