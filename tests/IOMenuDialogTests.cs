@@ -47,7 +47,7 @@ namespace Tests
             _program.SetApartmentState(ApartmentState.STA);
             _program.Start();
             IOMenuDialogTests.WaitFor(() => (Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault()) != null
-                && Form.IsHandleCreated && Form.Utility != null && OnUI(() => Form.LabelUserName.Text) == "Benchmark"
+                && Form.IsHandleCreated && Form.Utility != null && Form.PACustomControl.Controls.Count > 1 && OnUI(() => Form.LabelUserName.Text) == "Benchmark"
                 && OnUI(() => Form.LabelPower.Text) == "POWER ON");
             Form.BeginInvoke(new Action(() => Form.BtnHome.PerformClick()));
             // The IO menu and the lid button come on with the controller's HOMED.

@@ -52,7 +52,7 @@ namespace Tests
             for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && Form == null; Thread.Sleep(100))
             {
                 MainForm form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
-                if (form != null && form.IsHandleCreated && form.Utility != null
+                if (form != null && form.IsHandleCreated && form.Utility != null && form.PACustomControl.Controls.Count > 1
                     && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
                     Form = form;
             }

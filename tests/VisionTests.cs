@@ -99,30 +99,24 @@ namespace Tests
             MainForm form = null;
             try
             {
-                // Mono's WinForms now and then fails to show a main window started again in the same
-                // process (SetMenu on a handle it has lost, before any of the program's code runs on the
-                // window); such a start is made again.
                 var earlier = Application.OpenForms.OfType<MainForm>().ToList();
-                for (int attempt = 0; attempt < 3 && (program == null || (failure != null && form == null)); attempt++)
+                program = new Thread(() =>
                 {
-                    failure = null;
-                    program = new Thread(() =>
-                    {
-                        try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
-                        catch (Exception ex) { failure = ex; }
-                    });
-                    program.SetApartmentState(ApartmentState.STA);
-                    program.Start();
-                    DateTime end = DateTime.Now.AddSeconds(60);
-                    while (DateTime.Now < end && program.IsAlive)
-                    {
-                        form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible && !earlier.Contains(f));
-                        if (form != null && form.IsHandleCreated && form.Utility != null && form.Utility.VisionMgr.VisTools != null
-                            && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
-                            break;
-                        form = null;
-                        Thread.Sleep(100);
-                    }
+                    try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
+                    catch (Exception ex) { failure = ex; }
+                });
+                program.SetApartmentState(ApartmentState.STA);
+                program.Start();
+                DateTime end = DateTime.Now.AddSeconds(60);
+                // The start ends with the part grid built (MainForm_Load): a close before that would come inside the start.
+                while (DateTime.Now < end && program.IsAlive)
+                {
+                    form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible && !earlier.Contains(f));
+                    if (form != null && form.IsHandleCreated && form.Utility != null && form.PACustomControl.Controls.Count > 1
+                        && form.Utility.VisionMgr.VisTools != null && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
+                        break;
+                    form = null;
+                    Thread.Sleep(100);
                 }
                 Assert.Null(failure);
                 Assert.NotNull(form.Utility.VisionMgr.VisTools);
