@@ -37,6 +37,7 @@ namespace DALDATIX
 
             this._TimerEvent = new ManualResetEvent(false);
             this.timer = new System.Threading.Timer(new TimerCallback(CaptureRespondedMessage), null, TimeSpan.FromSeconds(0.1), TimeSpan.FromSeconds(0.1));
+            this._TimerGetIOInput = new System.Threading.Timer(new TimerCallback(GetIOInputStatus), null, TimeSpan.FromSeconds(0.5), TimeSpan.FromSeconds(0.5));
 
             captureGC = new gclib();
             // A separate gclib connection to the same address, used only to read unsolicited
@@ -96,7 +97,7 @@ namespace DALDATIX
             {
                 if ((_objParent != null) && _objParent.GetDMCApiObject.hDmc > 0)
                 {
-                    if (this._delIOInput != null)
+                    if (this._delIOInput != null && !this._StopRecordForJogDialog)
                         _delIOInput();
                 }
                 else

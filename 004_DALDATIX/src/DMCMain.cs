@@ -60,6 +60,26 @@ namespace DALDATIX
             {
                 GalilIPAddress = "192.168.255.2";
             }
+            _delgetIOInput = GetIOInput;
+        }
+
+        /// <summary>
+        /// Run by the capture's IO timer: raises the display delegates with the controller's replies
+        /// (inputs 5 to 8, positions and home switches of X, Y and Z as R, analog 1, arm-down time).
+        /// </summary>
+        private bool GetIOInput()
+        {
+            string sReply;
+            for (int iIONum = 5; iIONum <= 8; iIONum++)
+                if (_objAPI.apiCommand("MG @IN[" + iIONum + "]", out sReply) != null && _delIOStatus != null) _delIOStatus(sReply, iIONum);
+            foreach (string sAxes in new string[] { "X", "Y", "Z" })
+            {
+                if (_objAPI.apiCommand("TP" + sAxes, out sReply) != null && _delAxesPosition != null) _delAxesPosition(sReply.Replace("\r\n:", "").Trim(), sAxes == "Z" ? "R" : sAxes);
+                if (_objAPI.apiCommand("MG _HM" + sAxes, out sReply) != null && _delAxesStatus != null) _delAxesStatus(sReply, sAxes == "Z" ? "R" : sAxes);
+            }
+            if (_objAPI.apiCommand("MG @AN[1]", out sReply) != null && _delAnalogStatus != null) _delAnalogStatus(sReply);
+            if (_objAPI.apiCommand("MG ARMTIM", out sReply) != null && _delCalibrateStatus != null) _delCalibrateStatus(sReply);
+            return true;
         }
 
         public bool ConnectMotionController()

@@ -453,6 +453,7 @@ internal class SimulatedController
                 case "TS": return Status(i);
                 case "BG": return IsMoving(Axes[i].ToString()) ? 1 : 0;
                 case "AL": return 1;            // latch not occurred
+                case "HM": return a.Now > 0 ? 1 : 0;    // home switch: 0 at or below home (0)
                 case "PA": case "PR": case "JG": case "SP": case "AC": case "DC": case "BL": case "FL":
                     return Parameter(o.Substring(0, 2), a);
             }

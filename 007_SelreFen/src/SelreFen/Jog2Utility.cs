@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using ContainerUtility;
 using DALDATIX;
 using GarsaRix;
@@ -6,8 +7,10 @@ using GarsaRix;
 namespace SelreFen
 {
     /// <summary>
-    /// Holds the tool and reference position chosen on Jog2 and moves the machine to it. Home,
-    /// Park and Table Center are controller programs; the table turns between 0 and 90 degrees.
+    /// Holds the tool and reference position chosen on Jog2 and moves the machine to it. Home and
+    /// Park are controller programs; the other targets are the tool's table-centre position plus
+    /// the array point, in inches (20000 counts each) on XL (X), Y and XR (Z). The table turns
+    /// between 0 and 90 degrees, which swaps the array offsets' X and Y.
     /// </summary>
     public class Jog2Utility
     {
@@ -34,6 +37,30 @@ namespace SelreFen
             _dmc = dmc;
             _database = db;
             _schedule = sched;
+            // The park position and the offsets WindowUtility read from AFLOW.ini [Offsets], taken
+            // from the table centre as it sends them to the controller (PKXL.., WXL.., LPX.., LUVX..).
+            WindowUtility utility = (WindowUtility)util;
+            _park = new AFCoordinate(utility.ParkXL, utility.ParkY, utility.ParkXR, 0);
+            _weldOffSet = new AFCoordinate(utility.WeldoffXL - utility.TblCtrX, utility.WeldoffY - utility.TblCtrY, utility.WeldoffXR + utility.TblCtrX, 0);
+            _pickStemTableCenter = new AFCoordinate(utility.XLPPoffX - utility.TblCtrX, utility.XLPPoffY - utility.TblCtrY, 0, 0);
+            _cameraTableCenter = new AFCoordinate(utility.XLCoffX - utility.TblCtrX, utility.XLCoffY - utility.TblCtrY, 0, 0);
+            _pickArray = NewArray(() => new AFArray(sched.pickarray[0].PaCols, sched.pickarray[0].PaRows, sched.pickarray[0].ColCtr,
+                sched.pickarray[0].RowCtr, sched.pickarray[0].ArrayOffsetX, sched.pickarray[0].ArrayOffsetY));
+            _placeArray = NewArray(() => new AFArray(sched.XarraySiz, sched.YarraySiz, sched.XctrDist, sched.YctrDist,
+                sched.arrays[0].ASoffX, sched.arrays[0].ASoffY));
+        }
+
+        /// <summary>   A schedule without the array (or with an empty one) gives a single cell at the centre. </summary>
+        private static AFArray NewArray(Func<AFArray> array)
+        {
+            try
+            {
+                return array();
+            }
+            catch (Exception)
+            {
+                return new AFArray(1, 1, 1, 1);
+            }
         }
 
         public Jog2Utility(AFCoordinate park, AFCoordinate weldOffSet, AFCoordinate pickStemTableCenter,
@@ -46,15 +73,79 @@ namespace SelreFen
             _pickArray = pickArray;
             _placeArray = placeArray;
             _isSimulation = isSimulation;
+            // No controller is handed in: connect to the one the settings name.
+            _dmc = new DMC();
+            if (!isSimulation)
+                _dmc.ConnectMotionController();
         }
 
-        public string XLeftAbsPosDisplay { get { return ""; } }
-        public string YAbsPosDisplay { get { return ""; } }
-        public string XRightAbsPosDisplay { get { return ""; } }
-        public string RAbsPosDisplay { get { return ""; } }
-        public string XLeftRelPosDisplay { get { return ""; } }
-        public string YRelPosDisplay { get { return ""; } }
-        public string XRightRelPosDisplay { get { return ""; } }
+        public string XLeftAbsPosDisplay { get { return Format(Target.XL); } }
+        public string YAbsPosDisplay { get { return Format(Target.Y); } }
+        public string XRightAbsPosDisplay { get { return Format(Target.XR); } }
+        public string RAbsPosDisplay { get { return String.Format("{0:0.00}", Target.R); } }
+        public string XLeftRelPosDisplay { get { return Format(Target.XL - Current.XL); } }
+        public string YRelPosDisplay { get { return Format(Target.Y - Current.Y); } }
+        public string XRightRelPosDisplay { get { return Format(Target.XR - Current.XR); } }
+
+        private static string Format(double dValue)
+        {
+            return String.Format("{0:0.0000}", Math.Round(dValue, 4));
+        }
+
+        private AFCoordinate Target
+        {
+            get { return TargetPosition(_tool, _refPosition); }
+        }
+
+        /// <summary>   The controller's XL, Y and XR positions in inches; zero when it can't be read. </summary>
+        private AFCoordinate Current
+        {
+            get
+            {
+                string sReply;
+                AFCoordinate current = new AFCoordinate();
+                if (_dmc != null && !_isSimulation && _dmc.GetDMCApiObject.apiCommand("TPXYZ", out sReply) != null)
+                {
+                    string[] sCounts = sReply.Replace("\r\n:", "").Split(',');
+                    current.Set(Convert.ToDouble(sCounts[0]) / 20000, Convert.ToDouble(sCounts[1]) / 20000, Convert.ToDouble(sCounts[2]) / 20000);
+                }
+                return current;
+            }
+        }
+
+        /// <summary>
+        /// Home is 0; Park is the park position whatever the tool. Otherwise the tool's table centre:
+        /// the weld electrodes at the weld offset (each 0.25 in further out for 0.5 in spacing, or one
+        /// arm at track zero with the other parked), plus the array's centre or first cell.
+        /// </summary>
+        public AFCoordinate TargetPosition(ToolList tool, ReferencePositions refPosition)
+        {
+            AFCoordinate target = new AFCoordinate();
+            if (refPosition == ReferencePositions.Park)
+                target.Set(_park);
+            else if (refPosition != ReferencePositions.Home)
+            {
+                target.Set(tool == ToolList.PickStem ? _pickStemTableCenter : tool == ToolList.Camera ? _cameraTableCenter : _weldOffSet);
+                if (tool == ToolList.WeldElectrodeHalfInchSpacing)
+                    target.Add(-0.25, 0, -0.25, 0);
+                else if (tool == ToolList.WeldElectrodeTrackZeroLeft)
+                    target.Set(AFCoordinate.axisName.XR, _park.XR);
+                else if (tool == ToolList.WeldElectrodeTrackZeroRight)
+                    target.Set(AFCoordinate.axisName.XL, _park.XL);
+
+                Point offset = new Point(0, 0);
+                if (refPosition == ReferencePositions.PickArrayCenter) offset = _pickArray.Center();
+                else if (refPosition == ReferencePositions.PlaceArrayCenter) offset = _placeArray.Center();
+                else if (refPosition == ReferencePositions.PickArrayZero) offset = _pickArray.CellPos(1);
+                else if (refPosition == ReferencePositions.PlaceArrayZero) offset = _placeArray.CellPos(1);
+                if (_fRotated)
+                    target.Add(offset.Y, offset.X, 0, 0);
+                else
+                    target.Add(offset.X, offset.Y, 0, 0);
+            }
+            target.Set(AFCoordinate.axisName.R, _fRotated ? 90 : 0);
+            return target;
+        }
 
         /// <summary>   An index of -1 (nothing selected in a drop-down) leaves the target unchanged. </summary>
         public void ChangeTargetPosition(ToolList tool, ReferencePositions refPosition)
@@ -82,8 +173,12 @@ namespace SelreFen
                 case ReferencePositions.Park:
                     _dmc.Park();
                     break;
-                case ReferencePositions.TableCenter:
-                    _dmc.TableCenter();
+                default:
+                    string sReply;
+                    AFCoordinate target = TargetPosition(tool, refPosition);
+                    _dmc.ElectrodeUp();
+                    _dmc.GetDMCApiObject.apiCommand(String.Format(System.Globalization.CultureInfo.InvariantCulture, "PA {0},{1},{2};BGXYZ",
+                        Math.Round(target.XL * 20000), Math.Round(target.Y * 20000), Math.Round(target.XR * 20000)), out sReply);
                     break;
             }
         }

@@ -36,6 +36,8 @@ namespace SelreFen
             _nud1Inch = null;
             _nudLeft = null;
             _nudRight = null;
+            _lblAnalog = null;
+            _cbForce = null;
 
             _dmc = objDMC;
 		}
@@ -320,6 +322,7 @@ namespace SelreFen
 		{
 			bool bTemp = false;
 
+			if (_formParent == null) return;
 			if (sStatus.IndexOf("1") > -1) bTemp = true;
 			else bTemp = false;
 
@@ -363,6 +366,7 @@ namespace SelreFen
 		{
 			bool bOff = false;
 
+			if (_formParent == null) return;
 			if (sStatus.IndexOf("1") > -1) bOff = true;
 			else bOff = false;
 
@@ -626,6 +630,7 @@ namespace SelreFen
 		{
 			string sTemp = string.Empty;
 
+			if (_formParent == null) return;
 			if (_lblAnalog == null) GetLEDAndTextBoxControls();
 
 			sTemp = sStatus;
@@ -642,12 +647,13 @@ namespace SelreFen
         {
 			string sTemp;
 			
+			if (_formParent == null) return;
 			sTemp = sStatus;
 			sTemp = sTemp.Remove(sTemp.Length - 3, 3);
 
             if (_lblTime == null) GetForceCalibrateDisplayControls();
 
-            _lblTime.Text = sStatus;
+            _lblTime.Text = sTemp;
         }
 
         /// <summary>
