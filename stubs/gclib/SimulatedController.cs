@@ -49,6 +49,12 @@ internal class SimulatedController
     private readonly StringBuilder _messages = new StringBuilder();
     private string[] _program = new string[0];
 
+    /// <summary>The inputs, with those that sense the device's own state: 6, the pick-and-place head up, while output 2 (head down) is off.</summary>
+    private bool[] Inputs
+    {
+        get { _inputs[6] = !_outputs[2]; return _inputs; }
+    }
+
     public static SimulatedController At(string address)
     {
         lock (_controllers)
@@ -196,7 +202,7 @@ internal class SimulatedController
             case "TB":
                 return " " + (int)Operand("TB");
             case "TI":
-                return " " + Bank(_inputs, arg.Length == 0 ? 0 : (int)Evaluate(arg)).ToString(_inv);
+                return " " + Bank(Inputs, arg.Length == 0 ? 0 : (int)Evaluate(arg)).ToString(_inv);
             case "SB":
             case "CB":
                 _outputs[(int)Evaluate(arg)] = cmd == "SB";
@@ -425,7 +431,7 @@ internal class SimulatedController
         if (t[0] == '@')
         {
             int n = (int)Evaluate(t.Substring(t.IndexOf('[') + 1).TrimEnd(']'));
-            if (t.StartsWith("@IN[")) return _inputs[n] ? 1 : 0;
+            if (t.StartsWith("@IN[")) return Inputs[n] ? 1 : 0;
             if (t.StartsWith("@OUT[")) return _outputs[n] ? 1 : 0;
             if (t.StartsWith("@AN[")) return _analogs[n];
             if (t.StartsWith("@ABS[")) return Math.Abs(n);
@@ -442,7 +448,7 @@ internal class SimulatedController
         if (o == "AB") return 1;                // abort input inactive
         if (o == "TB") return 0;                // no program running (DMC_PROG_BUSY clear)
         if (o.StartsWith("OP")) return Bank(_outputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
-        if (o.StartsWith("TI")) return Bank(_inputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
+        if (o.StartsWith("TI")) return Bank(Inputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
         if (o.Length == 3 && AxisIndex(o[2]) >= 0)
         {
             int i = AxisIndex(o[2]);

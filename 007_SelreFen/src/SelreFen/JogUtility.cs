@@ -303,13 +303,13 @@ namespace SelreFen
 			switch (sAxes)
 			{
 				case ("X") :
-					_lblXPosition.Text = sPosition;
+					_lblXPosition.UIThread(() => _lblXPosition.Text = sPosition);
 					break;
 				case ("Y"):
-					_lblYPosition.Text = sPosition;
+					_lblYPosition.UIThread(() => _lblYPosition.Text = sPosition);
 					break;
 				case ("R"):
-					_lblRPosition.Text = sPosition;
+					_lblRPosition.UIThread(() => _lblRPosition.Text = sPosition);
 					break;
 			}
 		}
@@ -350,11 +350,11 @@ namespace SelreFen
 		{
 			if (bOff)
 			{
-                ledControl.Value = false;
+                ledControl.UIThread(() => ledControl.Value = false);
 			}
 			else
 			{
-                ledControl.Value = true;
+                ledControl.UIThread(() => ledControl.Value = true);
 			}
 		}
 
@@ -637,7 +637,7 @@ namespace SelreFen
 			// Example: "1.25xyz" is shown as "1.25".
 			sTemp = sTemp.Remove(sTemp.Length - 3, 3);
 			
-			_lblAnalog.Text = sTemp;
+			_lblAnalog.UIThread(() => _lblAnalog.Text = sTemp);
 		}
 
         /// <summary>
@@ -653,7 +653,7 @@ namespace SelreFen
 
             if (_lblTime == null) GetForceCalibrateDisplayControls();
 
-            _lblTime.Text = sTemp;
+            _lblTime.UIThread(() => _lblTime.Text = sTemp);
         }
 
         /// <summary>
