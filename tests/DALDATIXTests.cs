@@ -251,7 +251,7 @@ namespace Tests
                     Click(form, "btnSubroutine");
                     Find<ListBox>(form, "lbSubRoutine").SelectedItem = "#PARK";
                     Application.DoEvents();
-                    Assert.Equal("#PARKMG \"PARK\"EN", Find<RichTextBox>(form, "rtxtSubroutineContent").Text);
+                    Assert.Equal("#PARKPA PKXL,PKY,PKXRBGXYZMG \"PARK\"EN", Find<RichTextBox>(form, "rtxtSubroutineContent").Text);
 
                     Click(form, "btnExecuteSubroutine");
                 });

@@ -118,7 +118,7 @@ namespace SelreFen
         /// the weld electrodes at the weld offset (each 0.25 in further out for 0.5 in spacing, or one
         /// arm at track zero with the other parked), plus the array's centre or first cell.
         /// </summary>
-        public AFCoordinate TargetPosition(ToolList tool, ReferencePositions refPosition)
+        private AFCoordinate TargetPosition(ToolList tool, ReferencePositions refPosition)
         {
             AFCoordinate target = new AFCoordinate();
             if (refPosition == ReferencePositions.Park)
