@@ -36,6 +36,8 @@ namespace SelreFen
             _nud1Inch = null;
             _nudLeft = null;
             _nudRight = null;
+            _lblAnalog = null;
+            _cbForce = null;
 
             _dmc = objDMC;
 		}
@@ -301,13 +303,13 @@ namespace SelreFen
 			switch (sAxes)
 			{
 				case ("X") :
-					_lblXPosition.Text = sPosition;
+					_lblXPosition.UIThread(() => _lblXPosition.Text = sPosition);
 					break;
 				case ("Y"):
-					_lblYPosition.Text = sPosition;
+					_lblYPosition.UIThread(() => _lblYPosition.Text = sPosition);
 					break;
 				case ("R"):
-					_lblRPosition.Text = sPosition;
+					_lblRPosition.UIThread(() => _lblRPosition.Text = sPosition);
 					break;
 			}
 		}
@@ -320,6 +322,7 @@ namespace SelreFen
 		{
 			bool bTemp = false;
 
+			if (_formParent == null) return;
 			if (sStatus.IndexOf("1") > -1) bTemp = true;
 			else bTemp = false;
 
@@ -347,11 +350,11 @@ namespace SelreFen
 		{
 			if (bOff)
 			{
-                ledControl.Value = false;
+                ledControl.UIThread(() => ledControl.Value = false);
 			}
 			else
 			{
-                ledControl.Value = true;
+                ledControl.UIThread(() => ledControl.Value = true);
 			}
 		}
 
@@ -363,6 +366,7 @@ namespace SelreFen
 		{
 			bool bOff = false;
 
+			if (_formParent == null) return;
 			if (sStatus.IndexOf("1") > -1) bOff = true;
 			else bOff = false;
 
@@ -626,13 +630,14 @@ namespace SelreFen
 		{
 			string sTemp = string.Empty;
 
+			if (_formParent == null) return;
 			if (_lblAnalog == null) GetLEDAndTextBoxControls();
 
 			sTemp = sStatus;
 			// Example: "1.25xyz" is shown as "1.25".
 			sTemp = sTemp.Remove(sTemp.Length - 3, 3);
 			
-			_lblAnalog.Text = sTemp;
+			_lblAnalog.UIThread(() => _lblAnalog.Text = sTemp);
 		}
 
         /// <summary>
@@ -642,12 +647,13 @@ namespace SelreFen
         {
 			string sTemp;
 			
+			if (_formParent == null) return;
 			sTemp = sStatus;
 			sTemp = sTemp.Remove(sTemp.Length - 3, 3);
 
             if (_lblTime == null) GetForceCalibrateDisplayControls();
 
-            _lblTime.Text = sStatus;
+            _lblTime.UIThread(() => _lblTime.Text = sTemp);
         }
 
         /// <summary>
