@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using GarsaRix;
@@ -24,24 +23,11 @@ namespace Tests
         public Exception Failure;
         readonly Thread _program;
 
-        [DllImport("libc")]
-        static extern int symlink(string target, string link);
-
-        [DllImport("libc")]
-        static extern int unlink(string path);
-
         public RunningProgram()
         {
             RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
             new DatabaseCentre().UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
-            // In the program Data under Application.StartupPath and the store's Data under the base folder are one
-            // folder; under the test host they differ, so the host's Data is made a link to the base folder's.
-            string data = Path.Combine(Application.StartupPath, "Data");
-            if (unlink(data) != 0 && Directory.Exists(data))
-                Directory.Delete(data, true);
-            symlink(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), data);
-
             _program = new Thread(() =>
             {
                 try { AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location); }

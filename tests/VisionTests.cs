@@ -33,8 +33,10 @@ namespace Tests
         {
             RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
-            Directory.CreateDirectory(Path.Combine(StartData, "Lid Offsets"));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Lid Offsets", "Default.txt"), Path.Combine(StartData, "Lid Offsets", "Default.txt"), true);
+            string sRepo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(sRepo, "007_SelreFen")))
+                sRepo = Path.GetDirectoryName(sRepo.TrimEnd('/'));
+            File.Copy(Path.Combine(sRepo, "007_SelreFen", "Data", "Lid Offsets", "Default.txt"), Path.Combine(StartData, "Lid Offsets", "Default.txt"), true);
             foreach (string f in new[] { "VisTools.vpp", "CurrentCalibration.vpp", Path.Combine("VisionData", "Default.zip") })
                 File.Delete(Path.Combine(StartData, f));
             if (Directory.Exists(Images)) Directory.Delete(Images, true);
