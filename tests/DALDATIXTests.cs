@@ -301,7 +301,7 @@ namespace Tests
             {
                 Click(form, "btnSubroutine");
                 ListBox names = Find<ListBox>(form, "lbSubRoutine");
-                Assert.Equal(26, names.Items.Count);
+                Assert.Equal(38, names.Items.Count);
                 Assert.Equal(new[] { "#AUTO", "#CYC", "#DOWELD" }, names.Items.Cast<string>().Take(3));
 
                 Click(form, "btnShowAllContent");

@@ -3,14 +3,19 @@
 // outputs, inputs, analog inputs and a downloaded program. Commands answer from that state in the
 // controller's reply form (" 1.0000\r\n:"). A program label run with XQ executes its lines up to EN;
 // of the controller language it knows only MG (queued as an unsolicited message), NAME=value and
-// the same commands a host can send. Position moves finish at once; jogs move with time until stopped.
+// the same commands a host can send, and JP #label,condition: a jump back to a label waits there,
+// as the program's loop would, until a host command makes the condition false. Position moves
+// finish at once; jogs move with time until stopped. The controller is also the cell around it:
+// a vacuum channel reads its vacuum while its valve output is set and a part seals the cup;
+// what nothing in the cell causes (the emergency stop, a missing part) is set by SetAbort and
+// SetPartMissing.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 
-internal class SimulatedController
+public class SimulatedController
 {
     private static readonly Dictionary<string, SimulatedController> _controllers = new Dictionary<string, SimulatedController>();
     private static readonly CultureInfo _inv = CultureInfo.InvariantCulture;
@@ -45,7 +50,12 @@ internal class SimulatedController
     private readonly Axis[] _axes = { new Axis(), new Axis(), new Axis(), new Axis() };
     private readonly bool[] _outputs = new bool[97];
     private readonly bool[] _inputs = new bool[97];
-    private readonly double[] _analogs = new double[9];
+    private readonly bool[] _partMissing = new bool[9];
+    private readonly Dictionary<int, int> _threads = new Dictionary<int, int>();  // thread: line it runs or waits at
+    private bool _fAbort;
+    // The valve outputs of the vacuum channels @AN[1] pick, [3] nest chuck, [4] centre, [5] transfer.
+    private static readonly int[] VacuumValves = { 0, 5, 0, 56, 6, 7, 0, 0, 0 };
+    private const double VacuumVolts = 4.0;
     private readonly StringBuilder _messages = new StringBuilder();
     private string[] _program = new string[0];
 
@@ -80,6 +90,7 @@ internal class SimulatedController
                 if (output != null) sb.Append(output).Append("\r\n");
                 sb.Append(':');
             }
+            foreach (int thread in new List<int>(_threads.Keys)) Resume(thread);
         }
         reply = sb.ToString();
         return true;
@@ -90,6 +101,7 @@ internal class SimulatedController
         lock (_lock)
         {
             _program = lines;
+            _threads.Clear();
             // As on the controller, the variables a program names exist once it is downloaded.
             foreach (string l in lines)
                 foreach (string s in Split(l))
@@ -110,6 +122,18 @@ internal class SimulatedController
             _messages.Length = 0;
             return s;
         }
+    }
+
+    /// <summary>The emergency-stop button: pressed, the abort input reads active (_AB 0).</summary>
+    public void SetAbort(bool fPressed)
+    {
+        lock (_lock) _fAbort = fPressed;
+    }
+
+    /// <summary>No part on the cup of a vacuum channel: it reads no vacuum whatever its valve.</summary>
+    public void SetPartMissing(int iChannel, bool fMissing)
+    {
+        lock (_lock) _partMissing[iChannel] = fMissing;
     }
 
     public bool IsMoving(string axes)
@@ -150,7 +174,8 @@ internal class SimulatedController
         if (s.Length == 0 || s.StartsWith("'") || s.StartsWith("REM")) return null;
         if (s.StartsWith("XQ"))
         {
-            Run(s.Substring(2).Split(',')[0].Trim());
+            string[] xq = s.Substring(2).Split(',');
+            Run(xq[0].Trim(), xq.Length > 1 && xq[1].Trim().Length > 0 ? (int)Evaluate(xq[1]) : 0);
             return null;
         }
         if (s.StartsWith("MG"))
@@ -248,8 +273,11 @@ internal class SimulatedController
                 for (int n = 0; n < list.Length && n < 4; n++)
                     if (list[n].Trim().Length > 0) SetParameter(cmd, _axes[n], Evaluate(list[n]));
                 return null;
-            case "EN":
             case "HX":
+                if (arg.Length == 0) _threads.Clear();
+                else _threads.Remove((int)Evaluate(arg));
+                return null;
+            case "EN":
             case "WT":
             case "AM":
             case "MC":
@@ -266,19 +294,75 @@ internal class SimulatedController
         }
     }
 
-    /// <summary>Runs a label of the downloaded program up to its EN.</summary>
-    private void Run(string label)
+    private int Label(string label)
     {
         int line = Array.FindIndex(_program, l => l.Trim().Split(';')[0].Trim() == label);
         if (line < 0) throw new ArgumentException("Label " + label + " not found");
-        for (line++; line < _program.Length; line++)
+        return line;
+    }
+
+    /// <summary>Starts a label of the downloaded program on a thread, in place of what the thread ran.</summary>
+    private void Run(string label, int thread)
+    {
+        _threads[thread] = Label(label);
+        Resume(thread);
+    }
+
+    /// <summary>Runs a thread's program up to its EN, or up to a jump back that waits for the host.</summary>
+    private void Resume(int thread)
+    {
+        int line;
+        if (!_threads.TryGetValue(thread, out line)) return;
+        for (; line < _program.Length; line++)
             foreach (string statement in Split(_program[line]))
             {
                 string st = statement.Trim();
-                if (st == "EN") return;
+                if (st == "EN")
+                {
+                    _threads.Remove(thread);
+                    return;
+                }
+                if (st.StartsWith("JP"))
+                {
+                    string[] jp = st.Substring(2).Split(',');
+                    if (jp.Length > 1 && !Condition(jp[1])) continue;
+                    int target = Label(jp[0].Trim());
+                    if (target <= line)
+                    {
+                        _threads[thread] = target;
+                        return;
+                    }
+                    line = target - 1;
+                    break;
+                }
                 if (st.StartsWith("#")) continue;
+                int at = _threads[thread], now;
                 Execute(st, true);
+                if (!_threads.TryGetValue(thread, out now) || now != at) return;     // halted, or started anew
             }
+        _threads.Remove(thread);
+    }
+
+    /// <summary>A JP condition: two expressions compared with =, &lt;&gt;, &lt; or &gt;.</summary>
+    private bool Condition(string condition)
+    {
+        Match m = Regex.Match(condition, "^(.*?)(<>|=|<|>)(.*)$");
+        if (!m.Success) return Evaluate(condition) != 0;
+        double left = Evaluate(m.Groups[1].Value), right = Evaluate(m.Groups[3].Value);
+        switch (m.Groups[2].Value)
+        {
+            case "=": return left == right;
+            case "<>": return left != right;
+            case "<": return left < right;
+            default: return left > right;
+        }
+    }
+
+    /// <summary>The cell's analog inputs: a vacuum channel reads its vacuum while its valve is set and a part is on the cup.</summary>
+    private double Analog(int channel)
+    {
+        int valve = VacuumValves[channel];
+        return valve > 0 && _outputs[valve] && !_partMissing[channel] ? VacuumVolts : 0;
     }
 
     private static int AxisIndex(char c)
@@ -427,7 +511,7 @@ internal class SimulatedController
             int n = (int)Evaluate(t.Substring(t.IndexOf('[') + 1).TrimEnd(']'));
             if (t.StartsWith("@IN[")) return _inputs[n] ? 1 : 0;
             if (t.StartsWith("@OUT[")) return _outputs[n] ? 1 : 0;
-            if (t.StartsWith("@AN[")) return _analogs[n];
+            if (t.StartsWith("@AN[")) return Analog(n);
             if (t.StartsWith("@ABS[")) return Math.Abs(n);
             throw new ArgumentException("Unknown function " + t);
         }
@@ -438,9 +522,13 @@ internal class SimulatedController
 
     private double Operand(string o)
     {
-        if (o.StartsWith("XQ")) return -1;      // no program thread is left running
-        if (o == "AB") return 1;                // abort input inactive
-        if (o == "TB") return 0;                // no program running (DMC_PROG_BUSY clear)
+        if (o.StartsWith("XQ"))                 // the line a thread runs at, -1 when it runs nothing
+        {
+            int line;
+            return _threads.TryGetValue(o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0, out line) ? line : -1;
+        }
+        if (o == "AB") return _fAbort ? 0 : 1;  // abort input, 0 while the emergency stop is pressed
+        if (o == "TB") return _threads.Count > 0 ? 0x80 : 0;   // DMC_PROG_BUSY while a program runs
         if (o.StartsWith("OP")) return Bank(_outputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
         if (o.StartsWith("TI")) return Bank(_inputs, o.Length > 2 ? int.Parse(o.Substring(2), _inv) : 0);
         if (o.Length == 3 && AxisIndex(o[2]) >= 0)

@@ -583,6 +583,11 @@ namespace SelreFen
 
                 }
             }
+            // The lid offsets read back for TOPLACE: line n+1 of the file, after its header, is part n's "n:X,Y,R".
+            string sLidOffsetFile = Application.StartupPath + @"\Data\Lid Offsets\" + IWinutil.CurrentSchedule.ScheduleName + ".txt";
+            string[] sLidOffsets = System.IO.File.Exists(sLidOffsetFile) ? System.IO.File.ReadAllLines(sLidOffsetFile) : new string[1];
+            OffsetMatrix = new string[IWinutil.CurrentSchedule.Parts.Length];
+            Array.Copy(sLidOffsets, 1, OffsetMatrix, 0, Math.Min(OffsetMatrix.Length, sLidOffsets.Length - 1));
             //Retrieve Lock Part Status
             FileInfo f = new FileInfo(Application.StartupPath + @"\Data\LockPos.dat");
             if ((f.Exists))
