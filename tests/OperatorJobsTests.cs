@@ -54,9 +54,14 @@ namespace Tests
         {
             if (_form != null && _program.IsAlive)
                 _form.BeginInvoke(new Action(_form.Close));
-            DateTime t0 = DateTime.Now;
-            bool fClosed = _program == null || _program.Join(30000);
-            _output.WriteLine("closed " + fClosed + " in " + (DateTime.Now - t0).TotalSeconds);
+            bool fClosed = _program == null || _program.Join(15000);
+            if (!fClosed)
+            {
+                // A program that doesn't end after its window closed must not stay beside the next test's.
+                _program.Abort();
+                _program.Join(5000);
+            }
+            _output.WriteLine("closed: " + fClosed);
             _fWatch = false;
             _hf25.Kill();
             _hf25.WaitForExit();
@@ -91,7 +96,10 @@ namespace Tests
             {
                 try
                 {
-                    _form.BeginInvoke(new Action(() =>
+                    // A message box shown while the window closes is answered through itself.
+                    Control target = _form.IsHandleCreated ? (Control)_form : Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsHandleCreated);
+                    if (target == null) { Thread.Sleep(100); continue; }
+                    target.BeginInvoke(new Action(() =>
                     {
                         string s = _form.AF1250CustomControl.Text;
                         lock (_status) if (_status.LastOrDefault() != s) _status.Add(s);
@@ -257,7 +265,6 @@ namespace Tests
             long before = File.Exists(csv) ? new FileInfo(csv).Length : 0;
             Start();
             Home();
-            Click("btnVision");
             SelectAll();
             ClickStart();
             WaitStatus("Pick & Place Program Completed");
@@ -272,7 +279,6 @@ namespace Tests
         {
             Start();
             Home();
-            Click("btnVision");
             SelectAll();
             Cell.SetPartMissing(3, true);
             try
