@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using DALDATIX;
@@ -33,12 +32,6 @@ namespace Tests
             if (!Dir.EndsWith("/"))
                 ((AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance)
                     .GetValue(AppDomain.CurrentDomain, null)).ApplicationBase = Dir + "/";
-            // In the program Data under Application.StartupPath and the store's Data under the base folder are one
-            // folder; under the test host they differ, so the host's Data is made a link to the base folder's.
-            string data = Path.Combine(Application.StartupPath, "Data");
-            if (unlink(data) != 0 && Directory.Exists(data))
-                Directory.Delete(data, true);
-            symlink(Path.Combine(Dir, "Data"), data);
             // The settings the DMC constructor reads: the controller on this machine, simulation off.
             using (RegistryKey k = Registry.LocalMachine.CreateSubKey(@"Software\MeldeRix\AF1250"))
             {
@@ -46,12 +39,6 @@ namespace Tests
                 k.SetValue("SimEnable", "0");
             }
         }
-
-        [DllImport("libc")]
-        static extern int symlink(string target, string link);
-
-        [DllImport("libc")]
-        static extern int unlink(string path);
 
         static DMC Open(List<string> messages = null)
         {

@@ -42,11 +42,13 @@ namespace Tests
                 "<PortName>[^<]*<", "<PortName>" + HF25Link + "<"));
             new DatabaseCentre().UpdateHF25DataToDataBase(sOwnPort);
             File.Delete(sOwnPort);
+            // A window an earlier start left open is not this start's.
+            var earlier = Application.OpenForms.OfType<MainForm>().ToList();
             _program = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null));
             _program.IsBackground = true;
             _program.SetApartmentState(ApartmentState.STA);
             _program.Start();
-            IOMenuDialogTests.WaitFor(() => (Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault()) != null
+            IOMenuDialogTests.WaitFor(() => (Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => !earlier.Contains(f))) != null
                 && Form.IsHandleCreated && Form.Utility != null && Form.PACustomControl.Controls.Count > 1 && OnUI(() => Form.LabelUserName.Text) == "Benchmark"
                 && OnUI(() => Form.LabelPower.Text) == "POWER ON");
             Form.BeginInvoke(new Action(() => Form.BtnHome.PerformClick()));
@@ -148,7 +150,8 @@ namespace Tests
             {
                 WaitFor(() => _main.OnUI(() => list.Items[3].SubItems[1].Text.Length == 8 && list.Items[3].SubItems[1].Text[8 - 5] == '1'
                     && list.Items[11].SubItems[1].Text == "1.0000"));
-                Assert.Equal("00000000", _main.OnUI(() => list.Items[0].SubItems[1].Text));
+                // Of inputs 8..1 only input 6 is on: the pick-and-place head is up while output 2 is off.
+                Assert.Equal("00100000", _main.OnUI(() => list.Items[0].SubItems[1].Text));
                 ClickOK(dialog);
             }
             finally { Ask("CB5;CB56"); }

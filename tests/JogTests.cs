@@ -63,6 +63,8 @@ namespace Tests
         void Run(Action body, bool fEnds = true)
         {
             Exception failure = null;
+            // A window an earlier start left open is not this start's.
+            var earlier = Application.OpenForms.OfType<MainForm>().ToList();
             Thread program = new Thread(() =>
             {
                 try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
@@ -74,7 +76,7 @@ namespace Tests
             // The window's start ends with the part grid built (RedrawControl).
             while (DateTime.Now < end && (_form == null || !_form.IsHandleCreated || _form.Utility == null || !_form.RedrawControl))
             {
-                _form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                _form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => !earlier.Contains(f));
                 Thread.Sleep(100);
             }
             try

@@ -31,6 +31,8 @@ namespace Tests
         public void ProgramStartsMainWindowAgainstSimulatedControllerAndCloses()
         {
             Exception failure = null;
+            // A window an earlier start left open is not this start's.
+            var earlier = Application.OpenForms.OfType<MainForm>().ToList();
             Thread program = new Thread(() =>
             {
                 try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
@@ -44,7 +46,7 @@ namespace Tests
             DateTime end = DateTime.Now.AddSeconds(60);
             while (DateTime.Now < end && program.IsAlive)
             {
-                form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => !earlier.Contains(f));
                 // The start ends with the part grid built (MainForm_Load): a close before that would come inside the start.
                 if (form != null && form.IsHandleCreated && form.Utility != null && form.PACustomControl.Controls.Count > 1)
                 {

@@ -75,6 +75,8 @@ namespace Tests
         /// <summary>The README's start: the program's entry point, up to the window showing the user and power on.</summary>
         void Start()
         {
+            // A window an earlier start left open is not this start's.
+            var earlier = Application.OpenForms.OfType<MainForm>().ToList();
             _program = new Thread(() =>
             {
                 try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
@@ -82,7 +84,7 @@ namespace Tests
             });
             _program.SetApartmentState(ApartmentState.STA);
             _program.Start();
-            WaitFor(() => (_form = Application.OpenForms.OfType<MainForm>().FirstOrDefault()) != null && _form.IsHandleCreated, "the window");
+            WaitFor(() => (_form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => !earlier.Contains(f))) != null && _form.IsHandleCreated, "the window");
             new Thread(Watch) { IsBackground = true }.Start();
             // The window's timer runs once the start is over and asks for homing.
             WaitStatus("Home system required!");

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using GarsaRix;
@@ -23,11 +24,25 @@ namespace Tests
         public Exception Failure;
         readonly Thread _program;
 
+        [DllImport("libc")]
+        static extern int symlink(string target, string link);
+
+        [DllImport("libc")]
+        static extern int unlink(string path);
+
         public RunningProgram()
         {
             RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
             new DatabaseCentre().UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
+            // In the program Data under Application.StartupPath and the store's Data under the base folder are one
+            // folder; under the test host they differ, so while these tests run the host's Data is a link to the base folder's.
+            string data = Path.Combine(Application.StartupPath, "Data");
+            if (unlink(data) != 0 && Directory.Exists(data))
+                Directory.Delete(data, true);
+            symlink(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), data);
+            // A window an earlier start left open is not this start's.
+            var earlier = Application.OpenForms.OfType<MainForm>().ToList();
             _program = new Thread(() =>
             {
                 try { AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location); }
@@ -37,7 +52,7 @@ namespace Tests
             _program.Start();
             for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && Form == null; Thread.Sleep(100))
             {
-                MainForm form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                MainForm form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => !earlier.Contains(f));
                 if (form != null && form.IsHandleCreated && form.Utility != null && form.PACustomControl.Controls.Count > 1
                     && (string)form.Invoke(new Func<string>(() => form.LabelUserName.Text)) == "Benchmark")
                     Form = form;
@@ -49,6 +64,7 @@ namespace Tests
             if (Form != null && _program.IsAlive)
                 Form.Invoke(new Action(Form.Close));
             _program.Join(30000);
+            unlink(Path.Combine(Application.StartupPath, "Data"));
         }
     }
 

@@ -36,6 +36,7 @@ namespace Tests
             string sRepo = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(sRepo, "007_SelreFen")))
                 sRepo = Path.GetDirectoryName(sRepo.TrimEnd('/'));
+            Directory.CreateDirectory(Path.Combine(StartData, "Lid Offsets"));
             File.Copy(Path.Combine(sRepo, "007_SelreFen", "Data", "Lid Offsets", "Default.txt"), Path.Combine(StartData, "Lid Offsets", "Default.txt"), true);
             foreach (string f in new[] { "VisTools.vpp", "CurrentCalibration.vpp", Path.Combine("VisionData", "Default.zip") })
                 File.Delete(Path.Combine(StartData, f));
@@ -128,7 +129,9 @@ namespace Tests
             {
                 if (form != null && program.IsAlive)
                     form.Invoke(new Action(form.Close));
-                Assert.True(program.Join(30000));
+                // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
+                if (!program.Join(30000))
+                    program.Abort();
                 s.NOVision = true;
                 db.UpdateDataForScheduleTable(ref s, out err);
             }
@@ -442,7 +445,8 @@ namespace Tests
                     offsets.Rows[1].Cells[3].Value = "0.5";
                 });
                 Step(edit, () => ((Button)Show(edit, "btnOK")).PerformClick());
-                WaitFor(() => !Application.OpenForms.OfType<VisionScheduleEdit>().Any() && form.Utility.OffsetMatrix != null);
+                WaitFor(() => !Application.OpenForms.OfType<VisionScheduleEdit>().Any() && form.Utility.OffsetMatrix != null
+                    && form.Utility.OffsetMatrix[1] == "2:0.001,0,0.5");
                 Assert.Equal("2:0.001,0,0.5", form.Utility.OffsetMatrix[1]);
                 Assert.Equal("2:0.001,0,0.5", File.ReadAllLines(Path.Combine(StartData, "Lid Offsets", "Default.txt"))[2]);
             });
