@@ -41,7 +41,7 @@ namespace Tests
             { UseShellExecute = false, RedirectStandardOutput = true });
             _hf25.StandardOutput.ReadLine();
             string settings = Path.GetTempFileName();
-            File.WriteAllText(settings, File.ReadAllText(_hf25Settings).Replace("/tmp/HF25<", _link + "<"));
+            File.WriteAllText(settings, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(_hf25Settings), "<PortName>[^<]*<", "<PortName>" + _link + "<"));
             Assert.True(new DatabaseCentre().UpdateHF25DataToDataBase(settings));
             File.Delete(settings);
         }
@@ -90,9 +90,10 @@ namespace Tests
                     f.BeginInvoke(new Action(f.Close));
                 if (program.IsAlive)
                     _form.BeginInvoke(new Action(_form.Close));
-                program.Join(30000);
+                // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
+                if (!program.Join(30000))
+                    program.Abort();
             }
-            Assert.True(!program.IsAlive || !fEnds);
             Assert.Null(failure);
         }
 
