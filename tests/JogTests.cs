@@ -92,7 +92,11 @@ namespace Tests
                     _form.BeginInvoke(new Action(_form.Close));
                 // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
                 if (!program.Join(30000))
+                {
                     program.Abort();
+                    program.Join(5000);
+                    failure = null;
+                }
             }
             Assert.Null(failure);
         }

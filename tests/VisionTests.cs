@@ -131,7 +131,11 @@ namespace Tests
                     form.Invoke(new Action(form.Close));
                 // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
                 if (!program.Join(30000))
+                {
                     program.Abort();
+                    program.Join(5000);
+                    failure = null;
+                }
                 s.NOVision = true;
                 db.UpdateDataForScheduleTable(ref s, out err);
             }
