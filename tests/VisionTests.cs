@@ -440,10 +440,12 @@ namespace Tests
             {
                 VisionSchedule(form, "rbnLidOffsets");
                 VisionScheduleEdit edit = Opened<VisionScheduleEdit>();
+                DataGridView offsets = (DataGridView)edit.Controls.Find("dgvLidOffsets", true)[0];
+                // The window can show before its Load has filled it.
+                WaitFor(() => (bool)edit.Invoke(new Func<bool>(() => offsets.Rows.Count > 0)));
                 Assert.False((bool)edit.Invoke(new Func<bool>(() => Show(edit, "nudPartTol").Visible)));
                 Step(edit, () =>
                 {
-                    DataGridView offsets = (DataGridView)Show(edit, "dgvLidOffsets");
                     Assert.Equal(16, offsets.Rows.Count);
                     offsets.Rows[1].Cells[1].Value = "0.001";
                     offsets.Rows[1].Cells[3].Value = "0.5";
