@@ -19,6 +19,10 @@ namespace Tests
             RuntimeHelpers.RunClassConstructor(typeof(DALDATIXTests).TypeHandle);
             // The program reads the shipped AFLOW.ini from Application.StartupPath, the test host's folder here.
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AFLOW.ini"), Path.Combine(Application.StartupPath, "AFLOW.ini"), true);
+            // So are the icons it ships in Resource (the schedule windows' tree).
+            Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Resource"));
+            foreach (string sIcon in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resource"), "*.ico"))
+                File.Copy(sIcon, Path.Combine(Application.StartupPath, "Resource", Path.GetFileName(sIcon)), true);
             new DatabaseCentre().UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
         }
 

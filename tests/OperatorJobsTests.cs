@@ -332,7 +332,7 @@ namespace Tests
                 .Invoke(_form.Utility, new object[] { sCommand });
         }
 
-        [Fact(Skip = "In a clean clone's run the ScheduleOption window does not appear; left open in issue 11")]
+        [Fact]
         public void ScheduleChangeAndEdit()
         {
             Start();
