@@ -311,6 +311,31 @@ namespace Tests
             Assert.False(_form.Utility.RunFlag);
         }
 
+        [Fact]
+        public void RemoveBoatAndGetBoatWithTheBoatLoader()
+        {
+            SetIni("True", "AuerBoatLoader", "Options");
+            Start();
+            Home();
+            // The boat on the table goes back to the magazine: the unload request answered by input 17.
+            _form.BeginInvoke(new Action(() => _form.ButtonRemoveBoat.PerformClick()));
+            WaitStatus("Boat was transfer\r\nback to magazine");
+            WaitFor(() => Ask("MG @OUT[48]") == "0.0000", "the unload request cleared");
+            Assert.Equal("1.0000", Ask("MG @IN[17]"));
+            Assert.Equal("0.0000", Ask("MG @OUT[50]"));
+            Assert.Equal("0.0000", Ask("MG @OUT[56]"));
+
+            // A new boat comes to the table and is held there on the nest vacuum.
+            _form.BeginInvoke(new Action(() => _form.ButtonGetBoat.PerformClick()));
+            WaitStatus("Boat at transfer position");
+            WaitFor(() => Ask("MG @OUT[56]") == "1.0000", "the nest vacuum on");
+            Assert.True(_form.Utility.BoatLoaded);
+            Assert.Equal("0.0000", Ask("MG @IN[17]"));
+            Assert.Equal("0.0000", Ask("MG @OUT[47]"));
+            Assert.Equal("1.0000", Ask("MG @OUT[50]"));
+            Assert.DoesNotContain(_status, s => s.Contains("Unable") || s.Contains("couldn't"));
+        }
+
         /// <summary>Clicks SCHEDULE and answers the ScheduleOption dialog: a change to the named schedule, or Edit.</summary>
         void ChooseSchedule(string sScheduleName)
         {

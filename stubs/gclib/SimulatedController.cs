@@ -231,6 +231,9 @@ public class SimulatedController
             case "SB":
             case "CB":
                 _outputs[(int)Evaluate(arg)] = cmd == "SB";
+                // The boat loader: its load request (output 47) brings a boat to the table, where input 17
+                // (no boat at the transfer position) goes off; its unload request (48) takes it back to the magazine.
+                if (_outputs[47] != _outputs[48]) _inputs[17] = _outputs[48];
                 return null;
             case "OP":
                 int bank = 0;
