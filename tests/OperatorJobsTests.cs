@@ -312,27 +312,30 @@ namespace Tests
         }
 
         [Fact]
-        public void RemoveBoatAndGetBoatWithTheBoatLoader()
+        public void GetBoatAndRemoveBoatWithTheBoatLoader()
         {
             SetIni("True", "AuerBoatLoader", "Options");
             Start();
             Home();
-            // The boat on the table goes back to the magazine: the unload request answered by input 17.
-            _form.BeginInvoke(new Action(() => _form.ButtonRemoveBoat.PerformClick()));
-            WaitStatus("Boat was transfer\r\nback to magazine");
-            WaitFor(() => Ask("MG @OUT[48]") == "0.0000", "the unload request cleared");
-            Assert.Equal("1.0000", Ask("MG @IN[17]"));
-            Assert.Equal("0.0000", Ask("MG @OUT[50]"));
-            Assert.Equal("0.0000", Ask("MG @OUT[56]"));
-
-            // A new boat comes to the table and is held there on the nest vacuum.
+            // A stopped cycle leaves the pick valve on: the park before the boat moves would report a lid on the pick stem.
+            Ask("CB5");
+            // The boat on the table is exchanged: the unload request answered by input 17, then the load request;
+            // the new boat is held on the nest vacuum.
             _form.BeginInvoke(new Action(() => _form.ButtonGetBoat.PerformClick()));
             WaitStatus("Boat at transfer position");
             WaitFor(() => Ask("MG @OUT[56]") == "1.0000", "the nest vacuum on");
+            Assert.Contains("UnloadDone success", _status);
             Assert.True(_form.Utility.BoatLoaded);
             Assert.Equal("0.0000", Ask("MG @IN[17]"));
             Assert.Equal("0.0000", Ask("MG @OUT[47]"));
             Assert.Equal("1.0000", Ask("MG @OUT[50]"));
+
+            // The boat goes back to the magazine and the table is left empty.
+            _form.BeginInvoke(new Action(() => _form.ButtonRemoveBoat.PerformClick()));
+            WaitFor(() => Ask("MG @OUT[50]") == "0.0000" && Ask("MG @OUT[48]") == "0.0000", "the unload request cleared");
+            WaitStatus("Boat was transfer\r\nback to magazine");
+            Assert.Equal("1.0000", Ask("MG @IN[17]"));
+            Assert.Equal("0.0000", Ask("MG @OUT[56]"));
             Assert.DoesNotContain(_status, s => s.Contains("Unable") || s.Contains("couldn't"));
         }
 
