@@ -159,7 +159,8 @@ namespace Tests
         void Home()
         {
             Click("btnHome");
-            WaitFor(() => _form.Utility.SysHome, "HOMED");
+            // HOMED sets SysHome first, then the travel limits, then enables the controls.
+            WaitFor(() => _form.Utility.SysHome && On(() => _form.StartButton.Enabled), "HOMED");
         }
 
         static SimulatedController Cell
