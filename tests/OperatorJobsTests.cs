@@ -129,7 +129,10 @@ namespace Tests
 
         void WaitStatus(string text)
         {
-            WaitFor(() => { lock (_status) return _status.Any(s => s.Contains(text)); }, "status " + text + " in " + string.Join("|", _status));
+            string sShown;
+            // The watch adds to the list meanwhile.
+            lock (_status) sShown = string.Join("|", _status);
+            WaitFor(() => { lock (_status) return _status.Any(s => s.Contains(text)); }, "status " + text + " in " + sShown);
         }
 
         T On<T>(Func<T> f)
