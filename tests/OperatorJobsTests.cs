@@ -328,7 +328,7 @@ namespace Tests
             _form.BeginInvoke(new Action(() => _form.ButtonGetBoat.PerformClick()));
             WaitStatus("Boat at transfer position");
             WaitFor(() => Ask("MG @OUT[56]") == "1.0000", "the nest vacuum on");
-            Assert.Contains("UnloadDone success", _status);
+            lock (_status) Assert.Contains("UnloadDone success", _status);
             Assert.True(_form.Utility.BoatLoaded);
             Assert.Equal("0.0000", Ask("MG @IN[17]"));
             Assert.Equal("0.0000", Ask("MG @OUT[47]"));
@@ -340,7 +340,7 @@ namespace Tests
             WaitStatus("Boat was transfer\r\nback to magazine");
             Assert.Equal("1.0000", Ask("MG @IN[17]"));
             Assert.Equal("0.0000", Ask("MG @OUT[56]"));
-            Assert.DoesNotContain(_status, s => s.Contains("Unable") || s.Contains("couldn't"));
+            lock (_status) Assert.DoesNotContain(_status, s => s.Contains("Unable") || s.Contains("couldn't"));
         }
 
         /// <summary>Clicks SCHEDULE and answers the ScheduleOption dialog: a change to the named schedule, or Edit.</summary>
