@@ -150,8 +150,8 @@ namespace Tests
             {
                 WaitFor(() => _main.OnUI(() => list.Items[3].SubItems[1].Text.Length == 8 && list.Items[3].SubItems[1].Text[8 - 5] == '1'
                     && list.Items[11].SubItems[1].Text == "1.0000"));
-                // Of inputs 8..1 only input 6 is on: the pick-and-place head is up while output 2 is off.
-                Assert.Equal("00100000", _main.OnUI(() => list.Items[0].SubItems[1].Text));
+                // Of inputs 8..1 only 7 and 6 are on: the table is at zero, not at 90, and the pick-and-place head is up while output 2 is off.
+                Assert.Equal("01100000", _main.OnUI(() => list.Items[0].SubItems[1].Text));
                 ClickOK(dialog);
             }
             finally { Ask("CB5;CB56"); }

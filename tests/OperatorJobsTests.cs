@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -269,11 +270,23 @@ namespace Tests
             Home();
             SelectAll();
             ClickStart();
-            WaitStatus("Pick & Place Program Completed");
-            Assert.All(_form.CurrentSchedule.Parts, p => Assert.Equal(4, p.Status));
+            // Every part placed, then welded in the X pass and, the table turned, in the Y pass.
+            WaitFor(() => _form.CurrentSchedule.Parts.All(p => p.Status == 64), "parts done", 120);
+            WaitStatus("Parked!");
+            Assert.All(On(() => _form.PACustomControl.Controls[0].Controls.Cast<Control>().ToList()), b => Assert.Equal(Color.Lime, b.BackColor));
             Assert.True(new FileInfo(csv).Length > before);
             Assert.Equal("0.0000", Ask("MG @OUT[5]"));
             Assert.Equal("1.0000", Ask("MG WTPLACE"));
+            // The track, stepped by 0.001 after each of the 32 welds but the first, is stored.
+            Assert.Equal(0.531, new DatabaseCentre().RetrieveCurrentTrackData("X", "Default"), 6);
+            Assert.Equal("0.531", On(() => _form.LabelTracks.Text));
+
+            Click("btnClose");
+            Assert.True(_program.Join(30000));
+            string processLog = new DirectoryInfo(Path.Combine(Application.StartupPath, "Log")).GetFiles("ProcessParams_*.LOG")
+                .OrderBy(f => f.LastWriteTime).Last().FullName;
+            Assert.Contains("Welding Pass 2 Part Y axis.", File.ReadAllText(processLog));
+            Assert.Contains("Process Params:", File.ReadAllText(processLog));
         }
 
         [Fact]
@@ -384,6 +397,58 @@ namespace Tests
             Assert.Null(dmc.GetDMCApiObject.apiCommand("MG _XQ0", ref reply));
             Assert.True(File.GetLastWriteTime(log) >= started);
             Assert.Contains("PON", File.ReadAllText(log));
+        }
+
+        [Fact]
+        public void StartWithTheNewGridPendingAsksForParts()
+        {
+            Start();
+            Home();
+            // A schedule change leaves its part grid to be built before parts can be chosen on it.
+            _form.Invoke(new Action(() =>
+            {
+                _form.Utility.IsNeedToCreatePlaceArrayControl = true;
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_form.StartButton, new object[] { EventArgs.Empty });
+            }));
+            WaitStatus("Please Select Part!");
+            Assert.False(_form.Utility.RunFlag);
+            Assert.Equal(-1, double.Parse(Ask("MG _XQ0")));
+            Assert.False(On(() => _form.StartButton.Value));
+            Assert.DoesNotContain(_form.CurrentSchedule.Parts, p => p.Status == 4);
+        }
+
+        [Fact]
+        public void VisionToggleOnAVisionSchedule()
+        {
+            // The schedule made a vision one, as VisionTests does, and restored after.
+            var db = new DatabaseCentre();
+            Schedule s = new Schedule();
+            string err;
+            Assert.True(db.Retrieve_Schedule("Default", ref s));
+            s.NOVision = false;
+            Assert.True(db.UpdateDataForScheduleTable(ref s, out err));
+            try
+            {
+                Start();
+                Assert.True(On(() => _form.BtnVision.Visible));
+                // Off and on again, or on and off: NV, the controller's no-vision flag, is the button's inverse.
+                for (int i = 0; i < 2; i++)
+                {
+                    int iTag = (int)On(() => _form.BtnVision.Tag);
+                    Image before = On(() => _form.BtnVision.Image);
+                    Click("btnVision");
+                    Assert.Equal(1 - iTag, On(() => _form.BtnVision.Tag));
+                    Assert.NotNull(On(() => _form.BtnVision.Image));
+                    Assert.NotSame(before, On(() => _form.BtnVision.Image));
+                    Assert.Equal(iTag == 0, _form.Utility.VisDevOn);
+                    Assert.Equal(iTag == 0 ? "0.0000" : "1.0000", Ask("MG NV"));
+                }
+            }
+            finally
+            {
+                s.NOVision = true;
+                db.UpdateDataForScheduleTable(ref s, out err);
+            }
         }
     }
 }

@@ -59,10 +59,11 @@ public class SimulatedController
     private readonly StringBuilder _messages = new StringBuilder();
     private string[] _program = new string[0];
 
-    /// <summary>The inputs, with those that sense the device's own state: 6, the pick-and-place head up, while output 2 (head down) is off.</summary>
+    /// <summary>The inputs, with those that sense the device's own state: 6, the pick-and-place head up, while output 2 (head down) is off;
+    /// the table's sensors, which read 0 at their position: 5 at zero (X), 7 at 90 (Y), turned there by output 8.</summary>
     private bool[] Inputs
     {
-        get { _inputs[6] = !_outputs[2]; return _inputs; }
+        get { _inputs[6] = !_outputs[2]; _inputs[5] = _outputs[8]; _inputs[7] = !_outputs[8]; return _inputs; }
     }
 
     public static SimulatedController At(string address)

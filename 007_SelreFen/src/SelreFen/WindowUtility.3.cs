@@ -929,6 +929,13 @@ namespace SelreFen
 			}
 			// _logger is nulled so that a second call does nothing.
 			this._logger = null;
+			// The process log is closed too, which writes its buffered lines.
+			lock (this)
+			{
+				if (this._commLogger != null)
+					this._commLogger.Close();
+				this._commLogger = null;
+			}
 		}
 
 		private void OpenScheduleOptionDialog(object frmObject, int iAccessLevel)
