@@ -266,6 +266,7 @@ namespace Tests
         {
             string csv = Path.Combine(Application.StartupPath, "Log", "PPData.CSV");
             long before = File.Exists(csv) ? new FileInfo(csv).Length : 0;
+            DateTime started = DateTime.Now.AddSeconds(-1);
             Start();
             Home();
             SelectAll();
@@ -273,6 +274,8 @@ namespace Tests
             // Every part placed, then welded in the X pass and, the table turned, in the Y pass.
             WaitFor(() => _form.CurrentSchedule.Parts.All(p => p.Status == 64), "parts done", 120);
             WaitStatus("Parked!");
+            // Then the table turned back to zero (X) for the next cycle.
+            WaitFor(() => Ask("MG @OUT[8]") == "0.0000", "the table at zero");
             Assert.All(On(() => _form.PACustomControl.Controls[0].Controls.Cast<Control>().ToList()), b => Assert.Equal(Color.Lime, b.BackColor));
             Assert.True(new FileInfo(csv).Length > before);
             Assert.Equal("0.0000", Ask("MG @OUT[5]"));
@@ -283,10 +286,9 @@ namespace Tests
 
             Click("btnClose");
             Assert.True(_program.Join(30000));
-            string processLog = new DirectoryInfo(Path.Combine(Application.StartupPath, "Log")).GetFiles("ProcessParams_*.LOG")
-                .OrderBy(f => f.LastWriteTime).Last().FullName;
-            Assert.Contains("Welding Pass 2 Part Y axis.", File.ReadAllText(processLog));
-            Assert.Contains("Process Params:", File.ReadAllText(processLog));
+            // The process log of this run, written out as the program closes.
+            Assert.Contains(new DirectoryInfo(Path.Combine(Application.StartupPath, "Log")).GetFiles("ProcessParams_*.LOG").Where(f => f.LastWriteTime >= started),
+                f => File.ReadAllText(f.FullName).Contains("Welding Pass 2 Part Y axis.") && File.ReadAllText(f.FullName).Contains("Process Params:"));
         }
 
         [Fact]
