@@ -478,5 +478,48 @@ namespace Tests
                 Assert.Equal(0, Number(form, "OCY"));
             });
         }
+
+        /// <summary>
+        /// FIND LID and FIND BASE as the operator presses them on the homed system (power on with the HF25
+        /// answering, HOME), the parts selected: the controller's cycle asks only for the vision each
+        /// button switches on (PKVON, PLVON); the lid's centre, then the base's centre and the turn from the
+        /// lid found before (VAROT) reach the controller and show.
+        /// </summary>
+        [Fact]
+        public void FindLidAndFindBaseButtonsSendTheResultsToTheController()
+        {
+            Calibrated();
+            Part("CogAcqFifoTool", 0.004, -0.003, 0.5, 0.5, 1.5);
+            Part("CogAcqFifoTool1", -0.005, 0.002, 0.5, 0.5, 2.5);
+            using (new JogTests())      // the HF25 stand-in the start powers the controller with (as JogTests)
+                WithProgram(form =>
+                {
+                    VisionManager vm = form.Utility.VisionMgr;
+                    WaitFor(() => form.Utility.PwrOn);
+                    Click(form, "btnHome");
+                    WaitFor(() => form.Utility.SysHome);
+                    form.Invoke(new Action(() => form.PACustomControl.SelectAllPart(null, EventArgs.Empty)));
+                    Step(form, () => ((Button)Show(form, "btnFindLid")).PerformClick());
+                    WaitFor(() => (string)form.Invoke(new Func<string>(() => form.LidFound.Text)) == "Lid Found");
+                    Assert.Equal("Lid Found", (string)form.Invoke(new Func<string>(() => form.LidFound.Text)));
+                    Near(0.004, vm.LidPos.XCtr);
+                    Near(-0.003, vm.LidPos.YCtr);
+                    Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcX, vm.LidPos.XCtr), Number(form, "VCX"), 0);
+                    Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcY, vm.LidPos.YCtr), Number(form, "VCY"), 0);
+                    Assert.NotNull(form.VisDisplayMain.Image);
+
+                    Part("CogAcqFifoTool", 0, 0, 0, 0, 0);     // FIND BASE looks at the base alone
+                    Step(form, () => ((Button)Show(form, "btnFindBase")).PerformClick());
+                    // The base shows before its result is sent: VVR=1 is sent last.
+                    WaitFor(() => (string)form.Invoke(new Func<string>(() => form.BaseFound.Text)) == "Base Found" && Number(form, "VVR") == 1);
+                    Assert.Equal("Base Found", (string)form.Invoke(new Func<string>(() => form.BaseFound.Text)));
+                    Near(-0.005, vm.BasePos.XCtr);
+                    Near(0.002, vm.BasePos.YCtr);
+                    Assert.Equal(1, Number(form, "VVR"));
+                    Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcX, vm.BasePos.XCtr), Number(form, "VCX"), 0);
+                    Assert.Equal(form.Utility.Unit2Cnt(AxesId.dmcY, vm.BasePos.YCtr), Number(form, "VCY"), 0);
+                    Assert.InRange(Number(form, "VAROT"), form.Utility.Deg2Cnt(0.9), form.Utility.Deg2Cnt(1.1));
+                });
+        }
     }
 }
