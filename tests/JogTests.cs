@@ -86,9 +86,9 @@ namespace Tests
             }
             finally
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm) && f.IsHandleCreated).ToArray())
                     f.BeginInvoke(new Action(f.Close));
-                if (program.IsAlive)
+                if (program.IsAlive && _form != null && _form.IsHandleCreated)
                     _form.BeginInvoke(new Action(_form.Close));
                 // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
                 if (!program.Join(30000))
