@@ -497,7 +497,8 @@ namespace Tests
                     VisionManager vm = form.Utility.VisionMgr;
                     WaitFor(() => form.Utility.PwrOn);
                     Click(form, "btnHome");
-                    WaitFor(() => form.Utility.SysHome);
+                    // HOMED sets SysHome first, then enables the controls (as OperatorJobsTests' Home).
+                    WaitFor(() => form.Utility.SysHome && (bool)form.Invoke(new Func<bool>(() => form.StartButton.Enabled)));
                     form.Invoke(new Action(() => form.PACustomControl.SelectAllPart(null, EventArgs.Empty)));
                     Step(form, () => ((Button)Show(form, "btnFindLid")).PerformClick());
                     WaitFor(() => (string)form.Invoke(new Func<string>(() => form.LidFound.Text)) == "Lid Found");
