@@ -65,13 +65,7 @@ namespace Tests
             Exception failure = null;
             // A window an earlier start left open is not this start's.
             var earlier = Application.OpenForms.OfType<MainForm>().ToList();
-            Thread program = new Thread(() =>
-            {
-                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
-                catch (Exception ex) { failure = ex; }
-            });
-            program.SetApartmentState(ApartmentState.STA);
-            program.Start();
+            Thread program = MainWindowTests.StartProgram(ex => failure = ex);
             DateTime end = DateTime.Now.AddSeconds(60);
             // The window's start ends with the part grid built (RedrawControl).
             while (DateTime.Now < end && (_form == null || !_form.IsHandleCreated || _form.Utility == null || !_form.RedrawControl))

@@ -26,6 +26,19 @@ namespace Tests
             new DatabaseCentre().UpdateUserTableWithSelectedSchedule("Default", "Benchmark");
         }
 
+        /// <summary>The program's entry point on an STA thread of its own, as Main runs; the exception it ends with goes to fail.</summary>
+        internal static Thread StartProgram(Action<Exception> fail)
+        {
+            Thread program = new Thread(() =>
+            {
+                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
+                catch (Exception ex) { fail(ex); }
+            });
+            program.SetApartmentState(ApartmentState.STA);
+            program.Start();
+            return program;
+        }
+
         /// <summary>
         /// The program's own start (its entry point) brings up the main window: the start's user, the
         /// schedule last selected with its part grid, and WindowUtility connected to the simulated
@@ -37,13 +50,7 @@ namespace Tests
             Exception failure = null;
             // A window an earlier start left open is not this start's.
             var earlier = Application.OpenForms.OfType<MainForm>().ToList();
-            Thread program = new Thread(() =>
-            {
-                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
-                catch (Exception ex) { failure = ex; }
-            });
-            program.SetApartmentState(ApartmentState.STA);
-            program.Start();
+            Thread program = StartProgram(ex => failure = ex);
 
             MainForm form = null;
             string userName = null;

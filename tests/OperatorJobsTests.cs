@@ -78,13 +78,7 @@ namespace Tests
         {
             // A window an earlier start left open is not this start's.
             var earlier = Application.OpenForms.OfType<MainForm>().ToList();
-            _program = new Thread(() =>
-            {
-                try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
-                catch (Exception ex) { _failure = ex; }
-            });
-            _program.SetApartmentState(ApartmentState.STA);
-            _program.Start();
+            _program = MainWindowTests.StartProgram(ex => _failure = ex);
             WaitFor(() => (_form = Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => !earlier.Contains(f))) != null && _form.IsHandleCreated, "the window");
             new Thread(Watch) { IsBackground = true }.Start();
             // The window's timer runs once the start is over and asks for homing.

@@ -103,13 +103,7 @@ namespace Tests
             try
             {
                 var earlier = Application.OpenForms.OfType<MainForm>().ToList();
-                program = new Thread(() =>
-                {
-                    try { typeof(MainForm).Assembly.EntryPoint.Invoke(null, null); }
-                    catch (Exception ex) { failure = ex; }
-                });
-                program.SetApartmentState(ApartmentState.STA);
-                program.Start();
+                program = MainWindowTests.StartProgram(ex => failure = ex);
                 DateTime end = DateTime.Now.AddSeconds(60);
                 // The start ends with the part grid built (MainForm_Load): a close before that would come inside the start.
                 while (DateTime.Now < end && program.IsAlive)
