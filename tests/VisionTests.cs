@@ -159,7 +159,19 @@ namespace Tests
         /// <summary>The named control, its tab pages selected (outermost first), as the operator reaches it.</summary>
         static Control Show(Form form, string name)
         {
-            Control c = form.Controls.Find(name, true)[0];
+            Control c = null;
+            // The program changes its controls from the controller's message threads too (HOMED,
+            // PON): a lookup that meets such a change looks again.
+            while (c == null)
+            {
+                try
+                {
+                    c = form.Controls.Find(name, true)[0];
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
             var pages = new System.Collections.Generic.List<TabPage>();
             for (Control p = c.Parent; p != null; p = p.Parent)
                 if (p is TabPage) pages.Insert(0, (TabPage)p);
