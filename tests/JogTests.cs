@@ -84,13 +84,8 @@ namespace Tests
                     f.BeginInvoke(new Action(f.Close));
                 if (program.IsAlive && _form != null && _form.IsHandleCreated)
                     _form.BeginInvoke(new Action(_form.Close));
-                // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
-                if (!program.Join(30000))
-                {
-                    program.Abort();
-                    program.Join(5000);
+                if (!MainWindowTests.Ended(program, 30000))
                     failure = null;
-                }
             }
             Assert.Null(failure);
         }

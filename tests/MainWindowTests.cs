@@ -40,6 +40,19 @@ namespace Tests
         }
 
         /// <summary>
+        /// Waits for the program's thread to end after its window closed; one that doesn't end is aborted, so it
+        /// doesn't stay beside the next test's. True when it ended by itself.
+        /// </summary>
+        internal static bool Ended(Thread program, int iWait)
+        {
+            if (program.Join(iWait))
+                return true;
+            program.Abort();
+            program.Join(5000);
+            return false;
+        }
+
+        /// <summary>
         /// The program's own start (its entry point) brings up the main window: the start's user, the
         /// schedule last selected with its part grid, and WindowUtility connected to the simulated
         /// controller (not the code's simulated mode). Closing the window ends Main and disconnects.

@@ -55,13 +55,7 @@ namespace Tests
         {
             if (_form != null && _program.IsAlive)
                 _form.BeginInvoke(new Action(_form.Close));
-            bool fClosed = _program == null || _program.Join(15000);
-            if (!fClosed)
-            {
-                // A program that doesn't end after its window closed must not stay beside the next test's.
-                _program.Abort();
-                _program.Join(5000);
-            }
+            bool fClosed = _program == null || MainWindowTests.Ended(_program, 15000);
             _output.WriteLine("closed: " + fClosed);
             _fWatch = false;
             _hf25.Kill();

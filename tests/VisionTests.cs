@@ -123,13 +123,8 @@ namespace Tests
             {
                 if (form != null && program.IsAlive)
                     form.Invoke(new Action(form.Close));
-                // A program that doesn't end after its window closed must not stay beside the next test's (as OperatorJobsTests).
-                if (!program.Join(30000))
-                {
-                    program.Abort();
-                    program.Join(5000);
+                if (!MainWindowTests.Ended(program, 30000))
                     failure = null;
-                }
                 s.NOVision = true;
                 db.UpdateDataForScheduleTable(ref s, out err);
             }
