@@ -259,22 +259,31 @@ namespace Tests
             string csv = Path.Combine(Application.StartupPath, "Log", "PPData.CSV");
             long before = File.Exists(csv) ? new FileInfo(csv).Length : 0;
             DateTime started = DateTime.Now.AddSeconds(-1);
+            int[] iChosen = { 0, 5 };
             Start();
             Home();
-            SelectAll();
+            // Two parts of the new grid clicked, as the operator chooses them.
+            foreach (int iPart in iChosen)
+                _form.Invoke(new Action(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(_form.PACustomControl.Controls[0].Controls[iPart], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) })));
             ClickStart();
-            // Every part placed, then welded in the X pass and, the table turned, in the Y pass.
-            WaitFor(() => _form.CurrentSchedule.Parts.All(p => p.Status == 64), "parts done", 120);
+            // The chosen parts placed, then welded in the X pass and, the table turned, in the Y pass.
+            WaitFor(() => iChosen.All(i => _form.CurrentSchedule.Parts[i].Status == 64), "parts done", 120);
             WaitStatus("Parked!");
             // Then the table turned back to zero (X) for the next cycle.
             WaitFor(() => Ask("MG @OUT[8]") == "0.0000", "the table at zero");
-            Assert.All(On(() => _form.PACustomControl.Controls[0].Controls.Cast<Control>().ToList()), b => Assert.Equal(Color.Lime, b.BackColor));
+            List<Control> parts = On(() => _form.PACustomControl.Controls[0].Controls.Cast<Control>().ToList());
+            for (int i = 0; i < parts.Count; i++)
+            {
+                Assert.Equal(iChosen.Contains(i) ? 64 : 0, _form.CurrentSchedule.Parts[i].Status);
+                Assert.Equal(iChosen.Contains(i) ? Color.Lime : Color.Black, On(() => parts[i].BackColor));
+            }
             Assert.True(new FileInfo(csv).Length > before);
             Assert.Equal("0.0000", Ask("MG @OUT[5]"));
             Assert.Equal("1.0000", Ask("MG WTPLACE"));
-            // The track, stepped by 0.001 after each of the 32 welds but the first, is stored.
-            Assert.Equal(0.531, new DatabaseCentre().RetrieveCurrentTrackData("X", "Default"), 6);
-            Assert.Equal("0.531", On(() => _form.LabelTracks.Text));
+            // The track, stepped by 0.001 after each of the 4 welds but the first, is stored.
+            Assert.Equal(0.503, new DatabaseCentre().RetrieveCurrentTrackData("X", "Default"), 6);
+            Assert.Equal("0.503", On(() => _form.LabelTracks.Text));
 
             Click("btnClose");
             Assert.True(_program.Join(30000));

@@ -15,7 +15,7 @@ namespace SelreFen
     /// window hands it the clicks and joins what only the window can join: the part grid, the user
     /// and the schedule the user last selected.
     /// </summary>
-    public partial class MainForm : Form, IWindowUtility
+    public partial class MainForm : Form, IWindowUtility, ICallbackClickEvent
     {
         private WindowUtility _utility = null;
         private Schedule _currentSchedule = null;
@@ -136,7 +136,7 @@ namespace SelreFen
             // The controller is opened (program downloaded) before the start-up checks it.
             _utility.dmcObject.OpenMotionController();
             _utility.InitializeControlsImage();
-            paCustomControl.SetInterfaceobject(_utility);
+            paCustomControl.SetInterfaceobject(this);
             CreatePlaceArrayControl(true);
             timerMain.Start();
         }
@@ -167,6 +167,23 @@ namespace SelreFen
         {
             _fRedrawControl = false;
         }
+
+        #region ICallbackClickEvent
+        /// <summary>
+        /// The grid's clicks and its select / clear all pass here on their way to WindowUtility: a
+        /// part chosen on the new grid is the operator's choice, so START runs only the chosen parts.
+        /// </summary>
+        public void SetPartStatus(int iIndex, int iPartStatus)
+        {
+            _fRedrawControl = false;
+            _utility.SetPartStatus(iIndex, iPartStatus);
+        }
+
+        public void CreateVisZipFile()
+        {
+            _utility.CreateVisZipFile();
+        }
+        #endregion
 
         private void timerMain_Tick(object sender, EventArgs e)
         {
