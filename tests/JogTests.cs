@@ -249,6 +249,16 @@ namespace Tests
                 Assert.Equal(-1.0, Shown("YAbsPosDisplay"));
                 Do(jog2, () => Raise(Find<Button>(jog2, "RotateTableButton"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
                 Assert.Equal(90.0, Shown("RAbsPosDisplay"));
+                // Turned, Place Array Zero (the first column's last row) is, from the table centre, where
+                // the program places that part with the table turned.
+                double dCentreX = Shown("XLeftAbsPosDisplay"), dCentreY = Shown("YAbsPosDisplay");
+                Do(jog2, () => references.SelectedIndex = 6);
+                WindowUtility utility = _form.Utility;
+                int iPart = Array.FindIndex(_form.CurrentSchedule.Parts, p => p.Row == _form.CurrentSchedule.YarraySiz - 1 && p.Col == 0);
+                Do(_form, () => { utility.Rot = utility.HasRotate = utility.PPCycle = true; utility.SetPartPos(iPart); utility.PPCycle = false; });
+                Assert.Equal(utility.Xpos - utility.TblCtrX, Shown("XLeftAbsPosDisplay") - dCentreX, 4);
+                Assert.Equal(utility.Ypos - utility.TblCtrY, Shown("YAbsPosDisplay") - dCentreY, 4);
+                Do(jog2, () => references.SelectedIndex = 2);
                 Do(jog2, () => Find<Button>(jog2, "HomeButton").PerformClick());
                 Assert.Equal(0, Ask("TPX"));
                 Assert.Equal(0.5, Shown("XLeftRelPosDisplay"));

@@ -59,7 +59,7 @@ namespace SelreFen
             this.colIO.Width = 180;
             this.colStatus.Text = "Status (bit 8 ... bit 1)";
             this.colStatus.Width = 180;
-            foreach (string sIO in new string[] { "Inputs 1-8 (TI)", "Inputs 9-16 (TI2)", "Inputs 17-24 (TI3)",
+            foreach (string sIO in new string[] { "Inputs 1-8 (TI)", "Inputs 17-24 (TI2)", "Inputs 25-32 (TI3)",
                 "Outputs 1-8", "Outputs 9-16", "Outputs 17-24", "IN[5]", "IN[7]", "IN[17]", "IN[28]", "IN[29]", "OUT[56]" })
                 this.lvIOStatus.Items.Add(sIO).SubItems.Add(string.Empty);
             // 

@@ -178,7 +178,8 @@ namespace SelreFen
         private void btnForceTest_Click(object sender, EventArgs e)
         {
             ForceCheck.Checked = false;
-            new JogUtility(this, _dmc).StartMeasureForce(nudDistance.Value.ToString(), nudForce.Value.ToString(),
+            // No form for JogUtility: its IO-poll handlers look their controls up in the Jog dialog alone.
+            new JogUtility(null, _dmc).StartMeasureForce(nudDistance.Value.ToString(), nudForce.Value.ToString(),
                 _database.GetForceCalibration(), _dmc);
         }
 

@@ -10,7 +10,7 @@ namespace SelreFen
     /// Holds the tool and reference position chosen on Jog2 and moves the machine to it. Home and
     /// Park are controller programs; the other targets are the tool's table-centre position plus
     /// the array point, in inches (20000 counts each) on XL (X), Y and XR (Z). The table turns
-    /// between 0 and 90 degrees, which swaps the array offsets' X and Y.
+    /// between 0 and 90 degrees, which turns the array offsets with it.
     /// </summary>
     public class Jog2Utility
     {
@@ -27,7 +27,6 @@ namespace SelreFen
         private AFCoordinate _park, _weldOffSet, _pickStemTableCenter, _cameraTableCenter;
         private AFArray _pickArray, _placeArray;
         private bool _isSimulation;
-        private bool _fRotated;
         private ToolList _tool = ToolList.FreeJog;
         private ReferencePositions _refPosition = ReferencePositions.Park;
 
@@ -121,6 +120,7 @@ namespace SelreFen
         private AFCoordinate TargetPosition(ToolList tool, ReferencePositions refPosition)
         {
             AFCoordinate target = new AFCoordinate();
+            bool fRotated = Rotated;
             if (refPosition == ReferencePositions.Park)
                 target.Set(_park);
             else if (refPosition != ReferencePositions.Home)
@@ -138,13 +138,28 @@ namespace SelreFen
                 else if (refPosition == ReferencePositions.PlaceArrayCenter) offset = _placeArray.Center();
                 else if (refPosition == ReferencePositions.PickArrayZero) offset = _pickArray.CellPos(1);
                 else if (refPosition == ReferencePositions.PlaceArrayZero) offset = _placeArray.CellPos(1);
-                if (_fRotated)
-                    target.Add(offset.Y, offset.X, 0, 0);
+                // Turned, the array's X runs along -Y and its Y along X, as WindowUtility.SetPartPos places it.
+                if (fRotated)
+                    target.Add(offset.Y, -offset.X, 0, 0);
                 else
                     target.Add(offset.X, offset.Y, 0, 0);
             }
-            target.Set(AFCoordinate.axisName.R, _fRotated ? 90 : 0);
+            target.Set(AFCoordinate.axisName.R, fRotated ? 90 : 0);
             return target;
+        }
+
+        /// <summary>
+        /// The table is turned to 90 while the controller's output 8 is set: #ROTYPOS sets it,
+        /// #ROTXPOS and #HOME clear it.
+        /// </summary>
+        private bool Rotated
+        {
+            get
+            {
+                string sReply;
+                return _dmc != null && !_isSimulation && _dmc.GetDMCApiObject.apiCommand("MG @OUT[8]", out sReply) != null
+                    && Convert.ToDouble(sReply.Replace("\r\n:", "")) == 1;
+            }
         }
 
         /// <summary>   An index of -1 (nothing selected in a drop-down) leaves the target unchanged. </summary>
@@ -187,10 +202,10 @@ namespace SelreFen
         {
             if (_dmc == null || _isSimulation)
                 return;
-            if (_fRotated)
-                _fRotated = !_dmc.Table0();
+            if (Rotated)
+                _dmc.Table0();
             else
-                _fRotated = _dmc.Table90();
+                _dmc.Table90();
         }
     }
 }
