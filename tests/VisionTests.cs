@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using Cognex.VisionPro;
+using Cognex.VisionPro.Caliper;
 using Cognex.VisionPro.CalibFix;
 using Cognex.VisionPro.ToolGroup;
 using GarsaRix;
@@ -372,7 +373,14 @@ namespace Tests
                 Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect1")).Checked = true);
                 Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect0")).Checked = true);
                 Step(calibration, () => ((Button)Show(calibration, "btnFindCorners")).PerformClick());
+                // Show Edge Found: Top Edge puts the top find-line tool, on the grabbed image, in the editor.
+                Step(calibration, () => ((Button)Show(calibration, "btnTEdge")).PerformClick());
+                var top = (CogFindLineTool)typeof(VisionCalibration).GetField("FLTop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calibration);
+                Assert.Same(top, ((CogFindLineEditV2)calibration.Controls.Find("CogFindLineEdit1", true)[0]).Subject);
+                Assert.NotNull(top.InputImage);
                 Step(calibration, () => ((Button)Show(calibration, "btnCalibrate")).PerformClick());
+                // A preference: the image fill, shown in percent.
+                Step(calibration, () => ((NumericUpDown)Show(calibration, "nudCornerImageFill")).Value = 70);
                 calibration.BeginInvoke(new Action(() => ((Button)Show(calibration, "btnEditCalibration")).PerformClick()));
                 CalibrationEdit calibrationEdit = Opened<CalibrationEdit>();
                 Step(calibrationEdit, calibrationEdit.Close);
@@ -384,6 +392,7 @@ namespace Tests
                 Assert.InRange(double.Parse(ini.ReadIni("YCtr", "VisCalibration")), 507, 509);
                 Assert.Equal(0.5, double.Parse(ini.ReadIni("CalibX", "VisSetup")));
                 Assert.True(File.Exists(Path.Combine(StartData, "CurrentCalibration.vpp")));
+                Assert.Equal(0.7, double.Parse(ini.ReadIni("ImageFillPcnt", "VisPreferences")));
 
                 // The lid at pixel (644, 515) is now (-0.001, -0.007) from the calibrator's centre.
                 Part("CogAcqFifoTool", 0.004, -0.003, 0.5, 0.5, 0);
@@ -392,6 +401,8 @@ namespace Tests
                 Near(-0.001, form.Utility.VisionMgr.LidPos.XCtr);
                 Near(-0.007, form.Utility.VisionMgr.LidPos.YCtr);
             });
+            // The next start reads the preference back.
+            WithProgram(form => Assert.Equal(0.7, form.Utility.VisionMgr.VisPrefs.PartImageFillPcnt));
         }
 
         /// <summary>

@@ -37,10 +37,8 @@ namespace SelreFen
             if (VisPrefChange)
             {
                 TmpVisPrf.CaliperProjectionPixels = System.Convert.ToInt32(nudCaliperWidth.Value);
-                // ToInt32 returns an int and 100 is an int, so this is integer division. 75 gives
-                // 0 and 100 gives 1. The handler at 635 stores the raw percentage instead, e.g.
-                // 75.
-                TmpVisPrf.PartImageFillPcnt       = System.Convert.ToInt32(nudCornerImageFill.Value) / 100;
+                // The box shows a percentage; AFLOW.ini keeps the fraction, so 80 gives 0.8.
+                TmpVisPrf.PartImageFillPcnt       = System.Convert.ToDouble(nudCornerImageFill.Value) / 100;
                 // rconv converts the control's displayed unit into the stored unit. RotTol on 42
                 // is stored unconverted.
                 TmpVisPrf.NestTol                 = System.Convert.ToDouble(nudNestAllowance.Value) * rconv;
@@ -231,18 +229,22 @@ namespace SelreFen
                 switch (((System.Windows.Forms.Button)sender).Name)
                 {
                     case "btnLeftEdge":
+                    case "btnLEdge":
                         FLLeft.InputImage = (CogImage8Grey)_utility.VisionMgr.VisTools.CogAcqFifoTool1.OutputImage;
                         CogFindLineEdit1.Subject = FLLeft;
                         break;
                     case "btnTopEdge":
+                    case "btnTEdge":
                         FLTop.InputImage = (CogImage8Grey)_utility.VisionMgr.VisTools.CogAcqFifoTool1.OutputImage;
                         CogFindLineEdit1.Subject = FLTop;
                         break;
                     case "btnRightEdge":
+                    case "btnREdge":
                         FLRight.InputImage = (CogImage8Grey)_utility.VisionMgr.VisTools.CogAcqFifoTool1.OutputImage;
                         CogFindLineEdit1.Subject = FLRight;
                         break;
                     case "btnBottom":
+                    case "btnBEdge":
                         FLBot.InputImage = (CogImage8Grey)_utility.VisionMgr.VisTools.CogAcqFifoTool1.OutputImage;
                         CogFindLineEdit1.Subject = FLBot;
                         break;
@@ -736,9 +738,8 @@ namespace SelreFen
 
         private void txtCornerImageFill_TextChanged(System.Object sender, System.EventArgs e)
         {
-            // This stores the raw percentage as a double, unlike the save path on 39, which
-            // divides it by 100 in integer division.
-            TmpVisPrf.PartImageFillPcnt = System.Convert.ToDouble(nudCornerImageFill.Value);
+            // The fraction, as the save path stores it.
+            TmpVisPrf.PartImageFillPcnt = System.Convert.ToDouble(nudCornerImageFill.Value) / 100;
             SetPrefChange();
         }
 

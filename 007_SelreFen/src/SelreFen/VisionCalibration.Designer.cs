@@ -1087,6 +1087,7 @@ namespace SelreFen
       this.numCalOrgRot.TabIndex = 14;
       this.numCalOrgRot.ToolTipText = (string) null;
       this.numCalOrgRot.UseAngleUnit = false;
+      this.numCalOrgRot.ValueChanged += new System.EventHandler(this.numCalOrgRot_ValueChanged);
       this.numCalOriginY.Electric = false;
       this.numCalOriginY.Location = new System.Drawing.Point(86, 52);
       this.numCalOriginY.Maximum = new Decimal(new int[4]{ 1280, 0, 0, 0 });
@@ -1099,6 +1100,7 @@ namespace SelreFen
       this.numCalOriginY.ToolTipText = (string) null;
       this.numCalOriginY.UseAngleUnit = false;
       this.numCalOriginY.Value = new Decimal(new int[4]{ 368, 0, 0, 0 });
+      this.numCalOriginY.ValueChanged += new System.EventHandler(this.numCalOriginY_ValueChanged);
       this.numCalOriginX.Electric = false;
       this.numCalOriginX.Location = new System.Drawing.Point(86, 22);
       this.numCalOriginX.Maximum = new Decimal(new int[4]{ 1280, 0, 0, 0 });
@@ -1111,6 +1113,7 @@ namespace SelreFen
       this.numCalOriginX.ToolTipText = (string) null;
       this.numCalOriginX.UseAngleUnit = false;
       this.numCalOriginX.Value = new Decimal(new int[4]{ 384, 0, 0, 0 });
+      this.numCalOriginX.ValueChanged += new System.EventHandler(this.numCalOriginX_ValueChanged);
       this.label21.Location = new System.Drawing.Point(146, 82);
       this.label21.Name = "label21";
       this.label21.Size = new System.Drawing.Size(49, 20);
@@ -1329,6 +1332,7 @@ namespace SelreFen
       this.nudRotRange.Size = new System.Drawing.Size(62, 22);
       this.nudRotRange.TabIndex = 27;
       this.nudRotRange.Value = new Decimal(new int[4]{ 3, 0, 0, 0 });
+      this.nudRotRange.ValueChanged += new System.EventHandler(this.txtRotRange_TextChanged);
       this.nudPartTol.DecimalPlaces = 4;
       this.nudPartTol.Increment = new Decimal(new int[4]{ 1, 0, 0, 262144 });
       this.nudPartTol.Location = new System.Drawing.Point(153, 73);
@@ -1337,6 +1341,7 @@ namespace SelreFen
       this.nudPartTol.Size = new System.Drawing.Size(62, 22);
       this.nudPartTol.TabIndex = 26;
       this.nudPartTol.Value = new Decimal(new int[4]{ 5, 0, 0, 196608 });
+      this.nudPartTol.ValueChanged += new System.EventHandler(this.txtPartTol_TextChanged);
       this.nudCaliperWidth.Location = new System.Drawing.Point(153, 47);
       this.nudCaliperWidth.Maximum = new Decimal(new int[4]{ 200, 0, 0, 0 });
       this.nudCaliperWidth.Minimum = new Decimal(new int[4]{ 10, 0, 0, 0 });
@@ -1344,6 +1349,7 @@ namespace SelreFen
       this.nudCaliperWidth.Size = new System.Drawing.Size(62, 22);
       this.nudCaliperWidth.TabIndex = 25;
       this.nudCaliperWidth.Value = new Decimal(new int[4]{ 20, 0, 0, 0 });
+      this.nudCaliperWidth.ValueChanged += new System.EventHandler(this.txtCaliperWidth_TextChanged);
       this.nudCornerImageFill.Location = new System.Drawing.Point(153, 22);
       this.nudCornerImageFill.Maximum = new Decimal(new int[4]{ 90, 0, 0, 0 });
       this.nudCornerImageFill.Minimum = new Decimal(new int[4]{ 50, 0, 0, 0 });
@@ -1351,6 +1357,7 @@ namespace SelreFen
       this.nudCornerImageFill.Size = new System.Drawing.Size(62, 22);
       this.nudCornerImageFill.TabIndex = 24;
       this.nudCornerImageFill.Value = new Decimal(new int[4]{ 80, 0, 0, 0 });
+      this.nudCornerImageFill.ValueChanged += new System.EventHandler(this.txtCornerImageFill_TextChanged);
       this.nudNestAllowance.DecimalPlaces = 4;
       this.nudNestAllowance.Increment = new Decimal(new int[4]{ 1, 0, 0, 262144 });
       this.nudNestAllowance.Location = new System.Drawing.Point(153, 125);
@@ -1359,6 +1366,7 @@ namespace SelreFen
       this.nudNestAllowance.Size = new System.Drawing.Size(62, 22);
       this.nudNestAllowance.TabIndex = 28;
       this.nudNestAllowance.Value = new Decimal(new int[4]{ 5, 0, 0, 196608 });
+      this.nudNestAllowance.ValueChanged += new System.EventHandler(this.txtNestAllowance_TextChanged);
       this.nudSealRingReveal.DecimalPlaces = 4;
       this.nudSealRingReveal.Increment = new Decimal(new int[4]{ 1, 0, 0, 262144 });
       this.nudSealRingReveal.Location = new System.Drawing.Point(153, 150);
@@ -1367,6 +1375,7 @@ namespace SelreFen
       this.nudSealRingReveal.Size = new System.Drawing.Size(62, 22);
       this.nudSealRingReveal.TabIndex = 29;
       this.nudSealRingReveal.Value = new Decimal(new int[4]{ 5, 0, 0, 196608 });
+      this.nudSealRingReveal.ValueChanged += new System.EventHandler(this.txtSealRingReveal_TextChanged);
       this.nudLidHOff.DecimalPlaces = 4;
       this.nudLidHOff.Increment = new Decimal(new int[4]{ 1, 0, 0, 262144 });
       this.nudLidHOff.Location = new System.Drawing.Point(153, 176);
@@ -1375,6 +1384,7 @@ namespace SelreFen
       this.nudLidHOff.Size = new System.Drawing.Size(62, 22);
       this.nudLidHOff.TabIndex = 30;
       this.nudLidHOff.Value = new Decimal(new int[4]{ 12, 0, 0, 262144 });
+      this.nudLidHOff.ValueChanged += new System.EventHandler(this.txtLidHOff_TextChanged);
       this.nudLidPlaceMax.DecimalPlaces = 4;
       this.nudLidPlaceMax.Increment = new Decimal(new int[4]{ 1, 0, 0, 262144 });
       this.nudLidPlaceMax.Location = new System.Drawing.Point(153, 201);
@@ -1383,6 +1393,7 @@ namespace SelreFen
       this.nudLidPlaceMax.Size = new System.Drawing.Size(62, 22);
       this.nudLidPlaceMax.TabIndex = 31;
       this.nudLidPlaceMax.Value = new Decimal(new int[4]{ 11, 0, 0, 262144 });
+      this.nudLidPlaceMax.ValueChanged += new System.EventHandler(this.txtLidPlaceMax_TextChanged);
       this.label39.Location = new System.Drawing.Point(14, 204);
       this.label39.Name = "label39";
       this.label39.Size = new System.Drawing.Size(112, 16);

@@ -457,6 +457,7 @@ namespace SelreFen
                         WindowUtility.__DisabledButton ControlDisabledFindBase = new WindowUtility.__DisabledButton(IWinutil.DisabledFindLidFindBaseButton);
 
                         ControlDisabledFindBase();
+                        FindLidBaseCommand = true;
                         FindBase();
 
                         break;
@@ -473,6 +474,7 @@ namespace SelreFen
                         WindowUtility.__DisabledButton ControlDisabledFindLid = new WindowUtility.__DisabledButton(IWinutil.DisabledFindLidFindBaseButton);
 
                         ControlDisabledFindLid();
+                        FindLidBaseCommand = true;
                         FindLid();
 
                         break;
