@@ -344,9 +344,10 @@ namespace Tests
         /// <summary>
         /// VISION SCHED. > Calibrate (Edit Calibration opens its editor on the way): a bright 0.5 x 0.5 inch
         /// calibrator (12.7 mm typed, the display unit) centred at pixel (645, 508). Grab, the
-        /// X and Y calipers, Find Corners, Calibrate, OK: AFLOW.ini [VisCalibration] and
-        /// Data/CurrentCalibration.vpp keep 1000 px per unit with the origin at the calibrator's centre,
-        /// and the restored tools measure with it.
+        /// X and Y calipers, Find Corners, Top Edge (its find-line tool shown), Calibrate, the image fill
+        /// preference, OK: AFLOW.ini [VisCalibration] and Data/CurrentCalibration.vpp keep 1000 px per
+        /// unit with the origin at the calibrator's centre, and the restored tools measure with it;
+        /// [VisPreferences] keeps the image fill for the next start.
         /// </summary>
         [Fact]
         public void CalibrateFromTheVisionScheduleButtonSavesTheCalibration()
