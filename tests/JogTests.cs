@@ -108,7 +108,7 @@ namespace Tests
             return (T)form.Controls.Find(name, true)[0];
         }
 
-        static void Raise(Control control, string handler, EventArgs e)
+        internal static void Raise(Control control, string handler, EventArgs e)
         {
             typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }

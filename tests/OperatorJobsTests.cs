@@ -264,8 +264,8 @@ namespace Tests
             Home();
             // Two parts of the new grid clicked, as the operator chooses them.
             foreach (int iPart in iChosen)
-                _form.Invoke(new Action(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(_form.PACustomControl.Controls[0].Controls[iPart], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) })));
+                _form.Invoke(new Action(() => JogTests.Raise(_form.PACustomControl.Controls[0].Controls[iPart], "OnMouseDown",
+                    new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))));
             ClickStart();
             // The chosen parts placed, then welded in the X pass and, the table turned, in the Y pass.
             WaitFor(() => iChosen.All(i => _form.CurrentSchedule.Parts[i].Status == 64), "parts done", 120);
