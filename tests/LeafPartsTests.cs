@@ -85,14 +85,20 @@ namespace Tests
             var host = new Host();
             var grid = Grid(host);
 
-            Assert.Equal(new[] { "11", "12", "13", "21", "22", "23" }, PanelOf(grid).Controls.Cast<Control>().Select(c => c.Name));
+            Assert.Equal(new[] { "0101", "0102", "0103", "0201", "0202", "0203" }, PanelOf(grid).Controls.Cast<Control>().Select(c => c.Name));
             Assert.All(PanelOf(grid).Controls.Cast<Control>(), b => Assert.Equal("0", b.Tag));
 
-            Press(Position(grid, "21"), "OnMouseDown", MouseButtons.Left);
-            Press(Position(grid, "21"), "OnMouseDown", MouseButtons.Left);
+            Press(Position(grid, "0201"), "OnMouseDown", MouseButtons.Left);
+            Press(Position(grid, "0201"), "OnMouseDown", MouseButtons.Left);
 
             Assert.Equal(new[] { Tuple.Create(3, 1), Tuple.Create(3, 0) }, host.Reported);
-            Assert.Equal(Color.Black, Position(grid, "21").BackColor);
+            Assert.Equal(Color.Black, Position(grid, "0201").BackColor);
+
+            // On a 10 x 10 grid, row 10 column 2 is position 92, not row 1 column 2.
+            host.Reported.Clear();
+            grid.CreatePlaceArrayControl(10, 10, 15, 15, 0, 0, 10, 10, 1);
+            Press(PanelOf(grid).Controls[91], "OnMouseDown", MouseButtons.Left);
+            Assert.Equal(new[] { Tuple.Create(91, 1) }, host.Reported);
         }
 
         [Fact]
@@ -124,18 +130,18 @@ namespace Tests
                 var host = new Host();
                 var grid = Grid(host);
 
-                Press(Position(grid, "12"), "OnMouseDown", MouseButtons.Middle);
+                Press(Position(grid, "0102"), "OnMouseDown", MouseButtons.Middle);
                 Assert.Equal(new[] { "0", "512", "0", "0", "0", "0" }, File.ReadAllLines(LockFile));
                 Assert.Equal(1, host.ZipFiles);
 
-                Press(Position(grid, "12"), "OnMouseDown", MouseButtons.Left);
+                Press(Position(grid, "0102"), "OnMouseDown", MouseButtons.Left);
                 grid.SelectAllPart(null, null);
-                Assert.Equal("512", Position(grid, "12").Tag);
+                Assert.Equal("512", Position(grid, "0102").Tag);
                 Assert.DoesNotContain(host.Reported, r => r.Item1 == 1);
 
                 grid.EnableAllPositions(null, null);
                 Assert.Equal(Enumerable.Repeat("0", 6), File.ReadAllLines(LockFile));
-                Assert.Equal("0", Position(grid, "12").Tag);
+                Assert.Equal("0", Position(grid, "0102").Tag);
                 Assert.Equal(2, host.ZipFiles);
             }
             finally

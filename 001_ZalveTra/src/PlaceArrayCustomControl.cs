@@ -443,9 +443,10 @@ namespace ZalveTra
                     // Every new position starts not selected (Tag "0", black), whatever its status
                     // was before the rebuild.
                     _ledButton.Tag = 0.ToString();
-                    temp = string.Format("{0}{1}", row, column);
-                    // Row and column are concatenated with no separator; _ledButton_MouseDown
-                    // depends on this exact format to recover them.
+                    temp = string.Format("{0:00}{1:00}", row, column);
+                    // Row and column are written as two digits each with no separator, e.g.
+                    // "1002" for row 10, column 2; _ledButton_MouseDown depends on this exact
+                    // format to recover them.
                     _ledButton.Name = temp;
                     pnlPlaceArrayControl.Controls.Add(_ledButton);
 
