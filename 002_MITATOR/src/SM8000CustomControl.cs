@@ -46,6 +46,8 @@ namespace MITATOR
         string sText = string.Empty;
         int iFontCount = 0;
         float fFontSize = 0.0f;
+        Rectangle rAnimateText;
+        System.Windows.Forms.Timer animationTimer = null;
         #endregion
         #region CONTROL LIBRARY
 
@@ -81,6 +83,10 @@ namespace MITATOR
             // Half-alpha tint. OnPaint replaces it with a fainter one.
             fillBackground = new SolidBrush(Color.FromArgb(128, color.R, color.G, color.B));
             PenWindowColor = new Pen(Color.FromArgb(250, 0, 0), 1);
+            // Paces the animation at about four frames a second.
+            animationTimer = new System.Windows.Forms.Timer();
+            animationTimer.Interval = 250;
+            animationTimer.Tick += delegate { this.Invalidate(rAnimateText); };
             // Goes through the property so a repaint is queued.
             Animate = false;
         }
@@ -90,6 +96,10 @@ namespace MITATOR
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing && animationTimer != null)
+            {
+                animationTimer.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -117,7 +127,7 @@ namespace MITATOR
                 // resets it to null, so re-enabling Animate restarts from the full size.
                 if (CurrentFont == null)
                 {
-                    CurrentFont = font;
+                    CurrentFont = (Font)font.Clone();
                     fFontSize = CurrentFont.Size;
                     //first decrease in size, then increase, to show an animation
                     iFontCount = iFontLimit;
@@ -126,9 +136,8 @@ namespace MITATOR
                 }
 
                 ManipulateFontSizeAndColor(e);
-                // Blocks the UI thread for 250 ms per frame. Together with the Invalidate at the
-                // end of each frame, this sets the pace to about four frames a second.
-                System.Threading.Thread.Sleep(250);
+                // The animation timer invalidates the text area every 250 ms, which sets the
+                // pace to about four frames a second.
             }
             else
             {
@@ -404,9 +413,9 @@ namespace MITATOR
             // Same origin and size as the drawn text, so only that area is repainted.
             Rectangle rText = new Rectangle((int)(this.ClientRectangle.Width - sizeText.Width + 4) / 2, (int)(this.ClientRectangle.Height - sizeText.Height + 4) / 2, (int)sizeText.Width, (int)sizeText.Height);
             e.Graphics.DrawString(Text, CurrentFont, brushYellow, (this.ClientRectangle.Width - sizeText.Width + 4) / 2, (this.ClientRectangle.Height - sizeText.Height + 4) / 2);
-            // Invalidating from inside the paint queues the next frame. The loop runs for as long
+            // The animation timer invalidates this area to queue the next frame, for as long
             // as Animate stays true.
-            this.Invalidate(rText);
+            rAnimateText = rText;
         }
         #endregion
 
@@ -515,9 +524,10 @@ namespace MITATOR
             }
             set
             {
-                // Turning Animate on starts the frame loop through OnPaint. Turning it off ends
-                // the loop at the next paint, which takes the static path.
+                // Turning Animate on starts the frame timer. Turning it off stops it, and the
+                // next paint takes the static path.
                 bAnimate = value;
+                animationTimer.Enabled = value;
                 this.Invalidate();
             }
         }
