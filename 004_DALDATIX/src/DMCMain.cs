@@ -1057,9 +1057,9 @@ namespace DALDATIX
 
         public bool StartMeasureForce(double dForce)
         {
-            // The force is written with current-culture formatting, so a comma decimal separator
-            // can reach the controller.
-            string sCommand = string.Format("FRCTST={0}", dForce);
+            // The force is written with invariant-culture formatting, so the decimal separator
+            // is always a period.
+            string sCommand = string.Format(System.Globalization.CultureInfo.InvariantCulture, "FRCTST={0}", dForce);
             try
             {
                 dmcAPI = _objAPI.apiCommand(sCommand, out sRspn);
