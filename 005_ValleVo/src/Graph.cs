@@ -379,6 +379,7 @@ namespace ValleVo
                         ((NumericUpDown)sender).Value -= incrementMTime; 
                     }
 
+                    IsFirstPulseDrew = false;
                     if (Axis.Equals("X"))
                     {
                         // Pulse 1 is drawn unless both its upslope and weld time are zero and its
