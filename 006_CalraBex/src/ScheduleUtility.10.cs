@@ -93,11 +93,9 @@ namespace CalraBex
                                         {
                                             for (int i = 0; i < _arrHoldPlaceArray.Count; i++)
                                             {
-                                                // IndexOf matches any held entry whose name contains
-                                                // the typed text, and only the first such entry is
-                                                // changed. A name that is part of another name can
-                                                // therefore hit the wrong entry.
-                                                if (((Arrays)_arrHoldPlaceArray[i]).PlaceArrayName.IndexOf(ISchedUtil.TxtPlaceArrayName.Text) > -1)
+                                                // Only the held entry whose name equals the typed
+                                                // text is changed.
+                                                if (((Arrays)_arrHoldPlaceArray[i]).PlaceArrayName.Equals(ISchedUtil.TxtPlaceArrayName.Text))
                                                 {
                                                     ((Arrays)_arrHoldPlaceArray[i]).PickArrayName = ISchedUtil.CobPickArray.SelectedItem.ToString();
                                                     ((Arrays)_arrHoldPlaceArray[i]).ArrayType = 1;
@@ -110,7 +108,7 @@ namespace CalraBex
                                                             // differently.
                                                             if (_arrHoldPickArray[j].GetType().Equals(typeof(Schedule)))
                                                             {
-                                                                if (((PickArray)_arrHoldPickArray[j]).PickArrayNameOfPickArray.IndexOf(((Arrays)_arrHoldPlaceArray[i]).PickArrayName) > -1)
+                                                                if (((PickArray)_arrHoldPickArray[j]).PickArrayNameOfPickArray.Equals(((Arrays)_arrHoldPlaceArray[i]).PickArrayName))
                                                                 {
                                                                     ((Schedule)_arrHoldPickArray[j]).PlaceArrayName = ((Arrays)_arrHoldPlaceArray[i]).PlaceArrayName;
                                                                     // Once the pick entry naming this pick array has
@@ -165,14 +163,16 @@ namespace CalraBex
                                     {
                                         for (int i = 0; i < _arrHoldPlaceArray.Count; i++)
                                         {
-                                            // As in Edit, the first held entry whose name contains
-                                            // the node text is removed.
-                                            if (((Arrays)_arrHoldPlaceArray[i]).PlaceArrayName.IndexOf(tnSelected.Text) > -1)
+                                            // As in Edit, the held entry whose name equals the
+                                            // node text is removed.
+                                            if (((Arrays)_arrHoldPlaceArray[i]).PlaceArrayName.Equals(tnSelected.Text))
                                             {
                                                 // Removing the entry shifts later indexes down by
                                                 // one. The loop stops right after this, so no entry
                                                 // is skipped.
                                                 _arrHoldPlaceArray.RemoveAt(i);
+                                                if ((_arrHoldPickArray != null) && (_arrHoldPickArray.Count > i))
+                                                    _arrHoldPickArray.RemoveAt(i);
                                                 ISchedUtil.TxtPlaceArrayName.Text = string.Empty;
                                                 ISchedUtil.TxtArraySizeX.Text = string.Empty;
                                                 ISchedUtil.TxtArraySizeY.Text = string.Empty;
@@ -250,8 +250,8 @@ namespace CalraBex
             string sError = string.Empty;
             bool bRes = false;
 
-            // These checks only test that each field is not empty. Text that is not a number
-            // passes them and makes Convert throw further down.
+            // These checks test that each field is not empty. A later check tests that each
+            // field holds a number.
             if (!(ISchedUtil.TxtArraySizeX.Text.Length > 0))
             {
                 MessageBox.Show("Please enter Array Size for X-Axis");
@@ -300,6 +300,12 @@ namespace CalraBex
                 ISchedUtil.TxtArrayOffsetY.Focus();
                 return false;
             }
+            if (!ArrayFieldsAreNumeric(ISchedUtil.TxtArraySizeX, ISchedUtil.TxtArraySizeY, ISchedUtil.TxtCenterArrayX, ISchedUtil.TxtCenterArrayY,
+                ISchedUtil.TxtLidSizeX, ISchedUtil.TxtLidSizeY, ISchedUtil.TxtArrayOffsetX, ISchedUtil.TxtArrayOffsetY))
+            {
+                MessageBox.Show("Please enter numeric values for Place Array");
+                return false;
+            }
 
 
                 // A non-empty ScheduleName means the schedule is held in memory.
@@ -320,7 +326,7 @@ namespace CalraBex
 
                     for (int i = 0; i < _arrHoldPlaceArray.Count; i++)
                     {
-                        // Here the match is exact, unlike the IndexOf matches in the button
+                        // Here the match is exact, as in the button
                         // handler. This loop does not break, so every entry with this name is
                         // updated.
                         if (((Arrays)_arrHoldPlaceArray[i]).PlaceArrayName.Equals(ISchedUtil.TxtPlaceArrayName.Text))
@@ -383,9 +389,12 @@ namespace CalraBex
                                     if (_arrHoldPickArray != null)
                                         _arrHoldPickArray = null;
 
-                                    // The held pick list is replaced by one entry holding the
-                                    // chosen name, so any pick entries held before are dropped.
+                                    // The held pick list is rebuilt with the pick name of each
+                                    // held place array, in the same order, and the chosen name
+                                    // for the new one last, so the tree pairs them by index.
                                     _arrHoldPickArray = new ArrayList();
+                                    foreach (Arrays arrPlace in _arrHoldPlaceArray)
+                                        _arrHoldPickArray.Add(arrPlace.PickArrayName);
                                     _arrHoldPickArray.Add(ISchedUtil.CobPickArray.Text);
                                 }
                             }
@@ -513,6 +522,24 @@ namespace CalraBex
         }
 
         /// <summary>
+        /// True when both size boxes hold whole numbers and every other box holds a number, as
+        /// the Convert calls of the place and pick array saves need.
+        /// </summary>
+        private bool ArrayFieldsAreNumeric(TextBox txtSizeX, TextBox txtSizeY, params TextBox[] arrTxtValues)
+        {
+            int iValue;
+            double dValue;
+            if (!int.TryParse(txtSizeX.Text, out iValue) || !int.TryParse(txtSizeY.Text, out iValue))
+                return false;
+            foreach (TextBox txtValue in arrTxtValues)
+            {
+                if (!double.TryParse(txtValue.Text, out dValue))
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Rebuilds the tree with one node per place array. The pick array at the same index in
         /// picklist becomes its only child. Places with no pick at that index get no child.
         /// </summary>
@@ -616,6 +643,8 @@ namespace CalraBex
                 {
                     if (_placeArray[0].PlaceArrayName.Length > 0)
                         _schedule.PlaceArrayName = _placeArray[0].PlaceArrayName;
+                    else
+                        _schedule.PlaceArrayName = string.Empty;
                 }
 
                 if (_database.RetrievePickArraysRecordBaseOnPlaceArrayName(_placeArray[0].PlaceArrayName, ref _pickArray))

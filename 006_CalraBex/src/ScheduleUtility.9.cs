@@ -113,6 +113,12 @@ namespace CalraBex
                                 MessageBox.Show("Please enter PickArray Offset for Y");
                                 return;
                             }
+                            else if (!ArrayFieldsAreNumeric(ISchedUtil.TxtArraySizeXPick, ISchedUtil.TxtArraySizeYPick, ISchedUtil.TxtCenterXPick, ISchedUtil.TxtCenterYPick,
+                                ISchedUtil.TxtOffsetXPick, ISchedUtil.TxtOffsetYPick))
+                            {
+                                MessageBox.Show("Please enter numeric values for PickArray");
+                                return;
+                            }
                             else
                             {
                                 // With a schedule name set, the new pick array is also held in
@@ -238,6 +244,12 @@ namespace CalraBex
                         }
                         else
                         {
+                            if (!ArrayFieldsAreNumeric(ISchedUtil.TxtArraySizeXPick, ISchedUtil.TxtArraySizeYPick, ISchedUtil.TxtCenterXPick, ISchedUtil.TxtCenterYPick,
+                                ISchedUtil.TxtOffsetXPick, ISchedUtil.TxtOffsetYPick))
+                            {
+                                MessageBox.Show("Please enter numeric values for PickArray");
+                                return;
+                            }
                             //For add new data to exist PickArrayName only
                             if (ScheduleName.Length > 0 && _arrHoldPickArray != null)
                             {
