@@ -245,7 +245,7 @@ namespace CalraBex
                                                             return;
                                                         }
 
-                                                        if (ISchedUtil.ChkFixedPick.Checked.Equals(false) && _arrHoldPickArray == null)
+                                                        if (ISchedUtil.ChkbNoPickAndPlace.Checked.Equals(false) && ISchedUtil.ChkFixedPick.Checked.Equals(false) && _arrHoldPickArray == null)
                                                         {
                                                             MessageBox.Show("Please create PickArray");
                                                             return;
@@ -564,6 +564,7 @@ namespace CalraBex
                                             DisabledAndEnabledTabControlControls(false, f);
                                             DisableEnableEditControl(false, f);
                                             DisableEnableListControl(true, f);
+                                            DisableEnableTreeControl(true, f);
                                             if (clickedButton.Name.Equals("btnDelete") ||
                                                     clickedButton.Name.Equals("btnSelect") ||
                                                     clickedButton.Name.Equals("btnAdd") ||
