@@ -174,10 +174,9 @@ namespace CalraBex
                         if (_nudSpotSpacingX.Value == (Decimal)0.002)
                         {
                             _nudSpotSpacingX.Value = (Decimal)0.002;
-                            // Returning here skips everything below: IsControlsReInitialize stays
-                            // true and none of the values nudged above are moved back, so the X
-                            // up-slope, Y up-slope and time controls keep their shifted values.
-                            return;
+                            // Stepped up instead, so the second round moves it back down.
+                            _nudSpotSpacingX.Value += _nudSpotSpacingX.Increment;
+                            fSpotSpacingXBump = true;
                         }
                         else
                         {
@@ -201,10 +200,9 @@ namespace CalraBex
                         if (_nudSpotSpacingY.Value == (Decimal)0.002)
                         {
                             _nudSpotSpacingY.Value = (Decimal)0.002;
-                            // Same early return as on the X side. If X was bumped and Y sits at
-                            // exactly 0.002, the X spacing and the three up-slope controls stay
-                            // shifted and the flag stays true.
-                            return;
+                            // Stepped up as on the X side, so the second round moves it back down.
+                            _nudSpotSpacingY.Value += _nudSpotSpacingY.Increment;
+                            fSpotSpacingYBump = true;
                         }
                         else
                         {
@@ -366,7 +364,7 @@ namespace CalraBex
             
                 // A non-empty ScheduleName only creates default weld-cycle rows when none exist;
                 // _weldCycle is refreshed inside SetDefaultValueForWeldCycleRecord. If rows
-                // already exist, _weldCycle is not reloaded here.
+                // already exist, they are used as _weldCycle.
                 if (ScheduleName.Length > 0)
                 {
                     ScheduleAF1250[] weldCycleTemp = null;
@@ -375,6 +373,8 @@ namespace CalraBex
                     // defaults.
                     if (weldCycleTemp == null)
                         SetDefaultValueForWeldCycleRecord(ScheduleName);
+                    else
+                        _weldCycle = weldCycleTemp;
 
                 }
                 else
