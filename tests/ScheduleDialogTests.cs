@@ -247,6 +247,8 @@ namespace Tests
             Assert.True(_db.UpdateDataForWeldCycTable("X", 0, _name, source, out err), err);
             Assert.True(_db.UpdateDataForWeldCycTable("Y", 1, _name, source, out err), err);
             Select(d, _name);
+            // The second pass chosen to run first: the copy's cycles take that order.
+            d.CobAxis.SelectedItem = "Second Pass";
 
             Do(() => d.BtnSaveAs.PerformClick(), copy);
 
@@ -264,6 +266,7 @@ namespace Tests
             Assert.True(_db.RetrieveWeldCycleRecord(copy, ref cycles));
             Assert.Equal(source.Select(c => new { c.WeldAxis, c.MinTrack, c.MaxTrack, c.TrackIncrement, c.LArmOff, c.RArmOff, c.WeldOptions, c.WeldPath }),
                 cycles.Select(c => new { c.WeldAxis, c.MinTrack, c.MaxTrack, c.TrackIncrement, c.LArmOff, c.RArmOff, c.WeldOptions, c.WeldPath }));
+            Assert.Equal(new[] { 2, 1 }, cycles.Select(c => c.WeldSequence));
             Schedule vis = new Schedule();
             Assert.True(_db.RetrieveVisionRecord(copy, ref vis));
             Assert.Equal(0.4, vis.VisSched.SealRingSizeX);

@@ -460,15 +460,12 @@ namespace CalraBex
                         ref iFilteredResult,
                         ref _placeArray))
                     {
-                        if (_placeArray[0] != null)
+                        // A place array that is missing or whose name is empty counts as corrupted
+                        // data. The copy stops here, before any insert.
+                        if (_placeArray[0] == null || !(_placeArray[0].PlaceArrayName.Length > 0))
                         {
-                            // A place array whose name is empty counts as corrupted data. The copy
-                            // stops here, before any insert.
-                            if (!(_placeArray[0].PlaceArrayName.Length > 0))
-                            {
-                                MessageBox.Show("Cannot create new schedule using\r\nexisting schedule, data is corrupted.");
-                                return;
-                            }
+                            MessageBox.Show("Cannot create new schedule using\r\nexisting schedule, data is corrupted.");
+                            return;
                         }
 
                         //RETRIEVING PLACEARRAYNAME
@@ -581,16 +578,16 @@ namespace CalraBex
                                     if (ISchedUtil.CobAxis.SelectedItem.ToString() == "First Pass")
                                     {
                                         if (i == 0)
-                                            _weldCycle[i].WeldSequence = 1;
+                                            weldCycleRecords[i].WeldSequence = 1;
                                         else
-                                            _weldCycle[i].WeldSequence = 2;
+                                            weldCycleRecords[i].WeldSequence = 2;
                                     }
                                     else
                                     {
                                         if (i == 0)
-                                            _weldCycle[i].WeldSequence = 2;
+                                            weldCycleRecords[i].WeldSequence = 2;
                                         else
-                                            _weldCycle[i].WeldSequence = 1;
+                                            weldCycleRecords[i].WeldSequence = 1;
                                     }
                                     _database.InsertDataForWeldCycleTable(
                                            sScheduleName2,
