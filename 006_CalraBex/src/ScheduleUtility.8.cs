@@ -247,6 +247,10 @@ namespace CalraBex
 							return;
 						}
 					}//len >2
+					// Text that is not yet a complete number stores nothing.
+					Double dParsed;
+					if (!Double.TryParse(sTemp, out dParsed))
+						return;
 
 					switch (((TextBox)sender).Name)
 					{
