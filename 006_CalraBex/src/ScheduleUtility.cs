@@ -624,12 +624,12 @@ namespace CalraBex
                                 _schedule.PlaceArrayName = tvPlaceArray.SelectedNode.Text;
                                 //***** place array belongs to pick array? *****
 
-                                if (tvPlaceArray.SelectedNode.Nodes[0] != null)
+                                if (tvPlaceArray.SelectedNode.Nodes.Count > 0)
                                 {
                                     // ArrayType 1 means the place array is linked to a pick array
-                                    // that exists, taken from its first child node. The Nodes[0]
-                                    // indexer throws if the node has no children rather than
-                                    // returning null.
+                                    // that exists, taken from its first child node. The child count
+                                    // is checked first because the Nodes[0] indexer throws if the
+                                    // node has no children.
                                     if (_database.RetrievePickArraySingleRecord(tvPlaceArray.SelectedNode.Nodes[0].Text, ref _schedule)) _schedule.ArrayType = 1;
                                     else _schedule.ArrayType = 0;
                                 }
