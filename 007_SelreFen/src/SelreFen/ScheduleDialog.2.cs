@@ -65,10 +65,10 @@ namespace SelreFen
 			{
 				if(this.txtArraySizeYPick.Text.Length>0)
 				{
-					// Double.Parse throws FormatException on text that is not a number, such as
-					// "1x", so this handler expects numeric text in both size boxes. Only an exact
-					// 1 by 1 array counts as a single part; "1.0" parses to 1 and also matches.
-					if(System.Double.Parse(txtArraySizeYPick.Text)==1 && System.Double.Parse(txtArraySizeXPick.Text) ==1 )
+					// Text that is not a number, such as "1x", does not count as 1 and takes the
+					// else branch. Only an exact 1 by 1 array counts as a single part; "1.0"
+					// parses to 1 and also matches.
+					if(IsSizeOne(txtArraySizeYPick.Text) && IsSizeOne(txtArraySizeXPick.Text))
 					{
 						// A single-part array has no spread to center, so both center values are
 						// forced to zero before the boxes are locked. Setting the text first means
@@ -103,7 +103,7 @@ namespace SelreFen
 			{
 				if(this.txtArraySizeXPick.Text.Length>0)
 				{
-					if(System.Double.Parse(txtArraySizeYPick.Text)==1 && System.Double.Parse(txtArraySizeXPick.Text) ==1 )
+					if(IsSizeOne(txtArraySizeYPick.Text) && IsSizeOne(txtArraySizeXPick.Text))
 					{
 						this.txtCenterXPick.Text="0";
 						this.txtCenterYPick.Text="0";
@@ -131,9 +131,9 @@ namespace SelreFen
 			{
 				if(this.txtArraySizeY.Text.Length>0)
 				{
-					// The same 1 by 1 test as for pick arrays, with the same FormatException on
-					// non-numeric text.
-					if(System.Double.Parse(txtArraySizeY.Text)==1 && System.Double.Parse(txtArraySizeX.Text) ==1 )
+					// The same 1 by 1 test as for pick arrays, with non-numeric text treated the
+					// same way.
+					if(IsSizeOne(txtArraySizeY.Text) && IsSizeOne(txtArraySizeX.Text))
 					{
 						this.txtCenterArrayX.Text="0";
 						this.txtCenterArrayY.Text="0";
@@ -161,7 +161,7 @@ namespace SelreFen
 			{
 				if(this.txtArraySizeX.Text.Length>0)
 				{
-					if(System.Double.Parse(txtArraySizeY.Text)==1 && System.Double.Parse(txtArraySizeX.Text) ==1 )
+					if(IsSizeOne(txtArraySizeY.Text) && IsSizeOne(txtArraySizeX.Text))
 					{
 						this.txtCenterArrayX.Text="0";
 						this.txtCenterArrayY.Text="0";
@@ -181,6 +181,12 @@ namespace SelreFen
 
 
 
+
+		private static bool IsSizeOne(string sText)
+		{
+			double dValue;
+			return System.Double.TryParse(sText, out dValue) && dValue==1;
+		}
 
 		/// <summary>
 		/// Mode strings are stored as given; this class does no checking on them.
