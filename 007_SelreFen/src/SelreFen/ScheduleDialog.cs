@@ -760,16 +760,14 @@ namespace SelreFen
 						else 
 							ItemLevel = newNodeInfo.ItemIdentLevel = destNodeInfo.ItemIdentLevel + 1;															
 
-						// Only the FirstNode chain is renumbered, one level per step; sibling
-						// children beyond the first keep their old level. For example, a node
-						// moved to level 1 gives its first child level 2 and that child's first
-						// child level 3.
+						// Every descendant is renumbered, one level per step of depth. For example,
+						// a node moved to level 1 gives its children level 2 and their children
+						// level 3.
 						TmpNode=NewNode.FirstNode;
 						while (TmpNode!=null)
 						{
-							ItemLevel = ItemLevel + 1;
-							((GarsaRix.TreeInfo)TmpNode.Tag).ItemIdentLevel = ItemLevel;
-							TmpNode=TmpNode.FirstNode;
+							SetNodeLevels(TmpNode, ItemLevel + 1);
+							TmpNode=TmpNode.NextNode;
 						}							
 					
 						// The info object is cleared and then assigned back to Tag after its level
@@ -811,6 +809,13 @@ namespace SelreFen
                         
 			//use recursion to check the rest nodes
 			return ContainsNode(node1, node2.Parent);
+		}
+
+		private void SetNodeLevels(TreeNode tnNode, int iLevel)
+		{
+			((GarsaRix.TreeInfo)tnNode.Tag).ItemIdentLevel = iLevel;
+			foreach (TreeNode tnChild in tnNode.Nodes)
+				SetNodeLevels(tnChild, iLevel + 1);
 		}
 	}
 }
