@@ -181,8 +181,8 @@ namespace SelreFen
                     System.Threading.Thread.Sleep(10);
                     iWaitTime = iWaitTime + 10;
                     // On timeout the port is closed and disposed, so _rs232Comm becomes null. The
-                    // next call to this method then throws inside the try block and returns the
-                    // exception message, not the timeout text.
+                    // next call to this method then throws inside the try block and also returns
+                    // the timeout text.
                     if (iWaitTime.Equals(2000))
                     {
                         StopCommunicationWithHF25();
@@ -218,9 +218,9 @@ namespace SelreFen
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message + " at Utility::SendCommandToHF25 Subroutine");
-                // The exception text is returned as if it were a device response. Callers that
-                // look only for "ERROR COMMUNICATION WITH HF25" will treat it as success.
-                return (exc.Message);
+                // The same text as a timeout is returned, so callers that look for
+                // "ERROR COMMUNICATION WITH HF25" treat it as a failure.
+                return ("ERROR COMMUNICATION WITH HF25");
             }
 
         } // SendCommandToHF25()
@@ -286,10 +286,12 @@ namespace SelreFen
                 // The sleeps between commands pace the supply. SCHEDULE SET is given 400 ms, and
                 // the other commands are given 200 ms.
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 sCommand = string.Format("STATE RUN ");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 // Slope and weld times are multiplied by 10 and feedback times by 1000. For
@@ -312,22 +314,26 @@ namespace SelreFen
                     Convert.ToString((int)0), RETURN_LINEFEED);
 
                 _HF25Response = SendCommandToHF25(sCommand);
-                // Responses are stored but not checked, so the method returns true even if every
-                // command timed out.
+                // Each response is checked, and the method returns false as soon as a command
+                // times out or fails.
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(400);
 
                 sCommand = string.Format("STATE RUN ");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 // Load the second part
 
                 sCommand = string.Format("LOAD 1");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 sCommand = string.Format("STATE RUN ");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 sCommand = string.Format("SCHEDULE SET {0}UP1 {1}{2}DOWN1 {3}{4}ENG1 {5}{6}WELD1 {7}{8}FEEDBACK1 {9}{10}UP2 {11}{12}DOWN2 {13}{14}ENG2 {15}{16}WELD2 {17}{18}FEEDBACK2 {19}{20}COOL {21}{22}HOLD {23}{24}SQUEEZE {25}{26}",
@@ -346,20 +352,24 @@ namespace SelreFen
                     Convert.ToString((int)0), RETURN_LINEFEED,
                     Convert.ToString((int)0), RETURN_LINEFEED);
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(400);
 
                 sCommand = string.Format("STATE RUN ");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 // Load the third part
 
                 sCommand = string.Format("LOAD 2");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 sCommand = string.Format("STATE RUN ");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
 
                 sCommand = string.Format("SCHEDULE SET {0}UP1 {1}{2}DOWN1 {3}{4}ENG1 {5}{6}WELD1 {7}{8}FEEDBACK1 {9}{10}UP2 {11}{12}DOWN2 {13}{14}ENG2 {15}{16}WELD2 {17}{18}FEEDBACK2 {19}{20}COOL {21}{22}HOLD {23}{24}SQUEEZE {25}{26}",
@@ -378,10 +388,12 @@ namespace SelreFen
                     Convert.ToString((int)0), RETURN_LINEFEED,
                     Convert.ToString((int)0), RETURN_LINEFEED);
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(400);
 
                 sCommand = string.Format("STATE RUN ");
                 _HF25Response = SendCommandToHF25(sCommand);
+                if (_HF25Response.IndexOf("ERROR COMMUNICATION WITH HF25") > -1) return (false);
                 System.Threading.Thread.Sleep(200);
                 
 
@@ -420,8 +432,8 @@ namespace SelreFen
             sCommand = SendCommandToHF25(sCommand);
             _logger.Log(DateTime.Now.ToString() + " <= " + sCommand + RETURN_LINEFEED);
 
-            // Only the timeout string counts as a failure. An exception message returned by
-            // SendCommandToHF25 passes as success.
+            // Only the timeout string counts as a failure. SendCommandToHF25 also returns it when
+            // an exception occurs.
             if (sCommand.IndexOf("ERROR COMMUNICATION WITH HF25") > -1)
             {
                 ShowErrorMessage(sCommand);
