@@ -893,8 +893,8 @@ namespace SelreFen
 
         /// <summary>
         /// Brings calibration into the schedule's unit when the manager's UOM differs from the
-        /// utility's. FOV values are scaled in place. The three calibrated points are rebuilt from
-        /// the stored map points times 0.0394 (mm to inch) or 25.4 (inch to mm), and the tool is
+        /// utility's. FOV values are scaled in place. The three calibrated points are scaled in
+        /// place by 0.0394 (mm to inch) or 25.4 (inch to mm), and the tool is
         /// then recalibrated. Nothing happens when the units already match.
         /// </summary>
         public void SetVisUOM2SchUom()
@@ -902,14 +902,14 @@ namespace SelreFen
             if (UOM != _utility.UOM)
             {
                 int i;
-                if (UOM)
+                if (!UOM)
                 {
                     VisSetup.XFov *= 0.03937007874015748;
                     VisSetup.YFov *= 0.03937007874015748;
                     for (i = 0; i <= 2; i++)
                     {
-                        VisSetup.CalPoints[i, 0] = VisSetup.CalMapPoints[i, 0] * 0.03937007874015748;
-                        VisSetup.CalPoints[i, 1] = VisSetup.CalMapPoints[i, 1] * 0.03937007874015748;
+                        VisSetup.CalPoints[i, 0] *= 0.03937007874015748;
+                        VisSetup.CalPoints[i, 1] *= 0.03937007874015748;
                     }
                 }
                 else
@@ -918,8 +918,8 @@ namespace SelreFen
                     VisSetup.YFov *= 25.4;
                     for (i = 0; i <= 2; i++)
                     {
-                        VisSetup.CalPoints[i, 0] = VisSetup.CalMapPoints[i, 0] * 25.4;
-                        VisSetup.CalPoints[i, 1] = VisSetup.CalMapPoints[i, 1] * 25.4;
+                        VisSetup.CalPoints[i, 0] *= 25.4;
+                        VisSetup.CalPoints[i, 1] *= 25.4;
                     }
                 }
                 // UOM must switch before the tool is recalibrated, so that a second call with the
@@ -1130,9 +1130,6 @@ namespace SelreFen
                     VisSch.PositionTol = VisSch.NestTol + VisSch.PartTol + 0.003;
                     VisSch.RotationTolX = currentSchedule.PartXDim * (Math.Sin(VisSch.RotTol * 0.017453292519943278));
                     VisSch.RotationTolY = currentSchedule.PartYDim * Math.Sin(VisSch.RotTol * 0.017453292519943278);
-                    VisSch.ImageScale = VisSetup.ImageScale;
-                    VisSch.PartXDim = currentSchedule.PartXDim;
-                    VisSch.PartYDim = currentSchedule.PartYDim;
 
                     // If there is no weld cycle data, TwoCornerVis and the centre offsets keep the
                     // values stored in the record.
@@ -1184,13 +1181,11 @@ namespace SelreFen
                 {
                     SetupVisSch();
                 }
-                // Recomputes and saves the schedule when the camera orientation, scale or part
-                // size has changed since it was stored.
-                CheckVisSch();
-
                 // The constructor deletes this file, so on the first restore the schedule's zip is
-                // always unpacked. On later restores an existing VisTools.vpp from another
-                // schedule is kept.
+                // always unpacked. On later restores it is deleted here when the schedule has its
+                // own zip, so that zip is unpacked instead of keeping another schedule's tools.
+                if (File.Exists(Application.StartupPath + "\\Data\\VisionData\\" + VisSch.VisionName + ".zip") && File.Exists(VisToolGroupFileName))
+                    File.Delete(VisToolGroupFileName);
                 FileInfo filReader1 = new System.IO.FileInfo(VisToolGroupFileName);
                 if (filReader1.Exists)
                     RetVal = true;
@@ -1220,6 +1215,9 @@ namespace SelreFen
                 // The false argument builds the wrapper around the tool group just unpacked into
                 // the data folder.
                 VisTools = new VisionToolWrapper(false);
+                // Recomputes and saves the schedule, with the tools just loaded, when the camera
+                // orientation, scale or part size has changed since it was stored.
+                CheckVisSch();
                 SetSearchRegion(VisSch);
             }
             catch (Exception e)
@@ -1799,7 +1797,12 @@ namespace SelreFen
                         LastBase = BasePos;
                         LogBaseInfo();
                         if (_utility.fFindBase)
-                            Mov2Center(ref VisSch);
+                        {
+                            if (_utility.Rotated == false)
+                                Mov2NewSpot(-VisSch.BaseCtrOffsetX * 20000, -VisSch.BaseCtrOffsetY * 20000);
+                            else
+                                Mov2NewSpot(-VisSch.BaseCtrOffsetY * 20000, -VisSch.BaseCtrOffsetX * 20000);
+                        }
                         return BasePos.VisErr;
                     }
                     else
@@ -2446,21 +2449,21 @@ namespace SelreFen
 
                 // Each corner is moved from its own view's coordinates into part-centred
                 // coordinates by adding or subtracting the centre offset. The retry shift is
-                // removed as well. Both corners use the TL shift fields here; the BR fields are
-                // only used for the base.
+                // removed as well. The bottom-right corner removes both the TL shift and its own
+                // BR shift.
                 if (_utility.Rotated == false)
                 {
                     ilCorner.X -= VisSch.PartCtrOffsetX + TLVertOffset;
                     ilCorner.Y += VisSch.PartCtrOffsetY - TLHorzOffset;
-                    irCorner.X += VisSch.PartCtrOffsetX - TLVertOffset;
-                    irCorner.Y -= VisSch.PartCtrOffsetY + TLHorzOffset;
+                    irCorner.X += VisSch.PartCtrOffsetX - TLVertOffset - BRVertOffset;
+                    irCorner.Y -= VisSch.PartCtrOffsetY + TLHorzOffset + BRHorzOffset;
                 }
                 else
                 {
                     ilCorner.X -= VisSch.PartCtrOffsetY + TLVertOffset;
                     ilCorner.Y += VisSch.PartCtrOffsetX - TLHorzOffset;
-                    irCorner.X += VisSch.PartCtrOffsetY - TLVertOffset;
-                    irCorner.Y -= VisSch.PartCtrOffsetX + TLHorzOffset;
+                    irCorner.X += VisSch.PartCtrOffsetY - TLVertOffset - BRVertOffset;
+                    irCorner.Y -= VisSch.PartCtrOffsetX + TLHorzOffset + BRHorzOffset;
                 }
 
                 // Convert rotation of corners to degrees
@@ -3598,6 +3601,9 @@ namespace SelreFen
                 if (VisSch.CamOrientation != VisCal.CamOrientation) ChgMade = true;
                 if (VisSch.ImageScale != VisSetup.ImageScale) ChgMade = true;
                 if (VisSch.PartXDim != PartXDim || VisSch.PartYDim != PartYDim) ChgMade = true;
+                VisSch.ImageScale = VisSetup.ImageScale;
+                VisSch.PartXDim = PartXDim;
+                VisSch.PartYDim = PartYDim;
                 if (ChgMade)
                 {
                     if (!VisSch.PatternMatch)
