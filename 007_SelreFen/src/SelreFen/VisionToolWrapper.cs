@@ -64,14 +64,15 @@ namespace SelreFen
 
         /// <summary>
         /// If VisTools.vpp loads, its tools are reused and patched up. Otherwise a default group is
-        /// built and saved. Any exception is shown in a message box and leaves the object partly
-        /// initialized.
+        /// built, and saved unless an existing file failed to load. Any exception is shown in a
+        /// message box and leaves the object partly initialized.
         /// </summary>
         public VisionToolWrapper(Boolean calTool)
         {
             cameraName = string.Empty;
             FilePath = string.Empty;
             bool toolGroupChanged = false;
+            bool toolFileUnreadable = false;
             mCalTool = calTool;
             lExposure = 0;
             lBrightness = 0;
@@ -94,9 +95,11 @@ namespace SelreFen
                                                            CogSerializationOptionsConstants.Constructors |
                                                            CogSerializationOptionsConstants.MinimizeVersionDependency);
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         mToolGroup = null;
+                        toolFileUnreadable = true;
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 // An early return here skips setting mEnabled, RunStatus and the image source.
@@ -145,9 +148,9 @@ namespace SelreFen
                 ImageSrc = mCogAcqFifoTool;
                 ImageIn[0] = true;
                 ImageIn[1] = false;
-                // On the default-build path the lighting fields are still 0 here, and SaveTools
-                // writes them into the FIFOs.
-                if (toolGroupChanged) SaveTools();
+                // SaveTools writes the lighting fields into the FIFOs. An existing tool file that
+                // failed to load is not overwritten.
+                if (toolGroupChanged && !toolFileUnreadable) SaveTools();
             }
             catch (Exception e)
             {
@@ -303,6 +306,12 @@ namespace SelreFen
 
                 mCogAcqFifoTool.Operator = mCogAcqFifo;
                 mCogAcqFifoTool2.Operator = mCogAcqFifo2;
+                lExposure = mCogAcqFifo.OwnedExposureParams.Exposure;
+                lBrightness = mCogAcqFifo.OwnedBrightnessParams.Brightness;
+                lContrast = mCogAcqFifo.OwnedContrastParams.Contrast;
+                bExposure = mCogAcqFifo2.OwnedExposureParams.Exposure;
+                bBrightness = mCogAcqFifo2.OwnedBrightnessParams.Brightness;
+                bContrast = mCogAcqFifo2.OwnedContrastParams.Contrast;
 
                 mCogCalibNPointToNPointTool1.CurrentRecordEnable = CogCalibNPointToNPointCurrentRecordConstants.Calibration | CogCalibNPointToNPointCurrentRecordConstants.InputImage
                     | CogCalibNPointToNPointCurrentRecordConstants.Results
@@ -438,10 +447,11 @@ namespace SelreFen
         /// </summary>
         private void LoadCalibrationToolGroup()
         {
+            CogCalibNPointToNPointTool groupCalibTool = mCogCalibNPointToNPointTool1;
             try
             {
-                // Cleared first, so if CurrentCalibration.vpp holds no calibration tool, this
-                // field stays null.
+                // Cleared first; if CurrentCalibration.vpp holds no calibration tool, the tool
+                // from the loaded group is put back below.
                 mCogCalibNPointToNPointTool1 = null;
                 mCalToolGroup = (CogToolGroup)CogSerializer.LoadObjectFromFile(CurrentFile);
 
@@ -465,7 +475,7 @@ namespace SelreFen
             {
                 for (int i = 0; i < mCalToolGroup.Tools.Count; i++)
                 {
-                    if (mCalToolGroup.Tools[i].GetType().Name.Equals("CogAcqFifoTool"))
+                    if (mCalToolGroup.Tools[i].GetType().Name.Equals("CogAcqFifoTool") && !mCalToolGroup.Tools[i].Name.Equals("CogAcqFifoTool1"))
                     {
                         if (mCalTool)
                         {
@@ -475,7 +485,7 @@ namespace SelreFen
                             mToolGroup.Tools[0] = mCogAcqFifoTool;
                         }
                     }
-                    else if (mCalToolGroup.Tools[i].GetType().Name.Equals("CogAcqFifoTool1"))
+                    else if (mCalToolGroup.Tools[i].GetType().Name.Equals("CogAcqFifoTool") && mCalToolGroup.Tools[i].Name.Equals("CogAcqFifoTool1"))
                     {
                         if (mCalTool)
                         {
@@ -493,6 +503,7 @@ namespace SelreFen
                 }
 
             }
+            if (mCogCalibNPointToNPointTool1 == null) mCogCalibNPointToNPointTool1 = groupCalibTool;
 
         }
         /// <summary>
@@ -534,7 +545,7 @@ namespace SelreFen
                 }
             }
             // Pattern-match tools read the calibrated output. Edge finders read the raw
-            // acquisition output.
+            // uncalibrated input image.
             if (mEnabled[1])
             {
                 // Connect the CTNP tool output to the Pattern Match tool input
@@ -542,33 +553,33 @@ namespace SelreFen
                 mLidPatMatch.Run();
                 if (!ToolCheck(mLidPatMatch)) { return; }
             }
-            // In image-file mode the acquisition tool is not run above, so this reads whatever
-            // image it last produced.
+            // The edge finders take the image fed to the calibration tool, from the camera or the
+            // image file.
             if (mEnabled[3])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mTLLidVertEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool.OutputImage;           
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mTLLidVertEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mTLLidVertEdgeFind.Run();
                 if (!ToolCheck(mTLLidVertEdgeFind)) { return; }
             }
             if (mEnabled[4])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mTLLidHorzEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mTLLidHorzEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mTLLidHorzEdgeFind.Run();
                 if (!ToolCheck(mTLLidHorzEdgeFind)) { return; }
             }
             if (mEnabled[6])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mBRLidVertEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mBRLidVertEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mBRLidVertEdgeFind.Run();
                 if (!ToolCheck(mBRLidVertEdgeFind)) { return; }
             }
             if (mEnabled[7])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mBRLidHorzEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mBRLidHorzEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mBRLidHorzEdgeFind.Run();
                 if (!ToolCheck(mBRLidHorzEdgeFind)) { return; }
             }
@@ -625,29 +636,29 @@ namespace SelreFen
             }
             if (mEnabled[9])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mTLBaseVertEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool2.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mTLBaseVertEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mTLBaseVertEdgeFind.Run();
                 if (!ToolCheck(mTLBaseVertEdgeFind)) { return; }
             }
             if (mEnabled[10])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mTLBaseHorzEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool2.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mTLBaseHorzEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mTLBaseHorzEdgeFind.Run();
                 if (!ToolCheck(mTLBaseHorzEdgeFind)) { return; }
             }
             if (mEnabled[12])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mBRBaseVertEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool2.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mBRBaseVertEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mBRBaseVertEdgeFind.Run();
                 if (!ToolCheck(mBRBaseVertEdgeFind)) { return; }
             }
             if (mEnabled[13])
             {
-                // Connect the acqFifo output to the Find Edge tool input since it does not have calibration
-                mBRBaseHorzEdgeFind.InputImage = (CogImage8Grey)mCogAcqFifoTool2.OutputImage;
+                // Connect the uncalibrated input image to the Find Edge tool input since it does not have calibration
+                mBRBaseHorzEdgeFind.InputImage = (CogImage8Grey)mCogCalibNPointToNPointTool1.InputImage;
                 mBRBaseHorzEdgeFind.Run();
                 if (!ToolCheck(mBRBaseHorzEdgeFind)) { return; }
             }
