@@ -788,6 +788,7 @@ namespace SelreFen
                         SendStopCommand(false);
                     }
                     else if (WldCycPtr <= (IWinutil.CurrentSchedule.WeldCyc.GetUpperBound(0)+1)
+                        && IWinutil.CurrentSchedule.WeldCyc[this.WldCycPtr] != null
                         && !IWinutil.CurrentSchedule.WeldCyc[this.WldCycPtr].WeldStatus && IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].WeldEnable)
                     {
                         IWinutil.CurrentSchedule.WeldCyc[this.WldCycPtr].WeldStatus = true;
@@ -846,9 +847,10 @@ namespace SelreFen
                 if ((IWinutil.CurrentSchedule.Parts[CurPart].TravelLimits & CalraBex.ScheduleUtility.PartTravelLimits.Skip_Weld) != 0)
                 {
                     SetPartStatus(CurPart, CalraBex.ScheduleUtility.PartStatus.Skipped);
-                    // There is no return after the recursive call, so the position setup below
-                    // still runs for CurPart.
+                    // The recursive call positions and starts the next part, so this call
+                    // returns right after it.
                     SetNewWeldPart();
+                    return;
                 }
                 if (AuerBoatLdr)
                     rslt = SetPartPosAuerBoat(CurPart);
