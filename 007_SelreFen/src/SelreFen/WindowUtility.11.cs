@@ -87,7 +87,7 @@ namespace SelreFen
                     return;
                 }
 
-                switch (status)
+                switch (IWinutil.CurrentSchedule.Parts[index].Status)
                 {
                     case 0: // clear status				
                         IWinutil.PACustomControl.SetPartColor(index, Color.Black, 0);
@@ -119,7 +119,7 @@ namespace SelreFen
                             // shade is used.
                             Math.DivRem(WldCycPtr, 2, out nWeldCycPtr);
                             if (nWeldCycPtr > 0)
-                                IWinutil.PACustomControl.SetPartColor(index, Color.FromArgb(0x80C0FF), 8);
+                                IWinutil.PACustomControl.SetPartColor(index, Color.FromArgb(0x80, 0xC0, 0xFF), 8);
                             else
                                 IWinutil.PACustomControl.SetPartColor(index, Color.Aqua, 8);
                         }
@@ -127,7 +127,7 @@ namespace SelreFen
                         {
                             Math.DivRem(WldCycPtr, 2, out nWeldCycPtr);
                             if (nWeldCycPtr > 0)
-                                IWinutil.PACustomControl.SetPartColor(index, Color.FromArgb(0xFF8080), 8);
+                                IWinutil.PACustomControl.SetPartColor(index, Color.FromArgb(0xFF, 0x80, 0x80), 8);
                             else
                                 IWinutil.PACustomControl.SetPartColor(index, Color.Aqua, 8);
                         }
@@ -753,8 +753,7 @@ namespace SelreFen
                         }
                         else if (XRJog)
                         {
-                            // This branch compares XRPosn with XLMin, not with XRMin.
-                            if (XRPosn < XLMin + .02)
+                            if (XRPosn < XRMin + .02)
                             {
 
                                 MessageBox.Show("No Jog, Safe travel limit would be exceeded!");
@@ -1049,11 +1048,11 @@ namespace SelreFen
                             JogIncY = -Unit2Cnt(AxesId.dmcY, IWinutil.CurrentSchedule.YctrDist);
                             JogIncX = Unit2Cnt(AxesId.dmcX, IWinutil.CurrentSchedule.XctrDist);
                         }
-                        // The plain row and column case returns early so that both step sizes are
-                        // kept; every other path falls through and copies JogIncX into JogIncY.
-                        return;
                     }
-                    break;
+                    // The row and column case returns early, with or without the boat loader, so
+                    // that both step sizes are kept; every other path falls through and copies
+                    // JogIncX into JogIncY.
+                    return;
                 case 2: //cong
                     JogCont = true;
                     break;
