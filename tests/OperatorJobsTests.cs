@@ -267,6 +267,8 @@ namespace Tests
                 _form.Invoke(new Action(() => JogTests.Raise(_form.PACustomControl.Controls[0].Controls[iPart], "OnMouseDown",
                     new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))));
             ClickStart();
+            // The shipped schedule has no vision: the start leaves the vision device off.
+            Assert.False(_form.Utility.VisDevOn);
             // The chosen parts placed, then welded in the X pass and, the table turned, in the Y pass.
             WaitFor(() => iChosen.All(i => _form.CurrentSchedule.Parts[i].Status == 64), "parts done", 120);
             WaitStatus("Parked!");

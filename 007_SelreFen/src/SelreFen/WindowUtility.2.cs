@@ -202,7 +202,7 @@ namespace SelreFen
             bool bFlag = false;
 
             #region --Validate Region of Validation
-            if (_fDisableAllControls.Equals(true) && (!((Button)sender).Name.Equals("btnClose") && !((Button)sender).Name.Equals("btnPower"))) return;
+            if (_fDisableAllControls.Equals(true) && (!((Control)sender).Name.Equals("btnClose") && !((Control)sender).Name.Equals("btnPower"))) return;
             if (_fWeldInProcess | _fHomeInProcess | _fParkInProcess)
             {
                 if (sender.GetType().Name.Equals("Button"))
@@ -555,9 +555,9 @@ namespace SelreFen
 
 			    if (IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].WeldOptions != TACKONLYTACKELECT)
 			    {
-			    	PPDevOn = true;
-			    	WeldDevOn = true;
-			    	VisDevOn = true;
+			    	PPDevOn = ManualPPDevOn && IWinutil.CurrentSchedule.NOPickAndPlace.Equals(false);
+			    	WeldDevOn = ManualWeldDevOn && IWinutil.CurrentSchedule.NOWeld.Equals(false);
+			    	VisDevOn = ManualVisDevOn && IWinutil.CurrentSchedule.NOVision.Equals(false);
 			    }
 
 
