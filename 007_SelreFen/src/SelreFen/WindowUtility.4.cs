@@ -315,7 +315,8 @@ namespace SelreFen
 
             while (ErrStack.Count != 0)
             {
-                msg = Convert.ToInt32(ErrStack[ErrStack.Count]);
+                msg = Convert.ToInt32(ErrStack[ErrStack.Count - 1]);
+                ErrStack.RemoveAt(ErrStack.Count - 1);
                 dk = "Error Detail Not Available for Error #".ToString() + msg;
 
                 switch (msg)
@@ -467,13 +468,13 @@ namespace SelreFen
 
             for (shot = 0; shot <= (PACnt - 1); shot++)
             {
-                IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaCols = 0;
-                IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaRows = 0;
+                IWinutil.CurrentSchedule.pickarray[shot].LastPaCols = 0;
+                IWinutil.CurrentSchedule.pickarray[shot].LastPaRows = 0;
 
-                if (IWinutil.CurrentSchedule.pickarray[CurPickArray].PaCols > maxcol)
-                    maxcol = IWinutil.CurrentSchedule.pickarray[CurPickArray].PaCols;
-                if (IWinutil.CurrentSchedule.pickarray[CurPickArray].PaRows > maxrow)
-                    maxrow = IWinutil.CurrentSchedule.pickarray[CurPickArray].PaRows; 
+                if (IWinutil.CurrentSchedule.pickarray[shot].PaCols > maxcol)
+                    maxcol = IWinutil.CurrentSchedule.pickarray[shot].PaCols;
+                if (IWinutil.CurrentSchedule.pickarray[shot].PaRows > maxrow)
+                    maxrow = IWinutil.CurrentSchedule.pickarray[shot].PaRows; 
             }
 
             // Each dimension is raised to at least 1, so the map always has at least one slot,
@@ -539,7 +540,7 @@ namespace SelreFen
                 mincharge = charge - charge * 0.05;
             }
 
-            DmcCmd = "THIP=" + maxcharge + ";TLOP=" + mincharge;
+            DmcCmd = string.Format(System.Globalization.CultureInfo.InvariantCulture, "THIP={0};TLOP={1}", maxcharge, mincharge);
             if (!SendDMCCommand(DmcCmd, out msg))
                 error = true;
 
@@ -573,11 +574,9 @@ namespace SelreFen
                             min = neu - neu * 0.05;
                         }
 
-                        DmcCmd = "WHIP=" + max + ";WLOP=" + min;
+                        DmcCmd = string.Format(System.Globalization.CultureInfo.InvariantCulture, "WHIP={0};WLOP={1}", max, min);
                         if (_dmc.GetDMCApiObject.apiCommand(DmcCmd, ref msg) == null)
                             error = true;
-                        else
-                            error = false;
                     }
                 }
             }
@@ -660,11 +659,15 @@ namespace SelreFen
                     return true;
             }
 
-            SetForce();
+            if (SetForce())
+                return true;
 
             DmcCmd = "THOLD=" + IWinutil.CurrentSchedule.TackHold.ToString();
             if (!SendDMCCommand(DmcCmd, out dk))
+            {
                 duk = " REDO ErrStack.Push 407;";
+                return true;
+            }
 
             // sp is set only by the boat-loader path. The standard positioning result does not
             // stop the sequence.
@@ -962,7 +965,7 @@ namespace SelreFen
                             
                             GetInputStatus();
                             
-                            if (Rot == false && AuerBoatLdr == false)
+                            if (Rot == true)
                             { ErrFlag = true; return true; }
                         }
 
@@ -1095,8 +1098,8 @@ namespace SelreFen
                         else
                             DmcCmd += ";LWA=0";  
                         LiftWldArms = false; 
-                        if (_dmc.GetDMCApiObject.apiCommand(DmcCmd, ref errormessage) != null) 
-                            return false; 
+                        if (_dmc.GetDMCApiObject.apiCommand(DmcCmd, ref errormessage) == null) 
+                            return true; 
                     }
                 }
                 
