@@ -298,7 +298,7 @@ namespace SelreFen
                     // greater than end sends 1; otherwise it sends -1. Equal values also send -1.
                     if (tempWldStartY > tempWldStopY) sCmd += ";RBKSGN=1";
                     else sCmd += ";RBKSGN=-1";                 
-                    if (_dmc.GetDMCApiObject.apiCommand(sCmd, ref sResp) != null) return false;
+                    if (!SendDMCCommand(sCmd, out sResp)) return true;
                 }
             }
             return false;
@@ -429,6 +429,7 @@ namespace SelreFen
             if (IWinutil.CurrentSchedule.pickarray == null || IWinutil.CurrentSchedule.pickarray.Length == 0)
             {
                 if (!CenteringDev) return true;
+                return false;
             }
 
             // Options bit 0x20 decides whether a finished array is marked empty. It also covers
@@ -470,7 +471,7 @@ namespace SelreFen
                     {
                         if ((PACnt == 1) && fEvenNumber2)
                         {
-                            if (!Convert.ToBoolean(PickArrayEmpty.GetValue(CurPickArray, 1, 1)))
+                            if (!Convert.ToBoolean(PickArrayEmpty.GetValue(CurPickArray, 0, 0)))
                             {
                                 if (ExitHere(ref fIncrement, ref fGoFindNextLid, ref fErrCond)) return true;
                                 if (fGoFindNextLid) FindNextLid(ref fCheckNextLid);
@@ -895,9 +896,11 @@ namespace SelreFen
             {
                 InitiateWeldCycleReset();
                 Database.UpdateCurrentTrackData("X", IWinutil.CurrentSchedule.ScheduleName, IWinutil.CurrentSchedule.WeldCyc[0].MinTrack);
-                Database.UpdateCurrentTrackData("Y", IWinutil.CurrentSchedule.ScheduleName, IWinutil.CurrentSchedule.WeldCyc[1].MinTrack);
+                if (IWinutil.CurrentSchedule.WeldCyc.GetUpperBound(0) > 0)
+                    Database.UpdateCurrentTrackData("Y", IWinutil.CurrentSchedule.ScheduleName, IWinutil.CurrentSchedule.WeldCyc[1].MinTrack);
                 SavedTrackSide0 = IWinutil.CurrentSchedule.WeldCyc[0].MinTrack;
-                SavedTrackSide1 = IWinutil.CurrentSchedule.WeldCyc[1].MinTrack;
+                if (IWinutil.CurrentSchedule.WeldCyc.GetUpperBound(0) > 0)
+                    SavedTrackSide1 = IWinutil.CurrentSchedule.WeldCyc[1].MinTrack;
             }
         }
 
@@ -1023,7 +1026,7 @@ namespace SelreFen
                 sText = "/*PARAMETERS";
                 ParseSpecialText(sText, sRes);
                 SpclVarCount = Convert.ToInt32(sIndx);
-                if (SpclVarCount > 0) _wshedSpc = new SpclVariables[SpclVarCount];
+                if (SpclVarCount > 0) _wshedSpc = new SpclVariables[SpclVarCount + 1];
                 else return false;
 
 
