@@ -208,10 +208,10 @@ namespace SelreFen
                         _errStack.Add(412);
                         return true;
                     }
-                    DmcCmd = "MULST=" + ((HFPowerSuppy)IWinutil.CurrentSchedule).MultiplierX1;
-                    DmcCmd += ";MULED=" + ((HFPowerSuppy)IWinutil.CurrentSchedule).MultiplierX2;
-                    DmcCmd += ";DENST=" + IWinutil.CurrentSchedule.DensityLengthX1 * 20000;
-                    DmcCmd += ";DENED=" + IWinutil.CurrentSchedule.DensityLengthX2 * 20000;
+                    DmcCmd = "MULST=" + ((HFPowerSuppy)IWinutil.CurrentSchedule).MultiplierX2;
+                    DmcCmd += ";MULED=" + ((HFPowerSuppy)IWinutil.CurrentSchedule).MultiplierX1;
+                    DmcCmd += ";DENST=" + IWinutil.CurrentSchedule.DensityLengthX2 * 20000;
+                    DmcCmd += ";DENED=" + IWinutil.CurrentSchedule.DensityLengthX1 * 20000;
                     if (!SendDMCCommand(DmcCmd, out temp))
                     {
                         _errStack.Add(412);
@@ -861,13 +861,14 @@ namespace SelreFen
                         _initfile.WriteIni("TotalNumberOfWeldToday", "0", "ALARM");
                 }
 
-                // A pending bad-weld stop clears RunFlag here. The weld program still starts
-                // below, because the else branch has already been entered.
+                // A pending bad-weld stop clears RunFlag here, and the weld program is not
+                // started.
                 if (bStop)
                 {
                     bStop = false;
                     RunFlag = false;
                     MessageBox.Show("Error! bad weld, system stop", "ERROR BAD WELD", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return false;
                 }
                 //Remove Sparkdetection flag on Dmc
                 _dmc.GetDMCApiObject.apiCommand("WMENABL=0;", ref replyH);
