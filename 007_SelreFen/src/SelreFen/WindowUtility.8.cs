@@ -36,13 +36,14 @@ namespace SelreFen
             SVal = Convert.ToDouble(CmdResponse);
 
             delta = SVal;
+            LVal = SVal;
             // The deadline is in whole seconds, so the wait lasts somewhere between 5 and 6
             // seconds. It is compared against TickCount, which wraps after about 24.9 days of
             // uptime.
             Start =  Environment.TickCount / 1000 + 5;
             // The reading is polled every 100 ms until it changes by at least 0.05 or the deadline
             // passes. Because delta starts as the first reading, a first reading of 0.05 or more
-            // skips the loop, leaving LVal at 0 and the result at 0.
+            // skips the loop, and the result is taken from that first reading.
             while ((delta < 0.05) && ((Environment.TickCount / 1000) <= Start))
             {
                 ++I;
@@ -639,9 +640,8 @@ namespace SelreFen
                     // and WXR 4, the axis sits at 4 and must lie between XRMin and XRMax.
                     if ((WeldoffXR + TblCtrX - PartPos.WXR < XRMin) || (WeldoffXR + TblCtrX - PartPos.WXR > XRMax))
                         IWinutil.CurrentSchedule.Parts[I].TravelLimits |= 4;
-                    // Only the non-rotated branch of GetPartPos sets WYStart and WYEnd. A rotated
-                    // part without the boat loader keeps whatever values PartPos already held, and
-                    // PartPos is created once and reused for every part in this loop.
+                    // Both branches of GetPartPos set WYStart and WYEnd, and PartPos is created
+                    // once and reused for every part in this loop.
                     if ((PartPos.WYStart + (WeldoffY - TblCtrY) < Ymin) || (PartPos.WYStart + (WeldoffY - TblCtrY) > Ymax))
                         IWinutil.CurrentSchedule.Parts[I].TravelLimits |= 4;
                     if ((PartPos.WYEnd + (WeldoffY - TblCtrY) < Ymin) || (PartPos.WYEnd + (WeldoffY - TblCtrY) > Ymax))
@@ -721,6 +721,8 @@ namespace SelreFen
                     PRad = IWinutil.CurrentSchedule.PartYDim / 2;
                     PStart = PartData.Y - (PWide / 2);
                     PEnd = PartData.Y + (PWide / 2);
+                    PartData.WYStart = PStart;
+                    PartData.WYEnd = PEnd;
                 }
                 else
                 {
@@ -787,15 +789,14 @@ namespace SelreFen
             }
             while (I <= IWinutil.CurrentSchedule.Parts.GetUpperBound(0));
 
-            //Init global flag
-            ResetAllflag();
-            // A rotated table is rotated back, and Rot is cleared, after ResetAllflag has already
-            // cleared Rot.
+            // A rotated table is rotated back, and Rot is cleared, before ResetAllflag runs.
             if (Rot)
             {
                 SendDMCCommand("ROTATEX", out RevFlag);
                 Rot = false;
             }
+            //Init global flag
+            ResetAllflag();
         }
 
         public void ResetAllflag()
