@@ -615,8 +615,7 @@ namespace SelreFen
                         return;
                     }
 
-                    // A true result means the placement check failed. The code always goes on to
-                    // send VVR=1 afterwards, even after sending VVR=9.
+                    // A true result means the placement check failed, and only VVR=9 is sent then.
                     if (VisionMgr.VerifyPlaceVision(ref VisionMgr.VisSch))
                     {
                         SetAF1250CustomControlText("Error Verifying lid placement!");
@@ -635,6 +634,7 @@ namespace SelreFen
                             DoNextLidPlace();
                             // Waits for reset, retry without lid
                         }
+                        return;
                     }
                     UpdateVisStatus(RunVisMode.PlaceVerify);
                     sCmd = "VVR=1";
