@@ -150,7 +150,7 @@ namespace SelreFen
         public const double MAXPARTMM = 76.19999999999999;
 
         public const double MINPARTINCH = 0.08;
-        public const double MINPARTMM = 76.19999999999999;
+        public const double MINPARTMM = MINPARTINCH * inch2mm;
 
         public const double THETACNTDEG = 64.66666666666667;
         public const string UOMFmtInch = "#.0000 in";
