@@ -1207,7 +1207,7 @@ namespace SelreFen
                                 return;
                             }
 
-                            zip.ExtractAll(Application.StartupPath + @"\data", ExtractExistingFileAction.OverwriteSilently);
+                            zip.ExtractAll(Application.StartupPath + @"\Data", ExtractExistingFileAction.OverwriteSilently);
                         }
                     }
                 }
