@@ -904,22 +904,22 @@ namespace SelreFen
                 int i;
                 if (!UOM)
                 {
-                    VisSetup.XFov *= 0.03937007874015748;
-                    VisSetup.YFov *= 0.03937007874015748;
+                    VisSetup.XFov *= WindowUtility.mm2inch;
+                    VisSetup.YFov *= WindowUtility.mm2inch;
                     for (i = 0; i <= 2; i++)
                     {
-                        VisSetup.CalPoints[i, 0] *= 0.03937007874015748;
-                        VisSetup.CalPoints[i, 1] *= 0.03937007874015748;
+                        VisSetup.CalPoints[i, 0] *= WindowUtility.mm2inch;
+                        VisSetup.CalPoints[i, 1] *= WindowUtility.mm2inch;
                     }
                 }
                 else
                 {
-                    VisSetup.XFov *= 25.4;
-                    VisSetup.YFov *= 25.4;
+                    VisSetup.XFov *= WindowUtility.inch2mm;
+                    VisSetup.YFov *= WindowUtility.inch2mm;
                     for (i = 0; i <= 2; i++)
                     {
-                        VisSetup.CalPoints[i, 0] *= 25.4;
-                        VisSetup.CalPoints[i, 1] *= 25.4;
+                        VisSetup.CalPoints[i, 0] *= WindowUtility.inch2mm;
+                        VisSetup.CalPoints[i, 1] *= WindowUtility.inch2mm;
                     }
                 }
                 // UOM must switch before the tool is recalibrated, so that a second call with the
