@@ -849,16 +849,16 @@ namespace SelreFen
         public bool SetPartPosAuerBoat(int index)
         {
             string errormessage = string.Empty;
-            long posx = 0;
-            long posy = 0;
+            long lRightArmX = 0;
+            long lLeftArmX = 0;
             long pick1x;
             long pick1y;
-            long pick2x;
-            long pick2y;
-            long oldpos;
-            long oenewmid;
+            long lWeldStartY;
+            long lWeldEndY;
+            long lStrokeLowY;
+            long lStrokeHighY;
 
-            double mid;
+            double dStrokeLength;
             double offsetx;
             double offsety;
             double offset2;
@@ -974,16 +974,16 @@ namespace SelreFen
                             // The stroke spans the part plus overtravel at both ends, centred on
                             // Ypos. For example, PartXDim 2, overtravel 0.25 and Ypos 10 give a
                             // span of 2.5 and ends of 175000 and 225000 counts.
-                            mid = IWinutil.CurrentSchedule.PartXDim + IWinutil.CurrentSchedule.WeldOverTravelX * 2; //Setup New start and end offset from prox center
+                            dStrokeLength = IWinutil.CurrentSchedule.PartXDim + IWinutil.CurrentSchedule.WeldOverTravelX * 2; //Setup New start and end offset from prox center
                             offsetter = (IWinutil.CurrentSchedule.PartYDim / 2);
 
-                            oldpos = (long)((Ypos - mid / 2) * 20000); 
-                            oenewmid = (long)((Ypos + mid / 2) * 20000);
+                            lStrokeLowY = (long)((Ypos - dStrokeLength / 2) * 20000); 
+                            lStrokeHighY = (long)((Ypos + dStrokeLength / 2) * 20000);
                             switch (IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].WeldPath)
                             {
                                 case "R":
-                                    pick2x = oldpos;
-                                    pick2y = oenewmid;
+                                    lWeldStartY = lStrokeLowY;
+                                    lWeldEndY = lStrokeHighY;
                                     // Stroke direction follows row parity, so alternate rows weld
                                     // in opposite directions. LiftWldArms is set on the rows where
                                     // the arms would otherwise drag back across the part.
@@ -994,8 +994,8 @@ namespace SelreFen
                                     break;
 
                                 case "F":
-                                    pick2x = oenewmid;
-                                    pick2y = oldpos;
+                                    lWeldStartY = lStrokeHighY;
+                                    lWeldEndY = lStrokeLowY;
                                     Math.DivRem(row, 2, out dummy);
                                     if (dummy == 0)
                                         LiftWldArms = true;
@@ -1007,13 +1007,13 @@ namespace SelreFen
                                         Math.DivRem(row, 2, out dummy);
                                         if (dummy == 0)
                                         {
-                                            pick2x = oenewmid;
-                                            pick2y = oldpos;
+                                            lWeldStartY = lStrokeHighY;
+                                            lWeldEndY = lStrokeLowY;
                                         } 
                                         else 
                                         {
-                                            pick2x = oldpos;
-                                            pick2y = oenewmid;
+                                            lWeldStartY = lStrokeLowY;
+                                            lWeldEndY = lStrokeHighY;
                                         }
                                     }
                                     else
@@ -1021,13 +1021,13 @@ namespace SelreFen
                                         Math.DivRem(row, 2, out dummy);
                                         if (dummy == 0)
                                         {
-                                            pick2x = oenewmid;
-                                            pick2y = oldpos;
+                                            lWeldStartY = lStrokeHighY;
+                                            lWeldEndY = lStrokeLowY;
                                         }
                                         else
                                         {
-                                            pick2x = oldpos;
-                                            pick2y = oenewmid;
+                                            lWeldStartY = lStrokeLowY;
+                                            lWeldEndY = lStrokeHighY;
                                         }
                                     }
                                     break;
@@ -1037,26 +1037,26 @@ namespace SelreFen
                         {
                             // When rotated, the span uses the Y dimension, and column parity
                             // replaces row parity.
-                            mid = IWinutil.CurrentSchedule.PartYDim + IWinutil.CurrentSchedule.WeldOverTravelY * 2; 
+                            dStrokeLength = IWinutil.CurrentSchedule.PartYDim + IWinutil.CurrentSchedule.WeldOverTravelY * 2; 
                            
                             offsetter = (IWinutil.CurrentSchedule.PartXDim / 2);
                            
-                            oldpos = (long)((Ypos - mid / 2) * 20000); 
-                            oenewmid = (long)((Ypos + mid / 2) * 20000);
+                            lStrokeLowY = (long)((Ypos - dStrokeLength / 2) * 20000); 
+                            lStrokeHighY = (long)((Ypos + dStrokeLength / 2) * 20000);
                             
                             switch (IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].WeldPath)
                             {
                                 case "R":
-                                    pick2x = oldpos;
-                                    pick2y = oenewmid;
+                                    lWeldStartY = lStrokeLowY;
+                                    lWeldEndY = lStrokeHighY;
                                     Math.DivRem(col, 2, out dummy);
                                     if (dummy == 0)
                                         LiftWldArms = true;
                                     break;
 
                                 case "F":
-                                    pick2x = oenewmid;
-                                    pick2y = oldpos;
+                                    lWeldStartY = lStrokeHighY;
+                                    lWeldEndY = lStrokeLowY;
                                     Math.DivRem(col, 2, out dummy);
                                     if (dummy == 1)
                                         LiftWldArms = true;
@@ -1066,24 +1066,24 @@ namespace SelreFen
                                     Math.DivRem(col, 2, out dummy);
                                     if (dummy == 0)
                                     {
-                                        pick2x = oldpos;
-                                        pick2y = oenewmid;
+                                        lWeldStartY = lStrokeLowY;
+                                        lWeldEndY = lStrokeHighY;
                                     }
                                     else
                                     {
-                                        pick2x = oenewmid;
-                                        pick2y = oldpos;
+                                        lWeldStartY = lStrokeHighY;
+                                        lWeldEndY = lStrokeLowY;
                                     }
                                     break;
                             }
                         }
                          // The left and right arms sit half the part width either side of Xpos,
                          // shifted by their own offsets and the track offset.
-                         posy = (long)((Xpos + (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].LArmOff + offset2 - offsetter) * 20000);
-                         posx = (long)((Xpos - (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].RArmOff - offset2 + offsetter) * 20000); 
+                         lLeftArmX = (long)((Xpos + (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].LArmOff + offset2 - offsetter) * 20000);
+                         lRightArmX = (long)((Xpos - (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].RArmOff - offset2 + offsetter) * 20000); 
 
-                        DmcCmd = "XLW=" + posy + ";XRW=" + posx 
-                            + ";YWS=" + pick2x + ";YWE=" + pick2y
+                        DmcCmd = "XLW=" + lLeftArmX + ";XRW=" + lRightArmX 
+                            + ";YWS=" + lWeldStartY + ";YWE=" + lWeldEndY
                             + ";YP=" + pick1y.ToString() + ";XP=" + pick1x.ToString();
 
                         // Option 1024 lifts the arms and selects tack welding. Option 512 or a
