@@ -511,28 +511,28 @@ namespace SelreFen
         public bool SetForce()
         {
             double charge, mincharge, maxcharge;
-            double dummy = 0;
-            double neu;
+            double dTackForce = 0;
+            double dWeldCharge;
             double min;
             double max;
             double volt = 0;
             bool error;
             string msg = string.Empty;
  
-            dummy = IWinutil.CurrentSchedule.TackForce;
+            dTackForce = IWinutil.CurrentSchedule.TackForce;
             error = false;
 
             // Linear calibration with a floor of 1. For example, TackForce 10, FrcPCal 2 and
             // FrcPBase 5 give 25. With ForceLoop and ForceTol 10 the band is ±2, so 27 and 23.
             // Without ForceLoop it is ±5%, so 26.25 and 23.75.
-            charge = dummy * FrcPCal + FrcPBase;
+            charge = dTackForce * FrcPCal + FrcPBase;
             if (charge < 1)
                 charge = 1;
 
             if (ForceLoop)
             {
-                maxcharge = charge + dummy * (ForceTol / 100d) * FrcPCal;
-                mincharge = charge - dummy * (ForceTol / 100d) * FrcPCal;
+                maxcharge = charge + dTackForce * (ForceTol / 100d) * FrcPCal;
+                mincharge = charge - dTackForce * (ForceTol / 100d) * FrcPCal;
             }
             else
             {
@@ -557,21 +557,21 @@ namespace SelreFen
                         else
                             volt = IWinutil.CurrentSchedule.WeldForceXVolt;
 
-                        neu = volt * FrcWCal + FrcWBase;
-                        if (neu < 1)
-                            neu = 1;
+                        dWeldCharge = volt * FrcWCal + FrcWBase;
+                        if (dWeldCharge < 1)
+                            dWeldCharge = 1;
 
                         // The same calibration and band rules apply here as for the tack force,
                         // using FrcWCal and FrcWBase.
                         if (ForceLoop)
                         {
-                            max = neu + volt * (ForceTol / 100d) * FrcWCal;
-                            min = neu - volt * (ForceTol / 100d) * FrcWCal;
+                            max = dWeldCharge + volt * (ForceTol / 100d) * FrcWCal;
+                            min = dWeldCharge - volt * (ForceTol / 100d) * FrcWCal;
                         }
                         else
                         {
-                            max = neu + neu * 0.05;
-                            min = neu - neu * 0.05;
+                            max = dWeldCharge + dWeldCharge * 0.05;
+                            min = dWeldCharge - dWeldCharge * 0.05;
                         }
 
                         DmcCmd = string.Format(System.Globalization.CultureInfo.InvariantCulture, "WHIP={0};WLOP={1}", max, min);
