@@ -458,9 +458,9 @@ namespace SelreFen
             int shot;
             int maxcol = 0;
             int maxrow = 0;
-            int ppc;
-            int ppr;
-            int shot3;
+            int iArray;
+            int iCol;
+            int iRow;
             string SqlCmd = string.Empty;
 
             if (IWinutil.CurrentSchedule.pickarray == null)
@@ -487,12 +487,12 @@ namespace SelreFen
             // The map is indexed as [array, column, row]. All slots start false.
             PickArrayEmpty = Array.CreateInstance(typeof(bool), PACnt, maxcol, maxrow);
 
-            for (ppc = PickArrayEmpty.GetLowerBound(0); ppc <= PickArrayEmpty.GetUpperBound(0); ppc++)
+            for (iArray = PickArrayEmpty.GetLowerBound(0); iArray <= PickArrayEmpty.GetUpperBound(0); iArray++)
             {
-                for (ppr = PickArrayEmpty.GetLowerBound(1); ppr <= PickArrayEmpty.GetUpperBound(1); ppr++)
+                for (iCol = PickArrayEmpty.GetLowerBound(1); iCol <= PickArrayEmpty.GetUpperBound(1); iCol++)
                 {
-                    for (shot3 = PickArrayEmpty.GetLowerBound(2); shot3 <= PickArrayEmpty.GetUpperBound(2); shot3++)
-                        PickArrayEmpty.SetValue(false, ppc, ppr, shot3); 
+                    for (iRow = PickArrayEmpty.GetLowerBound(2); iRow <= PickArrayEmpty.GetUpperBound(2); iRow++)
+                        PickArrayEmpty.SetValue(false, iArray, iCol, iRow); 
                 }
             }
             // The pointer is reset before SetNextPickPos and SetPickPos, so both work from the
