@@ -310,48 +310,48 @@ namespace SelreFen
         /// </summary>
         public void DoSysErr()
         {
-            string db = string.Empty, dk = string.Empty;
-            int msg;
+            string sFullMessage = string.Empty, sDetail = string.Empty;
+            int iErrorCode;
 
             while (ErrStack.Count != 0)
             {
-                msg = Convert.ToInt32(ErrStack[ErrStack.Count - 1]);
+                iErrorCode = Convert.ToInt32(ErrStack[ErrStack.Count - 1]);
                 ErrStack.RemoveAt(ErrStack.Count - 1);
-                dk = "Error Detail Not Available for Error #".ToString() + msg;
+                sDetail = "Error Detail Not Available for Error #".ToString() + iErrorCode;
 
-                switch (msg)
+                switch (iErrorCode)
                 {
                     case 1:
-                        dk = "The Schedule Database failed on open, Use DataBase Repair function";
+                        sDetail = "The Schedule Database failed on open, Use DataBase Repair function";
                         break;
 
                     case 2:
-                        dk = "The Schedule Table failed on open, Use DataBase Repair function";
+                        sDetail = "The Schedule Table failed on open, Use DataBase Repair function";
                         break;
 
                     case 100:
-                        dk = "Part Schedule was not found in database.";
+                        sDetail = "Part Schedule was not found in database.";
                         break;
 
                     case 101:
                     case 102:
-                        dk = "One or all of the Weld Cycles where not found in the Database.";
+                        sDetail = "One or all of the Weld Cycles where not found in the Database.";
                         break;
 
                     case 103:
-                        dk = "One or all of the Pick Arrays could not be loaded from the Database";
+                        sDetail = "One or all of the Pick Arrays could not be loaded from the Database";
                         break;
 
                     // Code 150 reads the live pressure through ChkSysPress, so the message shows
                     // the actual value at the time it is built.
                     case 150:
-                        dk = "System Pnuematic pressure below 50 PSI minimum!" +
+                        sDetail = "System Pnuematic pressure below 50 PSI minimum!" +
                                    "\r\n\r\nPressure transducer indicates an actual pressure of " + Convert.ToString(ChkSysPress()) + " PSI.";
                         break;
 
                     case 200:
                     case 300:
-                        dk = "The Calibration Offsets could not be loaded from Aflow.ini" +
+                        sDetail = "The Calibration Offsets could not be loaded from Aflow.ini" +
                                            "\r\nPerform the system calibration routines to correct";
                         break;
 
@@ -359,34 +359,34 @@ namespace SelreFen
                     case 401:
                     case 402:
                     case 403:
-                        dk = "Unable to upload Axes Offsets to motion controller!!";
+                        sDetail = "Unable to upload Axes Offsets to motion controller!!";
                         break;
 
                     case 412:
-                        dk = "Unable to upload Force settings to motion controller!!";
+                        sDetail = "Unable to upload Force settings to motion controller!!";
                         break;
 
                     case 500:
-                        dk = "The Weld Power setting table is invalid" +
+                        sDetail = "The Weld Power setting table is invalid" +
                                     "\r\nRun Weld Power Calibration to repair";
                         break;
 
                     case 505:
-                        dk = "Unable to set Weld Voltage, Is Energy Switch on?";
+                        sDetail = "Unable to set Weld Voltage, Is Energy Switch on?";
                         break;
 
                     case 700:
-                        dk = "Unable to read Force Calibration data, Recalibrate Force!";
+                        sDetail = "Unable to read Force Calibration data, Recalibrate Force!";
                         break;
 
                     case 999:
-                        dk = "A unknown database error occured while loading the Schedule!" +
+                        sDetail = "A unknown database error occured while loading the Schedule!" +
                                            "\r\nUse Database Repair function.";
                         break;
                 }
 
-                db = "Critical System Error!" +
-                               "\r\n\r\n" + dk + "\r\n\r\nError must be corrected before Automatic operation can proceed!";
+                sFullMessage = "Critical System Error!" +
+                               "\r\n\r\n" + sDetail + "\r\n\r\nError must be corrected before Automatic operation can proceed!";
             }
         }
 
