@@ -418,7 +418,7 @@ namespace SelreFen
             bool fGoFindNextLid;
             bool fErrCond;
             bool fEvenNumber2;
-            bool fEvenNumber;
+            bool fOddColumn;
             int iRemainder = -1;
 
             fCheckNextLid = false;
@@ -459,10 +459,10 @@ namespace SelreFen
                 pickRow = IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaRows;
                 fErrCond = false;
 
-                // fEvenNumber is true for odd column numbers. In those columns rows count upward.
+                // In odd columns rows count upward.
                 Math.DivRem(pickCol, 2, out iRemainder);
-                if (iRemainder != 0) fEvenNumber = true;
-                else fEvenNumber = false;
+                if (iRemainder != 0) fOddColumn = true;
+                else fOddColumn = false;
 
                 // Empty Array Condition
                 if (IWinutil.CurrentSchedule.pickarray[CurPickArray].PaCols == 1 && IWinutil.CurrentSchedule.pickarray[CurPickArray].PaRows == 1)
@@ -500,8 +500,8 @@ namespace SelreFen
 
                 //  Need to get PaRows and PaCols to change correctly
                 else if (pickCol >= IWinutil.CurrentSchedule.pickarray[CurPickArray].PaCols &&
-                        ((pickRow >= IWinutil.CurrentSchedule.pickarray[CurPickArray].PaRows && fEvenNumber) ||
-                         (pickRow == 1 && !fEvenNumber)))
+                        ((pickRow >= IWinutil.CurrentSchedule.pickarray[CurPickArray].PaRows && fOddColumn) ||
+                         (pickRow == 1 && !fOddColumn)))
                 {
                     // Normal condition
                     //  This changes the Lastpacols after it get past the last pass
@@ -542,7 +542,7 @@ namespace SelreFen
                     iLastPaRow = IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaRows;
                     iLastPaCol = IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaCols;
                     // Update the pass number (LastPaRow, LastPaCol)
-                    if (fEvenNumber)
+                    if (fOddColumn)
                         if (pickRow < IWinutil.CurrentSchedule.pickarray[CurPickArray].PaRows) IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaRows++;
                         else IWinutil.CurrentSchedule.pickarray[CurPickArray].LastPaCols++;
                     else
