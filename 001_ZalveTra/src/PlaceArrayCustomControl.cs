@@ -519,7 +519,7 @@ namespace ZalveTra
         private void CreateControlsInsidePlaceControlArray(double PartSizeX, double PartSizeY, double CenterToCenterX, double CenterToCenterY,
             double offsetX, double offsetY, int NumOfRow, int NumOfColumn)
         {
-            double xGap = 0, yGap = 0, newXSize = 0, newYSize = 0, newGap = 0;
+            double xGap = 0, yGap = 0, dPartHeight = 0, dPartWidth = 0, newGap = 0;
             int iTemp = 0;
 
             /// Method deals with drawing whole color panel
@@ -537,22 +537,20 @@ namespace ZalveTra
                 xGap = PartSizeX - CenterToCenterX;
                 yGap = PartSizeY - CenterToCenterY;
                 // In this branch the tray is taller than wide. Rows are fitted into the panel
-                // height first, and the width-wise size is derived from that. newXSize then holds
-                // the height of a part and newYSize its width, the reverse of what the names
-                // suggest.
+                // height first, and the width-wise size is derived from that.
                 if (_IsPlaceArraySizeYLarger)//vertical greater then horizontal
                 {
                     if (Math.Abs(yGap) > PartSizeY)
-                        yGap = GetPartSize_With_PartSize_Lesser_GapBetweenPart(ref newXSize, NumOfRow, (double)this.pnlPlaceArrayControl.Height);
+                        yGap = GetPartSize_With_PartSize_Lesser_GapBetweenPart(ref dPartHeight, NumOfRow, (double)this.pnlPlaceArrayControl.Height);
                     else
-                        yGap = GetPartSize_With_PartSize_greater_GapBetweenPart(ref newXSize, NumOfRow, (double)this.pnlPlaceArrayControl.Height);
+                        yGap = GetPartSize_With_PartSize_greater_GapBetweenPart(ref dPartHeight, NumOfRow, (double)this.pnlPlaceArrayControl.Height);
                     // Derives the other dimension from the row-wise size, 25% smaller or larger
                     // depending on the part's aspect. The returned gap value is not used, because
                     // the next assignments overwrite xGap.
-                    xGap = CalculateSizeXOrYBaseOnOneKnowSize(newXSize, "X", PartSizeX, PartSizeY,
-                    Math.Abs(xGap) > PartSizeX ? true : false, ref newYSize);
-                    newYSize = Math.Round(newYSize);
-                    newXSize = Math.Round(newXSize);
+                    xGap = CalculateSizeXOrYBaseOnOneKnowSize(dPartHeight, "X", PartSizeX, PartSizeY,
+                    Math.Abs(xGap) > PartSizeX ? true : false, ref dPartWidth);
+                    dPartWidth = Math.Round(dPartWidth);
+                    dPartHeight = Math.Round(dPartHeight);
                     yGap = Math.Round(yGap);
                     
                     // The same gap is used in both directions, so the drawn spacing is uniform
@@ -566,12 +564,12 @@ namespace ZalveTra
                     // columns: (200 - 120) / 2 = 40.
                     if (xx > (double)this.pnlPlaceArrayControl.Width)
                     {
-                        xGap = Math.Round(((double)this.pnlPlaceArrayControl.Width - (newYSize * NumOfColumn)) / (NumOfColumn - 1));
+                        xGap = Math.Round(((double)this.pnlPlaceArrayControl.Width - (dPartWidth * NumOfColumn)) / (NumOfColumn - 1));
                     }
                     // 2 px border plus 10 px padding around the content. E.g. 3 columns of 40 with
                     // gap 20 give 2 + 160 + 10 = 172.
-                    this.pnlPlaceArrayControl.Width = 2 + Convert.ToInt32(newYSize * (double)NumOfColumn + (xGap * (double)(NumOfColumn - 1))) + 10;
-                    this.pnlPlaceArrayControl.Height = 2 + Convert.ToInt32(newXSize * (double)NumOfRow + (yGap * (double)(NumOfRow - 1))) + 10;
+                    this.pnlPlaceArrayControl.Width = 2 + Convert.ToInt32(dPartWidth * (double)NumOfColumn + (xGap * (double)(NumOfColumn - 1))) + 10;
+                    this.pnlPlaceArrayControl.Height = 2 + Convert.ToInt32(dPartHeight * (double)NumOfRow + (yGap * (double)(NumOfRow - 1))) + 10;
                     if (NumOfColumn > 1 || NumOfRow > 1)
                     {
                         // When the panel is more than 1.5 times wider than tall, parts shrink by
@@ -581,26 +579,26 @@ namespace ZalveTra
                             // Integer division on the control width: 285 / 10 * 4 = 112.
                             while (this.pnlPlaceArrayControl.Width > (this.Width / 10 * 4))
                             {
-                                newYSize -= newYSize / 10;
-                                newGap = newYSize;
-                                xGap = CalculateSizeXOrYBaseOnOneKnowSize(newYSize, "X", PartSizeX, PartSizeY,
-                                    Math.Abs(xGap) > PartSizeX ? true : false, ref newYSize);
-                                this.pnlPlaceArrayControl.Width = Convert.ToInt32(newYSize *
+                                dPartWidth -= dPartWidth / 10;
+                                newGap = dPartWidth;
+                                xGap = CalculateSizeXOrYBaseOnOneKnowSize(dPartWidth, "X", PartSizeX, PartSizeY,
+                                    Math.Abs(xGap) > PartSizeX ? true : false, ref dPartWidth);
+                                this.pnlPlaceArrayControl.Width = Convert.ToInt32(dPartWidth *
                                     (double)NumOfColumn + xGap * (double)(NumOfColumn - 1));
-                                // This keeps newYSize from growing back above the value it had
+                                // This keeps dPartWidth from growing back above the value it had
                                 // before the derive step, so each pass can only shrink it.
-                                if (newYSize > newGap)
-                                    newYSize = newGap;
+                                if (dPartWidth > newGap)
+                                    dPartWidth = newGap;
                                 else
-                                    newGap = newYSize;
+                                    newGap = dPartWidth;
                             }
                             // If parts became much flatter than tall, the height is reset to 1.2
                             // times the width and the row gap is recomputed to fill the panel
                             // height.
-                            if (newXSize / 1.5d >= newYSize)
+                            if (dPartHeight / 1.5d >= dPartWidth)
                             {
-                                newXSize = (newYSize / 10) * 12;
-                                yGap = ReCalculate_Gap_BaseOn_ControlSize_AndP_laceArraySize(newXSize, NumOfRow, this.pnlPlaceArrayControl.Height);
+                                dPartHeight = (dPartWidth / 10) * 12;
+                                yGap = ReCalculate_Gap_BaseOn_ControlSize_AndP_laceArraySize(dPartHeight, NumOfRow, this.pnlPlaceArrayControl.Height);
                             }
                         }
                     }
@@ -612,15 +610,15 @@ namespace ZalveTra
                 {
                     // In this branch the tray is as wide as it is tall, or wider. Columns are
                     // fitted into the panel width first, and the height-wise size is derived from
-                    // that. newYSize holds the width of a part and newXSize its height.
+                    // that.
                     if (Math.Abs(xGap) > PartSizeX)
-                        xGap = GetPartSize_With_PartSize_Lesser_GapBetweenPart(ref newYSize, NumOfColumn, (double)this.pnlPlaceArrayControl.Width);
+                        xGap = GetPartSize_With_PartSize_Lesser_GapBetweenPart(ref dPartWidth, NumOfColumn, (double)this.pnlPlaceArrayControl.Width);
                     else
-                        xGap = GetPartSize_With_PartSize_greater_GapBetweenPart(ref newYSize, NumOfColumn, (double)this.pnlPlaceArrayControl.Width);
-                    yGap = CalculateSizeXOrYBaseOnOneKnowSize(newYSize, "Y", PartSizeX, PartSizeY,
-                    Math.Abs(yGap) > PartSizeY ? true : false, ref newXSize);
-                    newYSize = Math.Round(newYSize);
-                    newXSize = Math.Round(newXSize);
+                        xGap = GetPartSize_With_PartSize_greater_GapBetweenPart(ref dPartWidth, NumOfColumn, (double)this.pnlPlaceArrayControl.Width);
+                    yGap = CalculateSizeXOrYBaseOnOneKnowSize(dPartWidth, "Y", PartSizeX, PartSizeY,
+                    Math.Abs(yGap) > PartSizeY ? true : false, ref dPartHeight);
+                    dPartWidth = Math.Round(dPartWidth);
+                    dPartHeight = Math.Round(dPartHeight);
                     xGap = Math.Round(xGap);
                     // A single gap value is again used for both directions.
                     yGap = xGap;
@@ -631,10 +629,10 @@ namespace ZalveTra
                     // height. E.g. height 200, part height 40, 3 rows gives a gap of 40.
                     if (yy > (double)this.pnlPlaceArrayControl.Height)
                     {
-                        yGap = Math.Round(((double)this.pnlPlaceArrayControl.Height - (newXSize * NumOfRow)) / (NumOfRow - 1));
+                        yGap = Math.Round(((double)this.pnlPlaceArrayControl.Height - (dPartHeight * NumOfRow)) / (NumOfRow - 1));
                     }
-                    this.pnlPlaceArrayControl.Height = 2 + Convert.ToInt32(newXSize * (double)NumOfRow + (yGap * (double)(NumOfRow - 1))) + 10;
-                    this.pnlPlaceArrayControl.Width = 2 + Convert.ToInt32(newYSize * (double)NumOfColumn + (xGap * (double)(NumOfColumn - 1))) + 10;
+                    this.pnlPlaceArrayControl.Height = 2 + Convert.ToInt32(dPartHeight * (double)NumOfRow + (yGap * (double)(NumOfRow - 1))) + 10;
+                    this.pnlPlaceArrayControl.Width = 2 + Convert.ToInt32(dPartWidth * (double)NumOfColumn + (xGap * (double)(NumOfColumn - 1))) + 10;
                     if (NumOfColumn > 1 || NumOfRow > 1)
                     {
                         // Mirror of the width case: a panel more than 1.5 times taller than wide
@@ -644,22 +642,22 @@ namespace ZalveTra
                         {
                             while (this.pnlPlaceArrayControl.Height > this.Height / 10 * 4)
                             {
-                                newXSize -= newXSize / 10;
-                                newGap = newXSize;
-                                yGap = CalculateSizeXOrYBaseOnOneKnowSize(newXSize, "Y", PartSizeX, PartSizeY,
-                                    Math.Abs(yGap) > PartSizeY ? true : false, ref newXSize);
-                                this.pnlPlaceArrayControl.Height = Convert.ToInt32(newXSize *
+                                dPartHeight -= dPartHeight / 10;
+                                newGap = dPartHeight;
+                                yGap = CalculateSizeXOrYBaseOnOneKnowSize(dPartHeight, "Y", PartSizeX, PartSizeY,
+                                    Math.Abs(yGap) > PartSizeY ? true : false, ref dPartHeight);
+                                this.pnlPlaceArrayControl.Height = Convert.ToInt32(dPartHeight *
                                     (double)NumOfRow + yGap * (double)(NumOfRow - 1)) + 10;
-                                if (newXSize > newGap)
-                                    newXSize = newGap;
+                                if (dPartHeight > newGap)
+                                    dPartHeight = newGap;
                                 else
-                                    newGap = newXSize;
+                                    newGap = dPartHeight;
                             }
                             // Uses a factor of 2 here, where the tall branch uses 1.5.
-                            if (newYSize / 2d >= newXSize)
+                            if (dPartWidth / 2d >= dPartHeight)
                             {
-                                newYSize = (newXSize / 10) * 12;
-                                xGap = ReCalculate_Gap_BaseOn_ControlSize_AndP_laceArraySize(newYSize, NumOfColumn, this.pnlPlaceArrayControl.Width);
+                                dPartWidth = (dPartHeight / 10) * 12;
+                                xGap = ReCalculate_Gap_BaseOn_ControlSize_AndP_laceArraySize(dPartWidth, NumOfColumn, this.pnlPlaceArrayControl.Width);
                             }
                         }
                     }
@@ -667,18 +665,17 @@ namespace ZalveTra
                     //setting left and top position according to cross-hair position will called
                     SetLeftAndTopPositionOfPlaceControlArray(offsetX, offsetY);
                 }
-                // Part width is passed as X and part height as Y, matching the swapped meaning of
-                // newYSize and newXSize above.
-                CreateArrayControls(newYSize, newXSize, xGap, yGap, NumOfRow, NumOfColumn);
+                // Part width is passed as X and part height as Y.
+                CreateArrayControls(dPartWidth, dPartHeight, xGap, yGap, NumOfRow, NumOfColumn);
 
                 //if any one part is interchanged at runtime causing part size change need to change dynamically
                 #region Logic to se the part size of control dynamically
                 for (int iIndex = 0; iIndex < this.pnlPlaceArrayControl.Controls.Count; iIndex++)
                 {
-                    if (this.pnlPlaceArrayControl.Controls[iIndex].Width != newYSize)
-                        this.pnlPlaceArrayControl.Controls[iIndex].Width = Convert.ToInt32(newYSize);
-                    if (this.pnlPlaceArrayControl.Controls[iIndex].Height != newXSize)
-                        this.pnlPlaceArrayControl.Controls[iIndex].Height = Convert.ToInt32(newXSize);
+                    if (this.pnlPlaceArrayControl.Controls[iIndex].Width != dPartWidth)
+                        this.pnlPlaceArrayControl.Controls[iIndex].Width = Convert.ToInt32(dPartWidth);
+                    if (this.pnlPlaceArrayControl.Controls[iIndex].Height != dPartHeight)
+                        this.pnlPlaceArrayControl.Controls[iIndex].Height = Convert.ToInt32(dPartHeight);
                 }
 
                 //In case ON-TOP label of panel control gets hided then set the height of panel control equal to
