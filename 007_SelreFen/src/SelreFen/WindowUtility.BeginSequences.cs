@@ -861,18 +861,18 @@ namespace SelreFen
             double dStrokeLength;
             double offsetx;
             double offsety;
-            double offset2;
+            double dTrackOffset;
             double offsetter = 0;
-            int dummy = -1;
+            int iParity = -1;
             int array = IWinutil.CurrentSchedule.Parts[index].ArrayNo;
             int row = IWinutil.CurrentSchedule.Parts[index].Row;
             int col = IWinutil.CurrentSchedule.Parts[index].Col;
 
             // The track offset is taken only when the schedule has more than one weld pass.
             if (IWinutil.CurrentSchedule.WeldCyc.GetUpperBound(0) > 0)
-                offset2 = IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].CurTrack; 
+                dTrackOffset = IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].CurTrack; 
             else
-                offset2 = 0;
+                dTrackOffset = 0;
 
             offsetx = IWinutil.CurrentSchedule.arrays[array].ASoffX;
             offsety = IWinutil.CurrentSchedule.arrays[array].ASoffY;
@@ -987,25 +987,25 @@ namespace SelreFen
                                     // Stroke direction follows row parity, so alternate rows weld
                                     // in opposite directions. LiftWldArms is set on the rows where
                                     // the arms would otherwise drag back across the part.
-                                    Math.DivRem(row, 2, out dummy);
+                                    Math.DivRem(row, 2, out iParity);
 
-                                    if (dummy == 1)
+                                    if (iParity == 1)
                                         LiftWldArms = true;
                                     break;
 
                                 case "F":
                                     lWeldStartY = lStrokeHighY;
                                     lWeldEndY = lStrokeLowY;
-                                    Math.DivRem(row, 2, out dummy);
-                                    if (dummy == 0)
+                                    Math.DivRem(row, 2, out iParity);
+                                    if (iParity == 0)
                                         LiftWldArms = true;
                                     break;
 
                                 default:
                                     if (AuerBoatLdr)
                                     {
-                                        Math.DivRem(row, 2, out dummy);
-                                        if (dummy == 0)
+                                        Math.DivRem(row, 2, out iParity);
+                                        if (iParity == 0)
                                         {
                                             lWeldStartY = lStrokeHighY;
                                             lWeldEndY = lStrokeLowY;
@@ -1018,8 +1018,8 @@ namespace SelreFen
                                     }
                                     else
                                     {
-                                        Math.DivRem(row, 2, out dummy);
-                                        if (dummy == 0)
+                                        Math.DivRem(row, 2, out iParity);
+                                        if (iParity == 0)
                                         {
                                             lWeldStartY = lStrokeHighY;
                                             lWeldEndY = lStrokeLowY;
@@ -1049,22 +1049,22 @@ namespace SelreFen
                                 case "R":
                                     lWeldStartY = lStrokeLowY;
                                     lWeldEndY = lStrokeHighY;
-                                    Math.DivRem(col, 2, out dummy);
-                                    if (dummy == 0)
+                                    Math.DivRem(col, 2, out iParity);
+                                    if (iParity == 0)
                                         LiftWldArms = true;
                                     break;
 
                                 case "F":
                                     lWeldStartY = lStrokeHighY;
                                     lWeldEndY = lStrokeLowY;
-                                    Math.DivRem(col, 2, out dummy);
-                                    if (dummy == 1)
+                                    Math.DivRem(col, 2, out iParity);
+                                    if (iParity == 1)
                                         LiftWldArms = true;
                                     break;
 
                                 default:
-                                    Math.DivRem(col, 2, out dummy);
-                                    if (dummy == 0)
+                                    Math.DivRem(col, 2, out iParity);
+                                    if (iParity == 0)
                                     {
                                         lWeldStartY = lStrokeLowY;
                                         lWeldEndY = lStrokeHighY;
@@ -1079,8 +1079,8 @@ namespace SelreFen
                         }
                          // The left and right arms sit half the part width either side of Xpos,
                          // shifted by their own offsets and the track offset.
-                         lLeftArmX = (long)((Xpos + (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].LArmOff + offset2 - offsetter) * 20000);
-                         lRightArmX = (long)((Xpos - (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].RArmOff - offset2 + offsetter) * 20000); 
+                         lLeftArmX = (long)((Xpos + (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].LArmOff + dTrackOffset - offsetter) * 20000);
+                         lRightArmX = (long)((Xpos - (double)IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].RArmOff - dTrackOffset + offsetter) * 20000); 
 
                         DmcCmd = "XLW=" + lLeftArmX + ";XRW=" + lRightArmX 
                             + ";YWS=" + lWeldStartY + ";YWE=" + lWeldEndY

@@ -22,14 +22,14 @@ namespace SelreFen
             long tempWldStopX;
             long tempWldStartY;
             long tempWldStopY;
-            long tempXctrDist;
-            long tempYctrDist;
+            long lXPosCounts;
+            long lYPosCounts;
             double dWeldLenX;
             double dWeldCenY;
             double arrayOffsetY;
             double arrayOffsetXactual;
-            double CtrLidY;
-            int tempIndx = -1;
+            double dTrackOffset;
+            int iParity = -1;
 
             //   need to transpose for correct quadrant
             int tempAry = IWinutil.CurrentSchedule.Parts[index].ArrayNo;
@@ -38,9 +38,9 @@ namespace SelreFen
             // The weld cycle array needs at least two entries before the current track is used.
             // With one entry or fewer the arm offset gets no track shift.
             if (IWinutil.CurrentSchedule.WeldCyc.GetUpperBound(0) > 0)
-                CtrLidY = IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].CurTrack;
+                dTrackOffset = IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].CurTrack;
             else
-                CtrLidY = 0;
+                dTrackOffset = 0;
             arrayOffsetXactual = IWinutil.CurrentSchedule.arrays[tempAry].ASoffX;
             arrayOffsetY = IWinutil.CurrentSchedule.arrays[tempAry].ASoffY;
 
@@ -85,8 +85,8 @@ namespace SelreFen
             // Table positions are in user units. Scaling by 20000 converts them to controller
             // counts, and the cast truncates toward zero. For example, 1.23456 becomes 24691
             // counts.
-            tempXctrDist = (long)(Xpos * 20000);
-            tempYctrDist = (long)(Ypos * 20000);
+            lXPosCounts = (long)(Xpos * 20000);
+            lYPosCounts = (long)(Ypos * 20000);
 
             // A part counts as large when the pick-to-camera offset on its longer axis is less
             // than half the part's size on that axis. The flag is read later by SetPickPos to send
@@ -109,7 +109,7 @@ namespace SelreFen
             // skipped.
             if (PPCycle == true)
             {
-                sCmd = "YP=" + tempYctrDist + ";" + "XP=" + tempXctrDist;
+                sCmd = "YP=" + lYPosCounts + ";" + "XP=" + lXPosCounts;
                 if (!SendDMCCommand(sCmd, out sResp)) return true;
 
                 return false;
@@ -187,22 +187,22 @@ namespace SelreFen
                                 // Math.DivRem gives the row parity. Odd rows lift under "R" and
                                 // even rows lift under "F", so the lift always falls on the row
                                 // that runs against the other rows.
-                                Math.DivRem(tempRow, 2, out tempIndx);
-                                if (tempIndx == 1) LiftWldArms = true;
+                                Math.DivRem(tempRow, 2, out iParity);
+                                if (iParity == 1) LiftWldArms = true;
                                 break;
                             case "F":
                                 tempWldStartY = tempWldStopX;
                                 tempWldStopY = tempWldStartX;
-                                Math.DivRem(tempRow, 2, out tempIndx);
-                                if (tempIndx == 0) LiftWldArms = true;
+                                Math.DivRem(tempRow, 2, out iParity);
+                                if (iParity == 0) LiftWldArms = true;
                                 break;
                             default:
                                 // Both branches here give the same start and stop per parity. Even
                                 // rows run stop to start.
                                 if (AuerBoatLdr)
                                 {
-                                    Math.DivRem(tempRow, 2, out tempIndx);
-                                    if (tempIndx == 0)
+                                    Math.DivRem(tempRow, 2, out iParity);
+                                    if (iParity == 0)
                                     {
                                         tempWldStartY = tempWldStopX;
                                         tempWldStopY = tempWldStartX;
@@ -216,8 +216,8 @@ namespace SelreFen
                                 else
                                 {
 
-                                    Math.DivRem(tempRow, 2, out tempIndx);
-                                    if (tempIndx == 0)
+                                    Math.DivRem(tempRow, 2, out iParity);
+                                    if (iParity == 0)
                                     {
                                         tempWldStartY = tempWldStopX;
                                         tempWldStopY = tempWldStartX;
@@ -251,18 +251,18 @@ namespace SelreFen
                             case "R":
                                 tempWldStartY = tempWldStartX;
                                 tempWldStopY = tempWldStopX;
-                                Math.DivRem(tempCol, 2, out tempIndx);
-                                if (tempIndx == 0) LiftWldArms = true;
+                                Math.DivRem(tempCol, 2, out iParity);
+                                if (iParity == 0) LiftWldArms = true;
                                 break;
                             case "F":
                                 tempWldStartY = tempWldStopX;
                                 tempWldStopY = tempWldStartX;
-                                Math.DivRem(tempCol, 2, out tempIndx);
-                                if (tempIndx == 1) LiftWldArms = true;
+                                Math.DivRem(tempCol, 2, out iParity);
+                                if (iParity == 1) LiftWldArms = true;
                                 break;
                             default:
-                                Math.DivRem(tempCol, 2, out tempIndx);
-                                if (tempIndx == 0)
+                                Math.DivRem(tempCol, 2, out iParity);
+                                if (iParity == 0)
                                 {
                                     tempWldStartY = tempWldStartX;
                                     tempWldStopY = tempWldStopX;
@@ -276,12 +276,12 @@ namespace SelreFen
                         }
                     }
                     //  L arm relative position in weld table area
-                    tempWldStartX = (long)((Xpos + IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].LArmOff + CtrLidY - dWeldCenY) * 20000);
+                    tempWldStartX = (long)((Xpos + IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].LArmOff + dTrackOffset - dWeldCenY) * 20000);
                     // R arm relative position in table area
-                    tempWldStopX = (long)((Xpos - IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].RArmOff - CtrLidY + dWeldCenY) * 20000);
+                    tempWldStopX = (long)((Xpos - IWinutil.CurrentSchedule.WeldCyc[WldCycPtr].RArmOff - dTrackOffset + dWeldCenY) * 20000);
 
                     sCmd = "XLW=" + tempWldStartX + ";" + "XRW=" + tempWldStopX + ";" + "YWS=" + tempWldStartY + ";" +
-                               "YWE=" + tempWldStopY + ";" + "YP=" + tempYctrDist + ";" + "XP=" + tempXctrDist;
+                               "YWE=" + tempWldStopY + ";" + "YP=" + lYPosCounts + ";" + "XP=" + lXPosCounts;
                     // WeldOptions is compared for equality, not tested as bit flags. A value of
                     // 1024 lifts the arms and adds WTACK. A value of 512, or a pending lift, adds
                     // only LWA=1. Any other value, including 1536, falls to LWA=0 unless a lift is
