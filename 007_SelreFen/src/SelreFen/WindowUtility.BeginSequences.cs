@@ -19,12 +19,12 @@ namespace SelreFen
         /// </summary>
         public bool GetInputStatus()
         {
-            string db = string.Empty, dk = string.Empty;
-            bool fj = false;
+            string sReply = string.Empty, sCommand = string.Empty;
+            bool fRejected = false;
             int oldin = -1;
             int oldin2 = -1;
             int oldin3 = -1;
-            double ss = 0;
+            double dAbortValue = 0;
             int abort;
             string[] rmin;
             char[] rmsep = { ':' };
@@ -54,8 +54,8 @@ namespace SelreFen
                         // Five queries are sent in one line. A complete reply therefore carries
                         // exactly five carriage returns, and anything shorter is re-sent after a
                         // pause of MinForce milliseconds.
-                        dk = "TI;TI2;TI3;MG,_ALX;MG,_AB";
-                        if (!SendDMCCommand(dk, out CmdResponse))
+                        sCommand = "TI;TI2;TI3;MG,_ALX;MG,_AB";
+                        if (!SendDMCCommand(sCommand, out CmdResponse))
                         {
                             bDmcBusy = false;
                             return false;
@@ -63,13 +63,13 @@ namespace SelreFen
 
                         if (System.Text.RegularExpressions.Regex.Matches(CmdResponse, "\r").Count == 5)
                             break;
-                        db = string.Empty;
+                        sReply = string.Empty;
                         System.Threading.Thread.Sleep(MinForce);
                     }
 
-                    db = CmdResponse;
+                    sReply = CmdResponse;
 
-                    if (!(db.Length > 0))
+                    if (!(sReply.Length > 0))
                     {
                         bDmcBusy = false;
                         return false;
@@ -77,25 +77,25 @@ namespace SelreFen
 
                     // A '?' anywhere in the reply marks a command the controller rejected, so the
                     // whole reply is discarded rather than partly parsed.
-                    for (int i = 0; i < db.Length; i++)
+                    for (int i = 0; i < sReply.Length; i++)
                     {
-                        if (db[i].CompareTo('?') == 0)
-                            fj = true;
+                        if (sReply[i].CompareTo('?') == 0)
+                            fRejected = true;
                     }
 
                     // The reply is split on ':' into at most five fields. The first three are the
                     // input banks and the fifth is the abort state.
-                    rmin = db.Split(rmsep, 5);
+                    rmin = sReply.Split(rmsep, 5);
 
-                    if (rmin.GetUpperBound(0) > 1 && !fj)
+                    if (rmin.GetUpperBound(0) > 1 && !fRejected)
                     {
                         _inp[0] = Convert.ToInt32(Convert.ToDouble(rmin[0].Replace(RETURN_LINEFEED, ""))); 
                         _inp[1] = Convert.ToInt32(Convert.ToDouble(rmin[1].Replace(RETURN_LINEFEED, "")));
                         _inp[2] = Convert.ToInt32(Convert.ToDouble(rmin[2].Replace(RETURN_LINEFEED, "")));
 
-                        db = rmin[4].Replace("\r\n:", "");
-                        ss = Convert.ToDouble(db);
-                        abort = Convert.ToInt32(ss);
+                        sReply = rmin[4].Replace("\r\n:", "");
+                        dAbortValue = Convert.ToDouble(sReply);
+                        abort = Convert.ToInt32(dAbortValue);
                         // With abort at 0 (emergency stop), every bit of bank 0 except bit 0 is
                         // forced off, so no other input reads as active while stopped.
                         if (abort == 0)
