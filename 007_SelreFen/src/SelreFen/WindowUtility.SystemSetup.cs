@@ -842,7 +842,7 @@ namespace SelreFen
 
         public double Count2Units(AxesId Axis, long count)
         {
-            double gpm;
+            double dCountsPerUnit;
             double result = 0;
 
             // A count of 0, and any axis other than X, Y or Z, returns 0. For example, 40000
@@ -853,20 +853,20 @@ namespace SelreFen
             switch( Axis)
             {
                 case AxesId.dmcX:
-                    gpm = 20000;
+                    dCountsPerUnit = 20000;
                     break;
                 case AxesId.dmcY:
-                    gpm = 20000;
+                    dCountsPerUnit = 20000;
                     break;
                 case AxesId.dmcZ:
-                    gpm = 20000;
+                    dCountsPerUnit = 20000;
                     break;
                 default:
                     return 0;
 
             }
             
-            result = count / gpm;
+            result = count / dCountsPerUnit;
 
             return result;
         }
