@@ -304,6 +304,9 @@ namespace Tests
                 Assert.Equal(38, names.Items.Count);
                 Assert.Equal(new[] { "#AUTO", "#CYC", "#DOWELD" }, names.Items.Cast<string>().Take(3));
 
+                // A subroutine shown first leaves the reader in the middle of the file.
+                names.SelectedItem = "#PARK";
+                Application.DoEvents();
                 Click(form, "btnShowAllContent");
                 Assert.Equal(File.ReadAllText(Path.Combine(Dir, "Data", "SM8K.DMC")).Replace("\r", ""),
                     Find<RichTextBox>(form, "rtxtSubroutineContent").Text.Replace("\r", ""));

@@ -327,9 +327,13 @@ namespace DALDATIX
                     _richTextBox.Clear();
 
                     // The stream is rewound because earlier parsing or searching may have read it
-                    // to the end. Without the rewind, ReadToEnd would return an empty string.
+                    // to the end. Without the rewind, ReadToEnd would return an empty string. The
+                    // reader's buffer is dropped with it, or text read ahead would come first.
                     if (_streamReader != null)
+                    {
                         _streamReader.BaseStream.Position = 0;
+                        _streamReader.DiscardBufferedData();
+                    }
                     else
                         GetDMCFileContent(null);
 
@@ -394,6 +398,7 @@ namespace DALDATIX
             // Every search starts from the top of the file, so the first line that begins with the
             // selected name wins.
             _streamReader.BaseStream.Position = 0;
+            _streamReader.DiscardBufferedData();
             string sOneData = _streamReader.ReadLine();
 
             while (sOneData != null)
@@ -545,6 +550,7 @@ namespace DALDATIX
 
             Stream stream = null;
             StreamReader streamReader = null;
+            StreamWriter sw = null;
             int iCount = 0;
             string sVariableName = string.Empty;
             string sVarValueCommand = string.Empty;
@@ -588,8 +594,8 @@ namespace DALDATIX
                 string  sAllVariableWithValuePair = string.Empty;
 
                 // The output file is created before any query is sent. If a query throws, the
-                // writer is never closed and the file may stay empty.
-                StreamWriter sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"DMCVar.txt");
+                // error branch closes it empty.
+                sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"DMCVar.txt");
                 // load variable value from opening galil ether-net module
                 for (int i = 0; i < _arrlistVariables.Count; i++)
                 {
@@ -637,6 +643,8 @@ namespace DALDATIX
             }
             catch (Exception excep)
             {
+                if (sw != null) sw.Close();
+                if (streamReader != null) streamReader.Close();
                 // Button states are changed only here, when the load fails. They are enabled only
                 // if some rows were loaded before the error.
                 if (_lvVariable.Items.Count > 0)
