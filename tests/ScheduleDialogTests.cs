@@ -378,6 +378,16 @@ namespace Tests
             Do(() => d.BtnEditPlaceArray.PerformClick());
             Assert.True(_db.RetrieveSingleRecordPlaceArray(_name + "Place2", ref place));
             Assert.Equal(8, place.XarraySiz);
+            Assert.Equal(_name + "Pick", place.PickArrayName);
+
+            // The blank pick item unlinks it.
+            Do(() => d.TVPlaceArray.SelectedNode = Node(d.TVPlaceArray, _name + "Place2"));
+            Do(() => d.BtnEditPlaceArray.PerformClick());
+            d.CobPickArray.SelectedItem = "";
+            Do(() => d.BtnEditPlaceArray.PerformClick());
+            Assert.True(_db.RetrieveSingleRecordPlaceArray(_name + "Place2", ref place));
+            Assert.Equal(0, place.ArrayType);
+            Assert.Equal("", place.PickArrayName);
 
             Do(() => d.TVPlaceArray.SelectedNode = Node(d.TVPlaceArray, _name + "Place2"));
             Do(() => d.BtnDeletePlaceArray.PerformClick());
@@ -411,6 +421,27 @@ namespace Tests
             Assert.Empty(_messages);
             Assert.False(_db.PickArrayName_Exist(_name + "Pick2"));
             Assert.Null(Node(d.TVPickArray, _name + "Pick2"));
+        }
+
+        [Fact]
+        public void PickArray_EditedWhileANewScheduleIsAdded_IsStored()
+        {
+            ScheduleDialog d = Open();
+            CreateSchedule(d, _name);
+            string sNext = _name + "N";
+            _names.Add(sNext);
+            Do(() => d.BtnAdd.PerformClick(), sNext);
+            Do(() => d.BtnViewPickArray.PerformClick());
+            AddPickArray(d, sNext + "Pick");
+
+            Do(() => d.TVPickArray.SelectedNode = Node(d.TVPickArray, _name + "Pick"));
+            Do(() => d.BtnEditPickArray.PerformClick());
+            d.TxtArraySizeXPick.Text = "7";
+            Do(() => d.BtnEditPickArray.PerformClick());
+            Schedule pick = new Schedule();
+            Assert.True(_db.RetrievePickArraySingleRecord(_name + "Pick", ref pick));
+            Assert.Equal(7, pick.PaCols);
+            Assert.Equal("Edit", d.BtnEditPickArray.Text);
         }
 
         /// <summary>

@@ -255,7 +255,7 @@ namespace CalraBex
                             {
                                 // While a new schedule is being added, this matches the held copy
                                 // by name and updates it in memory only, then refreshes the
-                                // controls and returns. Otherwise the other branch updates the
+                                // controls and returns. Otherwise the block below updates the
                                 // database.
                                 for (int i = 0; i < _arrHoldPickArray.Count; i++)
                                 {
@@ -287,7 +287,7 @@ namespace CalraBex
                                     }
                                 }
                             }
-                            else
+                            // Reached when no held copy took the edit above.
                             {
                                 _schedule.PickArrayNameOfPickArray = ISchedUtil.TxtPickArrayName.Text;
                                 _schedule.PaCols = Convert.ToInt32(ISchedUtil.TxtArraySizeXPick.Text);

@@ -444,11 +444,17 @@ namespace CalraBex
                     _schedule.ASoffY = Convert.ToDouble(ISchedUtil.TxtArrayOffsetY.Text) * rconv;
                     sPickArrayName = ISchedUtil.CobPickArray.Text;
                     // An empty pick name leaves ArrayType and PickArrayName as they were on
-                    // _schedule. The in-memory path clears them instead.
+                    // _schedule, unless the blank item itself is chosen: that means no pick array
+                    // is linked, as in the in-memory path. The list reloaded by Edit selects none.
                     if (sPickArrayName.Length > 0)
                     {
                         _schedule.ArrayType = 1;
                         _schedule.PickArrayName = sPickArrayName;
+                    }
+                    else if (ISchedUtil.CobPickArray.SelectedItem != null)
+                    {
+                        _schedule.ArrayType = 0;
+                        _schedule.PickArrayName = string.Empty;
                     }
 
                     if (_sMode.Equals("SaveItemAdd"))
