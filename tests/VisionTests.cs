@@ -368,9 +368,27 @@ namespace Tests
             {
                 VisionSchedule(form, "rbnCalibrate");
                 VisionCalibration calibration = Opened<VisionCalibration>();
+                // A box is cleared before it is retyped; the correction factors take decimals.
+                Step(calibration, () => Show(calibration, "txtCalibratorX").Text = "");
                 Step(calibration, () => Show(calibration, "txtCalibratorX").Text = "12.7");
+                Step(calibration, () => Show(calibration, "txtCalibratorY").Text = "");
                 Step(calibration, () => Show(calibration, "txtCalibratorY").Text = "12.7");
+                Step(calibration, () => Show(calibration, "txtCalibCFX").Text = "1.5");
+                Step(calibration, () => Show(calibration, "txtCalibCFY").Text = "");
                 Step(calibration, () => ((Button)Show(calibration, "cmdGetImage")).PerformClick());
+                // An edge polarity goes to the caliper being set up: the Y caliper's leading edge, the X caliper's trailing edge.
+                var fields = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                var x = (CogCaliperTool)typeof(VisionCalibration).GetField("XCaliper", fields).GetValue(calibration);
+                var y = (CogCaliperTool)typeof(VisionCalibration).GetField("YCaliper", fields).GetValue(calibration);
+                CogCaliperPolarityConstants yEdge0 = y.RunParams.Edge0Polarity, xEdge1 = x.RunParams.Edge1Polarity;
+                Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect1")).Checked = true);
+                Step(calibration, () => ((RadioButton)Show(calibration, "CogEdge0Polarity1")).Checked = true);
+                Assert.Equal(CogCaliperPolarityConstants.LightToDark, y.RunParams.Edge0Polarity);
+                Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect0")).Checked = true);
+                Step(calibration, () => ((RadioButton)Show(calibration, "CogEdge1Polarity1")).Checked = true);
+                Assert.Equal(CogCaliperPolarityConstants.LightToDark, x.RunParams.Edge1Polarity);
+                y.RunParams.Edge0Polarity = yEdge0;
+                x.RunParams.Edge1Polarity = xEdge1;
                 Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect1")).Checked = true);
                 Step(calibration, () => ((RadioButton)Show(calibration, "optAxisSelect0")).Checked = true);
                 Step(calibration, () => ((Button)Show(calibration, "btnFindCorners")).PerformClick());
@@ -392,6 +410,7 @@ namespace Tests
                 Assert.InRange(double.Parse(ini.ReadIni("XCtr", "VisCalibration")), 644, 646);
                 Assert.InRange(double.Parse(ini.ReadIni("YCtr", "VisCalibration")), 507, 509);
                 Assert.Equal(0.5, double.Parse(ini.ReadIni("CalibX", "VisSetup")));
+                Assert.Equal(1.5 / 25.4, double.Parse(ini.ReadIni("CalCFX", "VisSetup")), 6);
                 Assert.True(File.Exists(Path.Combine(StartData, "CurrentCalibration.vpp")));
                 Assert.Equal(0.7, double.Parse(ini.ReadIni("ImageFillPcnt", "VisPreferences")));
 

@@ -387,7 +387,9 @@ namespace SelreFen
             }
             // The corner slots 0 to 2 always hold the same physical corners of the target, so the
             // image edges paired for each slot change with orientation. Orientations other than 0
-            // to 3 leave the previous intersections in place.
+            // to 3 leave the previous intersections in place. A failed intersection clears the
+            // flag through CornerFindErr.
+            CalCornersFound = true;
             switch (TmpVisCal.CamOrientation)
             {
                 case 0: // ===X 0 degrees (Camera Looking Up)===
@@ -461,9 +463,9 @@ namespace SelreFen
 
                     break;
             }
-            // This is reached even after a CornerFindErr, so the flag and the Calibrate button do
-            // not show whether every intersection succeeded.
-            CalCornersFound = true;
+            // After a CornerFindErr the Calibrate button stays hidden, as on the other failures.
+            if (!CalCornersFound)
+                return;
             btnCalibrate.Visible = true;
             btnFindCorners.Visible = false;
             grpbShowEdgeFound.Visible = true;
@@ -618,9 +620,11 @@ namespace SelreFen
 
         private void ckbFixedCalibration_CheckedChanged(System.Object sender, System.EventArgs e)
         {
-            // This writes straight to the live VisCal rather than TmpVisCal and does not mark a
-            // change. It is not bLoading-guarded like the other calibrator fields.
-            _utility.VisionMgr.VisCal.FixedCalibrator = (ckbFixedCalibration.Checked.Equals(true) ? true : false);
+            if (!bLoading)
+            {
+                TmpVisCal.FixedCalibrator = (ckbFixedCalibration.Checked.Equals(true) ? true : false);
+                SetCalChange();
+            }
         }
 
         private void cmdSetImageSource_Click(object sender, EventArgs e)
@@ -760,20 +764,25 @@ namespace SelreFen
 
         private void txtCalibCFX_TextChanged(System.Object sender, System.EventArgs e)
         {
+            double dCalibCFX;
             if (!bLoading)
             {
-                // ToInt32 throws on empty or non-numeric text, and nothing here catches it. Whole
-                // units only.
-                TmpVisCal.CalibCFX = System.Convert.ToInt32(txtCalibCFX.Text) * rconv;
+                // Empty or non-numeric text leaves the stored value as it is, as for CalibCFR.
+                if (!double.TryParse(txtCalibCFX.Text, out dCalibCFX))
+                    return;
+                TmpVisCal.CalibCFX = dCalibCFX * rconv;
                 SetCalChange();
             }
         }
 
         private void txtCalibCFY_TextChanged(System.Object sender, System.EventArgs e)
         {
+            double dCalibCFY;
             if (!bLoading)
             {
-                TmpVisCal.CalibCFY = System.Convert.ToInt32(txtCalibCFY.Text) * rconv;
+                if (!double.TryParse(txtCalibCFY.Text, out dCalibCFY))
+                    return;
+                TmpVisCal.CalibCFY = dCalibCFY * rconv;
                 SetCalChange();
             }
         }

@@ -49,21 +49,21 @@ namespace SelreFen
     }
 
     /// <summary>
-    /// Sets the leading edge polarity on the X caliper only, then reruns the current caliper. Any
-    /// change makes found corners stale.
+    /// Sets the leading edge polarity on the current caliper, then reruns it. Any change makes
+    /// found corners stale.
     /// </summary>
     private void CogEdge0Polarity_CheckedChanged(object sender, EventArgs e)
     {
       switch (((RadioButton)sender).Name)
       {
         case "CogEdge0Polarity0":
-          this.XCaliper.RunParams.Edge0Polarity = CogCaliperPolarityConstants.DarkToLight;
+          ((CogCaliperTool) CurCaliper).RunParams.Edge0Polarity = CogCaliperPolarityConstants.DarkToLight;
           break;
         case "CogEdge0Polarity1":
-          this.XCaliper.RunParams.Edge0Polarity = CogCaliperPolarityConstants.LightToDark;
+          ((CogCaliperTool) CurCaliper).RunParams.Edge0Polarity = CogCaliperPolarityConstants.LightToDark;
           break;
         case "CogEdge0Polarity2":
-          this.XCaliper.RunParams.Edge0Polarity = CogCaliperPolarityConstants.DontCare;
+          ((CogCaliperTool) CurCaliper).RunParams.Edge0Polarity = CogCaliperPolarityConstants.DontCare;
           break;
       }
       ((CogCaliperTool) CurCaliper).Run();
@@ -71,7 +71,7 @@ namespace SelreFen
     }
 
     /// <summary>
-    /// Sets the trailing edge polarity on the Y caliper only. Corners must be found again
+    /// Sets the trailing edge polarity on the current caliper. Corners must be found again
     /// afterwards.
     /// </summary>
     private void CogEdge1Polarity_CheckedChanged(object sender, EventArgs e)
@@ -79,13 +79,13 @@ namespace SelreFen
       switch (((RadioButton)sender).Name)
       {
         case "CogEdge1Polarity0":
-          this.YCaliper.RunParams.Edge1Polarity = CogCaliperPolarityConstants.DarkToLight;
+          ((CogCaliperTool) CurCaliper).RunParams.Edge1Polarity = CogCaliperPolarityConstants.DarkToLight;
           break;
         case "CogEdge1Polarity1":
-          this.YCaliper.RunParams.Edge1Polarity = CogCaliperPolarityConstants.LightToDark;
+          ((CogCaliperTool) CurCaliper).RunParams.Edge1Polarity = CogCaliperPolarityConstants.LightToDark;
           break;
         case "CogEdge1Polarity2":
-          this.YCaliper.RunParams.Edge1Polarity = CogCaliperPolarityConstants.DontCare;
+          ((CogCaliperTool) CurCaliper).RunParams.Edge1Polarity = CogCaliperPolarityConstants.DontCare;
           break;
       }
       ((CogCaliperTool) CurCaliper).Run();
@@ -94,20 +94,26 @@ namespace SelreFen
 
     private void txtCalibratorX_TextChanged(object sender, EventArgs e)
     {
+      double dCalibX;
       if (!this.bLoading)
       {
-        // Throws a FormatException on empty or non-numeric text. The value is stored in internal
-        // units through rconv.
-        this.TmpVisCal.CalibX = Convert.ToDouble(this.txtCalibratorX.Text) * this.rconv;
+        // Empty or non-numeric text, as while the box is retyped, leaves the stored value as it
+        // is. The value is stored in internal units through rconv.
+        if (!double.TryParse(this.txtCalibratorX.Text, out dCalibX))
+          return;
+        this.TmpVisCal.CalibX = dCalibX * this.rconv;
         this.SetCalChange();
       }
     }
 
     private void txtCalibratorY_TextChanged(object sender, EventArgs e)
     {
+      double dCalibY;
       if (!this.bLoading)
       {
-        this.TmpVisCal.CalibY = Convert.ToDouble(this.txtCalibratorY.Text) * this.rconv;
+        if (!double.TryParse(this.txtCalibratorY.Text, out dCalibY))
+          return;
+        this.TmpVisCal.CalibY = dCalibY * this.rconv;
         this.SetCalChange();
       }
     }
