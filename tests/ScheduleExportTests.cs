@@ -182,8 +182,13 @@ namespace Tests
         public void ExportedScheduleImportsWholeIntoAStoreWithoutIt()
         {
             Store(12.5);
+            // What an export that failed part way left in Temp.
+            Directory.CreateDirectory(Path.Combine(_data, "Temp"));
+            File.WriteAllText(Path.Combine(_data, "Temp", _name + ".txt"), "stale");
+            File.WriteAllText(Path.Combine(_data, "Temp", "stale.txt"), "stale");
             Run(u => u.ScheduleExport(_folder, _name));
-            Assert.True(File.Exists(Afm));
+            using (ZipFile zip = ZipFile.Read(Afm))
+                Assert.False(zip.ContainsEntry("stale.txt"));
 
             GarsaRixTests.Remove(_db, _name);
             File.Delete(VisionZip);

@@ -867,7 +867,10 @@ namespace SelreFen
                 {
                     // The schedule's vision archive is unpacked into Temp first, so the table XML
                     // files, the lid offset text and Version.txt all end up beside its contents
-                    // and are zipped together as one directory.
+                    // and are zipped together as one directory. What an earlier failed export or
+                    // import left there is cleared first, as the import does.
+                    if (Directory.Exists(Application.StartupPath + "\\Data\\Temp"))
+                        Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
                     ExtractArchive(Application.StartupPath + "\\Data\\VisionData\\" + sScheduleName + ".zip", Application.StartupPath + "\\Data\\Temp");
 
                     //
@@ -887,8 +890,8 @@ namespace SelreFen
                         sw2.Close();
                         sw2 = null;
                     }
-                    // The overwrite flag is false, so this throws if Temp already holds a text
-                    // file of this name, for example one left over from an earlier failed export.
+                    // The overwrite flag is false, so this throws if the schedule's vision archive
+                    // itself holds a text file of this name.
                     File.Copy(sScheduleLidOffsetFileName, Application.StartupPath + "\\Data\\Temp\\" + sScheduleName + ".txt", false);
 
                     _database.SingleTableToXml("ChainScheduleTable", "ScheduleName", sScheduleName);
@@ -950,7 +953,7 @@ namespace SelreFen
                     }
 
                     // Temp is removed only on this path. If anything above throws, Temp stays, and
-                    // the next import deletes it first.
+                    // the next export or import deletes it first.
                     Directory.Delete(Application.StartupPath + "\\Data\\Temp", true);
                 }
             }
