@@ -400,6 +400,16 @@ namespace Tests
             Assert.False(On(() => _form.Visible));
             _form.Invoke(new Action(editor.Close));
             WaitFor(() => On(() => _form.Visible), "the window back");
+
+            // Notes that name a special control file send its parameters to the controller.
+            _form.Invoke(new Action(() =>
+            {
+                _form.CurrentSchedule.Options |= WindowUtility.SPCLDMCOPT;
+                _form.CurrentSchedule.SpclTxt = "/*CONTROL FILE SPCL.DMC\r\n/*PARAMETERS 1\r\n/*P.1.LABEL SPLEN\r\n/*P.1.UNIT INCH\r\n"
+                    + "/*P.1.MIN 0\r\n/*P.1.MAX 1\r\n/*P.1.VALUE 0.25\r\n";
+                _form.Utility.SetCurSch(null);
+            }));
+            Assert.Equal("5000.0000", Ask("SPLEN=?"));
         }
 
         [Fact]

@@ -1015,7 +1015,7 @@ namespace SelreFen
 
                 //Control File and Number of variables passed
                 sText = "/*CONTROL FILE";
-                ParseSpecialText(sText, sRes);
+                sIndx = ParseSpecialText(sText, sRes);
                 if (sIndx != "")
                     SpclDmcFile = Application.StartupPath + @"\DATA\" + sIndx;
                 else
@@ -1024,7 +1024,7 @@ namespace SelreFen
                     return true;
                 }
                 sText = "/*PARAMETERS";
-                ParseSpecialText(sText, sRes);
+                sIndx = ParseSpecialText(sText, sRes);
                 SpclVarCount = Convert.ToInt32(sIndx);
                 if (SpclVarCount > 0) _wshedSpc = new SpclVariables[SpclVarCount + 1];
                 else return false;
@@ -1035,19 +1035,19 @@ namespace SelreFen
                     _wshedSpc[i] = new SpclVariables();
                     sNum = "/*P." + i;
                     sText = sNum + ".LABEL";
-                    ParseSpecialText(sText, sRes);
+                    sIndx = ParseSpecialText(sText, sRes);
                     _wshedSpc[i].Label = sIndx;
                     sText = sNum + ".UNIT";
-                    ParseSpecialText(sText, sRes);
+                    sIndx = ParseSpecialText(sText, sRes);
                     _wshedSpc[i].Unit = sIndx;
                     sText = sNum + ".MIN";
-                    ParseSpecialText(sText, sRes);
+                    sIndx = ParseSpecialText(sText, sRes);
                     _wshedSpc[i].Min = Convert.ToDouble(sIndx);
                     sText = sNum + ".MAX";
-                    ParseSpecialText(sText, sRes);
+                    sIndx = ParseSpecialText(sText, sRes);
                     _wshedSpc[i].Max = Convert.ToDouble(sIndx);
                     sText = sNum + ".VALUE";
-                    ParseSpecialText(sText, sRes);
+                    sIndx = ParseSpecialText(sText, sRes);
                     _wshedSpc[i].Value = Convert.ToDouble(sIndx);
                 }
                 return false;

@@ -22,9 +22,14 @@ namespace SelreFen
 {
     public partial class WindowUtility
     {
+        /// <summary>
+        /// The value of a field of the schedule's special control text: what follows the field name
+        /// on its line, without the separating blanks, '=' or ':'.
+        /// </summary>
         public string ParseSpecialText(string identify, string Sptxt)
         {
             int indexof = 0;
+            int iLineEnd = 0;
             string result = string.Empty;
             indexof = Sptxt.IndexOf(identify);
             if (indexof < 0)
@@ -32,8 +37,12 @@ namespace SelreFen
                 MessageBox.Show(string.Format("Required field for special control file not found {0}.",identify));
                 return (string)("");
             }
+            result = Sptxt.Substring(indexof + identify.Length);
+            iLineEnd = result.IndexOfAny(new char[] { '\r', '\n' });
+            if (iLineEnd > -1)
+                result = result.Substring(0, iLineEnd);
 
-           return result;
+           return result.Trim(' ', '\t', '=', ':');
         }
 
 
