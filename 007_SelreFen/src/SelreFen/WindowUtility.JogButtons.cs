@@ -483,8 +483,7 @@ namespace SelreFen
             else
             {
                 // On a failed port open, the port state is reset so the next call will try to
-                // initialise it again. A successful open on this call does not download the
-                // schedule.
+                // initialise it again. A successful open downloads the schedule.
                 if (!InitializeSerialPortCommunication())
                 {
                     _commportWasInitialized = false;
@@ -499,6 +498,8 @@ namespace SelreFen
                     IWinutil.AF1250CustomControl.Text = ErrorMessage;
                     Application.DoEvents();
                 }
+                else
+                    DownloadScheduleToHFPowerSupply(IWinutil.CurrentSchedule);
             }
             UpdateTackAndWeldOptionOnMainForm(); //10.30.2014
         }
