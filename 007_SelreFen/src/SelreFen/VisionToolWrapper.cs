@@ -65,7 +65,7 @@ namespace SelreFen
         /// <summary>
         /// If VisTools.vpp loads, its tools are reused and patched up. Otherwise a default group is
         /// built, and saved unless an existing file failed to load. Any exception is shown in a
-        /// message box and leaves the object partly initialized.
+        /// message box and passed on, so the caller gets no partly built wrapper.
         /// </summary>
         public VisionToolWrapper(Boolean calTool)
         {
@@ -156,6 +156,7 @@ namespace SelreFen
             {
                 MessageBox.Show(e.Message);
                 MessageBox.Show("Error occurred at VisionToolWrapper CONSTRUCTOR");
+                throw;
             }
         }
         /// <summary>
