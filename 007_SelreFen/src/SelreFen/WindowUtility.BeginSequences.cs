@@ -25,6 +25,7 @@ namespace SelreFen
             int oldin2 = -1;
             int oldin3 = -1;
             double dAbortValue = 0;
+            int iRetry = 0;
             int abort;
             string[] rmin;
             char[] rmsep = { ':' };
@@ -52,8 +53,8 @@ namespace SelreFen
                     while (true)
                     {
                         // Five queries are sent in one line. A complete reply therefore carries
-                        // exactly five carriage returns, and anything shorter is re-sent after a
-                        // pause of MinForce milliseconds.
+                        // exactly five carriage returns, and anything else is re-sent after a
+                        // pause of MinForce milliseconds, up to 10 times, before the read fails.
                         sCommand = "TI;TI2;TI3;MG,_ALX;MG,_AB";
                         if (!SendDMCCommand(sCommand, out CmdResponse))
                         {
@@ -64,6 +65,12 @@ namespace SelreFen
                         if (System.Text.RegularExpressions.Regex.Matches(CmdResponse, "\r").Count == 5)
                             break;
                         sReply = string.Empty;
+                        iRetry += 1;
+                        if (iRetry == 10)
+                        {
+                            bDmcBusy = false;
+                            return false;
+                        }
                         System.Threading.Thread.Sleep(MinForce);
                     }
 

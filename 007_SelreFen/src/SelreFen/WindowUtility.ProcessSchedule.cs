@@ -908,6 +908,7 @@ namespace SelreFen
             string cmd = string.Empty;
             string result = string.Empty, CmdResponseValid = string.Empty;
             bool isError = false;
+            int iRetry = 0;
             string[] CmdResponseArr = null;
             char[] bkslashQ = { ':' };
             char[] comma = { ',' };
@@ -931,10 +932,16 @@ namespace SelreFen
                             }
                              // A valid reply has exactly three comma-separated values and one CR.
                              // Anything else is asked for again after a pause of MinForce
-                             // milliseconds.
+                             // milliseconds, up to 10 times, before the read fails.
                              if ((Regex.Matches(CmdResponse, ",").Count != 2) || (Regex.Matches(CmdResponse, "\r").Count != 1))
                              {
                                 CmdResponseValid = string.Empty;
+                                iRetry += 1;
+                                if (iRetry == 10)
+                                {
+                                    bDmcBusy = false;
+                                    return true;
+                                }
                                  Thread.Sleep(MinForce);
                              }
                              else
@@ -1009,7 +1016,7 @@ namespace SelreFen
         {
             string cmd = string.Empty;
             string result = string.Empty, CmdResponseValid = string.Empty;
-            
+            int iRetry = 0;
             string[] CmdResponseArr = null;
             char[] comma = { ',' };
 
@@ -1026,11 +1033,17 @@ namespace SelreFen
                                 bDmcBusy = false;
                                 return true;
                             }
-                            // The reply is asked for again until it has three fields and one CR. A
-                            // reply containing "?" is reported as a failed read.
+                            // The reply is asked for again until it has three fields and one CR, up
+                            // to 10 times. A reply containing "?" is reported as a failed read.
                             if ((Regex.Matches(result, ",").Count != 2) || (Regex.Matches(result, "\r").Count != 1))
                             {
                                 CmdResponseValid = string.Empty;
+                                iRetry += 1;
+                                if (iRetry == 10)
+                                {
+                                    bDmcBusy = false;
+                                    return true;
+                                }
                                 Thread.Sleep(MinForce);
                             }
                             else
